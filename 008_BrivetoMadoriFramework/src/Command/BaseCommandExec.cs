@@ -1,0 +1,310 @@
+using System;
+using System.Diagnostics;
+using System.Windows;
+using System.Linq;
+using Briveto.Madori.Common;
+using Briveto.Madori.DB;
+using Briveto.Madori.Framework.Command;
+using System.Reflection;
+
+namespace Briveto.Madori.Framework.Command
+{
+    /// <summary>コマンド実行クラス</summary>
+    public class BaseCommandExec
+    {
+        /// <summary>ロガー</summary>
+        public static readonly log4net.ILog Log4net = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
+        /// <summary>ステータスをチェックする</summary>
+        /// <param name="page">MainPage</param>
+        /// <param name="func">命令養成</param>
+        /// <param name="status">ステータス名</param>
+        /// <param name="CurCommand">カレントコマンド</param>
+        /// <returns>チェック結果</returns>
+        private bool CheckStatus(MainPage page, string func, string status, BaseCommand CurCommand) {
+	        // Buffer statuses succeed as soon as their buffer is non-empty, even while another
+	        // command is running.
+	        if (status.CompareTo("IsCopyBuffer") == 0 && page.CopyDB.AllElem.Count > 0){ return true; }
+            if (status.CompareTo("IsUndoBuffer") == 0 && page.UndoDB.Count > 0) { return true; }
+            if (status.CompareTo("IsRedoBuffer") == 0 && page.RedoDB.Count > 0) { return true; }
+            // While a command is running, only "F" menu functions with the "Always" status pass.
+            // Palette commands and selection-dependent items are refused.
+            if (CurCommand != null) {
+            // コマンドが実行中
+                // 終了可能状態であるならば
+                if ( func.CompareTo("F") == 0 && status.CompareTo("Always") == 0) { return true; }
+		        return false;
+            }
+            //何かしら状態判断が必要か
+            if (status.CompareTo("Always") == 0) { return true; }
+            if (status.CompareTo("IsElemSelect") == 0 && page.MainDB.SelectElem.Count > 0) { return true; }
+            return false;
+        }
+
+        /// <summary>コマンドを生成する</summary>
+        /// <param name="page">MainPage</param>
+        /// <param name="cmdData">コマンドデータ</param>
+        /// <param name="CurCommand">カレントコマンド</param>
+        /// <returns>コマンド</returns>
+        public BaseCommand CreateCommad(MainPage page, string cmdData, BaseCommand CurCommand) {
+            Log4net.InfoFormat("CMD_START {0} / CMD_PARAM [{1}]", "BaseCommand", cmdData);
+            BaseCommand created = CurCommand;
+
+            string[] cmds = cmdData.Split(',');
+            // Help is always treated as an "F" function so it passes the running-command check.
+            if (cmds[1] == "BaseCommandHelp") { cmds[0] = "F"; }
+            // A failed status check returns the current command unchanged, so the caller keeps its
+            // state.
+            if (!CheckStatus(page, cmds[0], cmds[2], CurCommand)) { return created; }
+            if (page.IsMagazineMode()) {
+                // In magazine mode this list is an allow-list; any command not named here is
+                // refused. Duplicate entries have no effect on the lookup.
+                string[] excludeCmdNames = { "FuncRedo", "FuncUndo", "FuncCut", "FuncCopy", "EndCurrentCommand", "FuncSelectElemClear", "FuncNextSelectElem", "WallSelectLockChangeCommand", "FuncDelete", "PichSetting", "FontSettingCommand", "FixdFontSetting", "RoomColorSetting", "infoVersionCommand", "FuncRedo", "FuncUndo", "ReDispCommand", "BaseCommandZoomIn", "BaseCommandZoomOut", "FuncFit", "EndCurrentCommand", "FuncNextSelectElem", "WallSelectLockChangeCommand", "StringSetting", "SelectAllElemCommand", "FuncFileSave", "FuncFileSaveAs", "FuncLibraryOpen", "FuncLibrarySave", "FuncLibrarySaveAs", "FuncFileOpen", "FuncFileNew" };
+                Boolean executeFlag = true;
+                foreach (string cmd in excludeCmdNames) {
+                    if (cmd.CompareTo(cmds[1]) == 0) {
+                        executeFlag=false;
+                        break; 
+                    } 
+                }
+                // タイル工場モードでは無効なコマンドとする
+                if (executeFlag) { return created; }
+            }
+
+            if (cmds[0].CompareTo("F") == 0) {
+                //メイン
+                switch (cmds[1]) {
+                    case "FuncRedo":            page.FuncRedo();                                                                                                            break;
+                    case "FuncUndo":            page.FuncUndo();                                                                                                            break;
+                    case "FuncCut":             page.FuncCut();                                                                                                             break;
+                    case "FuncCopy":            page.FuncCopy();                                                                                                            break;
+                    case "FuncFileSave":            page.FuncFileSave();                                                                                                            break;
+                    case "FuncFileSaveAs":            page.FuncFileSaveAs();                                                                                                            break;
+                    case "FuncLibraryOpen":         page.FuncLibraryOpen();                                                                                                         break;
+                    case "FuncLibrarySave":         page.FuncLibrarySave();                                                                                                         break;
+                    case "FuncLibrarySaveAs":       page.FuncLibrarySaveAs();                                                                                                       break;
+                    case "FuncFileOpen":        page.FuncFileOpen();                                                                                                        break;
+                    case "FuncFileNew":         page.FuncFileNew();                                                                                                         break;
+                    case "FuncNextSelectElem":      page.FuncNextSelectElem();                                                                                                      break;
+                    case "FuncSelectElemClear":     page.FuncSelectElemClear();                                                                                                     break;
+                    case "WallSelectLockChangeCommand":
+                    // WallSelectLockChangeCommand falls through and performs FuncDelete(true).
+                    case "FuncDelete":          page.FuncDelete(true);                                                                                                      break;
+                    case "FuncGroupOn":         page.FuncGroupOn();                                                                                                         break;
+                    case "FuncGroupOff":        page.FuncGroupOff();                                                                                                        break;
+                    case "FuncMirrorY":         page.FuncMirrorY();                                                                                                         break;
+                    case "FuncMirrorX":         page.FuncMirrorX();                                                                                                         break;
+                    case "GridSettingCommand":      page.GridSettingCommand();                                                                                                      break;
+                    case "WallWidthSetting":        page.WallWidthSetting();                                                                                                        break;    
+                    case "FixdFontSetting":         page.FixdFontSetting();                                                                                                             break;
+                    case "ReDispCommand":           page.ReDispCommand(true, false, true);                                                                                                                           break;
+                    case "EndCurrentCommand":       page.EndCurrentCommand();                                                                                                       break;
+                    case "FuncFit":             page.FuncFit(false, false, true);                                                                                                           break;
+                    case "ObjectSetting":       page.ObjectSetting();                                                                                                       break;
+                    case "StringSetting":       page.StringSetting();                                                                                                       break;
+                    case "DispLevelUpCommand":      page.DispLevelUpCommand();                                                                                                      break;
+                    case "SelectAllElemCommand":    page.SelectAllElemCommand(true);                                                                                                                 break;
+                    case "DispLevelDownCommand":    page.DispLevelDownCommand();                                                                                                    break;
+                    case "BaseCommandHelp":     page.BaseCommandHelp(cmds[7]);                                                                                              break;
+                    default:                    Debug.WriteLine("※未対応メニュー(" + cmds[0] + ":" + cmds[1] + ")");                                                       break;
+                }
+            }else{
+                // A palette command ends the running command before the new one is created. Help
+                // is excluded so it can be shown without ending the current command.
+                if( cmds[1] != "BaseCommandHelp" ){
+                    page.EndCurrentCommand();
+                }
+                //パレット
+                switch (cmds[1]) {
+                    case "BaseCommandPaste":
+                        created = new BaseCommandPaste(page, false);
+                        break;
+                    case "BaseCommandPaste2":
+                        created = new BaseCommandPaste(page, true);
+                        break;
+                    case "BaseCommandDragRotateAngle":
+                        created = new BaseCommandDragRotateAngle(page);
+                        break;
+                    case "BaseCommandRotateAngle":
+                        created = new BaseCommandRotateAngle(page);
+                        break;
+                    case "BaseCommandEditString":
+                        BaseElement elem = null;
+                        // Only the first selected BaseString is edited. If no string is selected,
+                        // no new command is created and the current one stays.
+                        for (int check = 0; check < page.MainDB.SelectElem.Count; check++) { if (page.MainDB.SelectElem[check].ElemID == (int)ElemID.BaseString) { elem = page.MainDB.SelectElem[check]; break; } }
+                        if (elem != null) { created = new BaseCommandEditString(page, elem); }
+                        break;
+                    case "BaseCommandDoor3":
+                        //随意开关处理
+                        if(cmds.Count() < 8){
+                            created = new BaseCommandDoor3(page, "BaseCommandDoor3", "バ・玄", "カラー", "玄関", "玄/Ent.", "玄関6(フリー)");
+                        }else{
+                            created = new BaseCommandDoor3(page, "BaseCommandDoor3", cmds[3], cmds[4], cmds[5], AnalyseCommand.MakeAddString(cmds[6]), cmds[7]);
+                        }
+                        break;
+                    case "BaseCommandUpDownSymbol1":
+                        created = new BaseCommandUpDownSymbol1(page, "BaseCommandUpDownSymbol1S");
+                        break;
+                    case "BaseCommandUpDownSymbol2":
+                        created = new BaseCommandUpDownSymbol2(page);
+                        break;
+                    case "BaseCommandLoft2":
+                        created = new BaseCommandLoft2(page, "BaseCommandLoft2");
+                        break;
+                    case "BaseCommandLoft3":
+                        created = new BaseCommandLoft3(page, "BaseCommandLoft3");
+                        break;
+                    case "BaseCommandHangarPipe1":
+                        created = new BaseCommandHangarPipeLine(page, "BaseCommandHangarPipe1",2);
+                        break;
+                    case "BaseCommandHangarPipe2":
+                        created = new BaseCommandHangarPipeLines(page,2);
+                        break;
+                    case "BaseCommandHangarPipe3":
+                        created = new BaseCommandHangarPipeLine(page, "BaseCommandHangarPipe3", 0);
+                        break;
+                    case "BaseCommandHangarPipe4":
+                        created = new BaseCommandHangarPipeLines(page, 0);
+                        break;
+                    case "BaseCommandBalcony":
+                        //随意开关处理
+                        if(cmds.Count() < 8){
+                            created = new BaseCommandBalcony(page, "BaseCommandBalcony", "収納１", "カラー", "ベランダ", "バルコニー");
+                        }else{
+                            created = new BaseCommandBalcony(page, "BaseCommandBalcony", cmds[3], cmds[4], cmds[5], AnalyseCommand.MakeSelectString(cmds[6]), cmds[7]);
+                        }
+                        break;
+                    case "BaseCommandTerrace":
+                        //随意开关处理
+                        if(cmds.Count() < 8){
+                            // This default branch uses a constructor overload without the command
+                            // name string.
+                            created = new BaseCommandTerrace(page, "収納１", "カラー", "ベランダ", "テラス", "テラス");
+                        }else{
+                            created = new BaseCommandTerrace(page, "BaseCommandTerrace", cmds[3], cmds[4], cmds[5], AnalyseCommand.MakeSelectString(cmds[6]), cmds[7]);
+                        }
+                        break;
+                    case "BaseCommandZoomIn":
+                        created = new BaseCommandZoomIn(page);
+                        // Records the palette slot of the chosen tool so the palette can show it
+                        // as selected.
+                        PaletteManager.MainPaletteCmdNo = (int)CommandPositionIndex.ZoomIn;
+                        break;
+                    case "BaseCommandZoomOut":
+                        created = new BaseCommandZoomOut(page);
+                        PaletteManager.MainPaletteCmdNo = (int)CommandPositionIndex.ZoomOut;
+                        break;
+                    case "BaseCommandFillColorChange":
+                        created = new BaseCommandFillColorChange(page);
+                        PaletteManager.MainPaletteCmdNo = (int)CommandPositionIndex.FillColorChange;
+                        break;
+                    case "BaseCommandFixdFont":	 created = new BaseCommandFixdFont(page);										break;
+                    case "BaseCommandFreeFont":      created = new BaseCommandFreeFont(page);                                                              break;
+                    case "BaseCommandDimension":
+                        created = new BaseCommandDimension(page);
+                        PaletteManager.MainPaletteCmdNo = (int)CommandPositionIndex.Dimension;
+                        break;
+                    case "BaseCommandLand":
+                        created = new BaseCommandLand(page);
+                        PaletteManager.MainPaletteCmdNo = (int)CommandPositionIndex.Land;
+                        break;
+                    case "BaseCommandWallRect1":
+                        created = new BaseCommandWallRect(page, CommandType.BaseCommandWallRect, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallRect;
+                        break;
+                    case "BaseCommandWallRect2":
+                        created = new BaseCommandWallRect(page, CommandType.BaseCommandWallRect2, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallPara;
+                        break;
+                    case "BaseCommandWallRect3":
+                        created = new BaseCommandWallRect(page, CommandType.BaseCommandWallRect3, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallEchi;
+                        break;
+                    case "BaseCommandWallArea1":     
+                        created = new BaseCommandWallArea(page, CommandType.BaseCommandWallArea, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallArea;
+                        break;
+                    case "BaseCommandWallArea2":     
+                        created = new BaseCommandWallArea(page, CommandType.BaseCommandWallArea2, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallPara2;
+                        break;
+                    case "BaseCommandWallArea3":     
+                        created = new BaseCommandWallArea(page, CommandType.BaseCommandWallArea3, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallEchi2;
+                        break;
+                    case "BaseCommandWallRect4":
+                        created = new BaseCommandWallRect(page, CommandType.BaseCommandWallRect4, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.SquareRect2;
+                        break;
+                    case "BaseCommandWallArea4":     
+                        created = new BaseCommandWallArea(page, CommandType.BaseCommandWallArea4, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.SquareArea2;
+                        break;
+                    case "BaseCommandWallLine":		
+                        created = new BaseCommandWallLine(page, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallLine;
+                        break;
+                    case "BaseCommandWallLines":	
+                        created = new BaseCommandWallLines(page, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallLines;
+                        break;
+                    case "BaseCommandWallArc":		
+                        created = new BaseCommandWallArc(page, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallArc;
+                        break;
+                    case "BaseCommandHangingWall":   
+                        created = new BaseCommandHangingWall(page);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.OverheadWall;
+                        break;
+                    case "BaseCommandWallCut":		 
+                        created = new BaseCommandWallCut(page);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallCut;
+                        break;
+                    case "BaseCommandWallBond":		 
+                        created = new BaseCommandWallBond(page);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.WallBond;
+                        break;
+                    case "BaseCommandSquarePole":    
+                        created = new BaseCommandSquarePole(page, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.Rect;
+                        break;
+                    case "BaseCommandCylinder":      
+                        created = new BaseCommandCylinder(page, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.Cylinder;
+                        break;
+                    case "BaseCommandPrism":         
+                        created = new BaseCommandPrism(page, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.Polygon;
+                        break;
+                    case "BaseCommandRectHatching":  
+                        created = new BaseCommandRectHatching(page);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.HatchRect;
+                        break;
+                    case "BaseCommandAreaHatching":  
+                        created = new BaseCommandAreaHatching(page);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.HatchPolygon;
+                        break;
+                    case "BaseCommandWallRect5":
+                        created = new BaseCommandWallRect(page, CommandType.BaseCommandWallRect5, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.SquareRect;
+                        break;
+                    case "BaseCommandWallArea5":
+                        // BaseCommandWallArea5 is built with BaseCommandWallRect, not
+                        // BaseCommandWallArea.
+                        created = new BaseCommandWallRect(page, CommandType.BaseCommandWallArea5, (int)ToolMode.Normal);
+                        PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.SquareArea;
+                        break;
+                    case "BaseCommandRoomTransform": created = new BaseCommandRoomTransform(page); break;
+                    case "BaseCommandConcreteMark": created = new BaseCommandConcreteMark(page); break;
+                    case "BaseCommandHelp":     page.BaseCommandHelp(cmds[7]);                                              break;
+                    default: break;
+                }
+            }
+            // Runs for every request that passes the status and mode checks, whether or not a
+            // command was created.
+            page.Set_WallBond(true);
+            return created;
+        }
+    }
+}
