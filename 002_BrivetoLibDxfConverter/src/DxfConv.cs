@@ -154,17 +154,17 @@ namespace Briveto.Lib.DxfConverter
                 {
                     // ここからエンティティ情報取得処理
                     // 線の情報
-                    if (buf2.CompareTo("LINE") == 0)
+                    if (buf1.CompareTo("  0") == 0 && buf2.CompareTo("LINE") == 0)
                     {
                         s_Entity_kind = buf2;
                     }
                     // 円弧の情報
-                    else if (buf2.CompareTo("ARC") == 0)
+                    else if (buf1.CompareTo("  0") == 0 && buf2.CompareTo("ARC") == 0)
                     {
                         s_Entity_kind = buf2;
                     }
                     // 円の情報
-                    else if (buf2.CompareTo("CIRCLE") == 0)
+                    else if (buf1.CompareTo("  0") == 0 && buf2.CompareTo("CIRCLE") == 0)
                     {
                         s_Entity_kind = buf2;
                     }

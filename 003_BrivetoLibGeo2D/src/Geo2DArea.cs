@@ -40,6 +40,7 @@ namespace Briveto.Lib.Geo2D {
             for (int i = 0; i < area.m_vecVertexes.Count; i++){
                 m_vecVertexes.Add(area.m_vecVertexes[i]);
             }
+            m_bdefined = area.m_bdefined;
         }
         // 設定済のチェック
         public bool GetValidity(){

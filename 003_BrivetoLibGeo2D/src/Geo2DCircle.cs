@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -75,8 +75,8 @@ namespace Briveto.Lib.Geo2D
         }
 
         public Geo2DCircle(Geo2DPoint centerPnt, double dRadius)
+            : this(centerPnt, dRadius, (int)enm_CIRCLE_TYPE.CIRCLE_TYPE_CIRCLE)
         {
-            new Geo2DCircle(centerPnt, dRadius, (int)enm_CIRCLE_TYPE.CIRCLE_TYPE_CIRCLE);
         }
 
         /// <summary>

@@ -701,8 +701,7 @@ namespace Briveto.Lib.XmlProfile
             }
 
             /// <summary>
-            /// A missing key is created only when index is -1 or 0. For any other index the
-            /// Keys[key] lookup below throws KeyNotFoundException.
+            /// A missing key is created first, whatever the index.
             /// </summary>
             public bool SetItemString(string key, int index, string item, string registered = "")
             {
@@ -712,10 +711,7 @@ namespace Briveto.Lib.XmlProfile
                 {
                     if (false == Keys.ContainsKey(key))
                     {
-                        if((-1 == index) || (0 == index))
-                        {
-                            Keys.Add(key, new XmlKey());
-                        }
+                        Keys.Add(key, new XmlKey());
                     }
 
                     // An index inside the list replaces that item, while -1 or index == Count
