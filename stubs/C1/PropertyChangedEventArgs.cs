@@ -1,0 +1,19 @@
+// Stand-in for ComponentOne's C1.WPF.PropertyChangedEventArgs<T>: the old and new value of a
+// changed property, as C1NumericBox.ValueChanged hands them on.
+using System;
+
+namespace C1.WPF
+{
+    public class PropertyChangedEventArgs<T> : EventArgs
+    {
+        public PropertyChangedEventArgs(T oldValue, T newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public T OldValue { get; private set; }
+
+        public T NewValue { get; private set; }
+    }
+}
