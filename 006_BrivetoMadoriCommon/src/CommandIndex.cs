@@ -233,5 +233,94 @@ namespace Briveto.Madori.Common
          * 部品登録用 ★連続指定不可★
          */
         PartsRegist = 66,
+
+        /*
+         * The names the commands use. Each command whose palette entry is listed above takes its
+         * value; the others take values of their own.
+         */
+        COM_NON = None,
+        COMMAND_TYPE_DAT = DatLoad,
+        END_EDIT_STRING = EditString,
+        COM_LIST = LinesAddString,
+        ID_ADD_MAG_IN = MainPaletteZoomIn,
+        ID_ADD_MAG_OUT = MainPaletteZoomOut,
+        BaseCommandDimension = MainPaletteDimension,
+        直線矢印 = LinePaletteLine,                  // BaseCommandLine
+        Revolve = LinePaletteArea,                  // BaseCommandArea
+        折れ線値 = LinePaletteLines,                 // BaseCommandLines
+        DrawEllipse = LinePaletteCircle,
+        ARC = LinePaletteArc,
+        コマンドタイプ四角形領域指示 = LinePaletteRectArea,
+        コマンドタイプ平行四辺形領域指示 = LinePaletteTrack,
+        角丸四角 = LinePaletteCorner,
+        Wall_Rect = RoomPaletteWallRect,
+        壁ポリゴン = RoomPaletteWallArea,
+        WALL_LINE = RoomPaletteWallLine,
+        WALL_LINES = RoomPaletteWallLines,
+        CommandWallArc = RoomPaletteWallArc,
+        E_HANGING_WALL = RoomPaletteHangingWall,
+        WALL_CUT = RoomPaletteWallCut,
+        ROOMTRANSFORM = RoomPaletteRoomTransform,
+        WallBond = RoomPaletteWallBond,
+        SQUAREPOLE = RoomPaletteSquarePole,
+        CYLINDER = RoomPaletteCylinder,
+        PRISM = RoomPalettePrism,
+        RECTHATCHING = RoomPaletteRectHatching,
+        E_AREA_HATHING = RoomPaletteAreaHatching,
+        UpDown_Symbol1 = StairsPaletteUnDownSymbol1,
+        STAIR_UPDOWN_SPIRAL_KORO = StairsPaletteUnDownSymbol2,
+        AREA_LOFT1 = SymbolInSidePaletteLoft1,
+        AREA_LOFT2 = SymbolInSidePaletteLoft2,
+        DOOR3 = DoorPaletteDoor3,
+        CommandTypeEtcElementPolygonString = VerandaPaletteTerrace,  // テラス
+        ID_WALLRECT_PS = RoomPaletteRectPS,
+        ID_WALLRECT_MB = RoomPaletteRectMB,
+
+        /*
+         * 部屋・収納・床の種類（BaseCommandWallRect / BaseCommandWallArea の作成モード）
+         * The storage kinds 1 to 4 are labelled 押入, 物入 (or 収納), ＣＬ (or クローゼット) and
+         * nothing.
+         */
+        Room_Rect = RoomPaletteRectRoom,
+        Room_StorageA1 = RoomPaletteRectCloset1,
+        Room_StorageB1 = RoomPaletteRectCloset2,
+        Room_StorageA2 = RoomPaletteRectCloset3,
+        Room_StorageB2 = RoomPaletteRectCloset4,
+        Room_FloorImage_Rect = RoomPaletteRectFloor,
+        建物面ポリゴン作成 = RoomPaletteAreaRoom,
+        収納面ポリゴン作成1 = RoomPaletteAreaCloset1,
+        収納面ポリゴン作成2 = RoomPaletteAreaCloset2,
+        収納面ポリゴン作成3 = RoomPaletteAreaCloset3,
+        収納面ポリゴン作成4 = RoomPaletteAreaCloset4,
+        床面ポリゴン作成 = RoomPaletteAreaFloor,
+        // パレットのコマンド名 BaseCommandWallRect1..5 / BaseCommandWallArea1..5 の番号順
+        BaseCommandWallRect = Room_Rect,
+        BaseCommandWallRect2 = Room_StorageA1,
+        BaseCommandWallRect3 = Room_StorageB1,
+        BaseCommandWallRect4 = Room_StorageA2,
+        BaseCommandWallRect5 = Room_StorageB2,
+        BaseCommandWallArea = 建物面ポリゴン作成,
+        BaseCommandWallArea2 = 収納面ポリゴン作成1,
+        BaseCommandWallArea3 = 収納面ポリゴン作成2,
+        BaseCommandWallArea4 = 収納面ポリゴン作成3,
+        BaseCommandWallArea5 = 収納面ポリゴン作成4,
+
+        CMD_EDIT = 67,              // 要素の結合・交差結合・自動トレース
+        Join = 68,                  // 要素の結合2
+        COMMEND_TYPE2 = 69,         // 直線矢印・両矢印
+        BaseCommandLinesArrow = 70, // 連続線矢印
+        ARC_EXPLODE = 71,           // 円弧分解
+        TRANSFORM_ROOM2 = 72,       // 床組方向変更2
+        BaseCommandLoft3 = 73,
+
+        /*
+         * バルコニーの入力方法（組み合わせて指定）
+         */
+        FILLPOLYGON = 0x100,
+        FILLPOLYGON_FREE = 0x200,
+        FILLPOLYGONSIDE = 0x400,
+        AREAPOLYGON = 0x800,
+        AREAPOLYGON_FREE = 0x1000,
+        AREAPOLYGONSIDE = 0x2000,
     }
 }

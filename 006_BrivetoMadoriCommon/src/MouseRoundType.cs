@@ -19,5 +19,19 @@ namespace Briveto.Madori.Common
         LineRight,
         LineBottom,
         Area,
+        /// <summary>
+        /// On a vertex or on a side, where the element does not tell which one.
+        /// </summary>
+        vertex,
+        side,
+        /// <summary>
+        /// The names each element's Round uses for the values above.
+        /// </summary>
+        no_contact = Normal,
+        None = Normal,
+        MOUSE_NO_HIT = Normal,
+        M_RND_MOVE = Area,
+        rtVertex = vertex,
+        rtSerect3 = side,
     }
 }
