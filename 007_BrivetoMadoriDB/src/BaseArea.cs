@@ -23,6 +23,12 @@ namespace Briveto.Madori.DB
     {
         private const Int32 CircleRadius = 6;   //サークルの半径
 
+        /// <summary>塗りつぶしフラグ（FillFlag）の値</summary>
+        public enum AREAFILL
+        {
+            FILL = 1
+        }
+
         private int WallFillWidth;
         private bool WallMode;
 

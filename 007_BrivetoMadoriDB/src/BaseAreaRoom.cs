@@ -154,7 +154,7 @@ namespace Briveto.Madori.DB
 						{
 							BasePoint basePoint = new BasePoint(double.Parse(array[0]), double.Parse(array[1]));
 							bool flag6 = false;
-							bool flag7 = base.GetType() == typeof(BaseArea) && 0 < this.Area.PosList.Count && new BaseGeo().GetSamPoint(this.Area.PosList[this.Area.PosList.Count - 1], basePoint, 0.1) == 0;
+							bool flag7 = this.Area.GetType() == typeof(BaseArea) && 0 < this.Area.PosList.Count && new BaseGeo().GetSamPoint(this.Area.PosList[this.Area.PosList.Count - 1], basePoint, 0.1) == 0;
 							if (flag7)
 							{
 								flag6 = true;

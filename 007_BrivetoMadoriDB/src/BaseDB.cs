@@ -10,6 +10,37 @@ namespace Briveto.Madori.DB
     public class BaseDB
     {
         /// <summary>
+        /// 要素ID（BaseDef.FIG_*）
+        /// </summary>
+        public enum ElemID
+        {
+            ELEMENT_LINE = BaseDef.FIG_LINE,
+            ELEMENT_STRING = BaseDef.FIG_STRING,
+            ELEMENT_FILLAREA = BaseDef.FIG_AREA,
+            ELEMENT_POLYLINE = BaseDef.FIG_LINES,
+            ELEMENT_BKIMG = BaseDef.FIG_BACKIMAGE,
+            ELEMENT_GROUP = BaseDef.FIG_GROUP,
+        }
+
+        /// <summary>
+        /// データ種別（BaseDef.EL_*）
+        /// </summary>
+        public enum DataKind
+        {
+            DATAKIND_AREA = BaseDef.EL_AREA,
+            DATAKIND_LINE_AREA = BaseDef.FIG_HATCH,
+            DATAKIND_END_WALL = BaseDef.EL_KWALL,
+            DATAKIND_DOOR_LINE = BaseDef.EL_SWALL,
+            DATAKIND_WALL_LINE = BaseDef.EL_WALL,
+            DATAKIND_MEMO_BOX = 404,    // no code in BaseDef: a value no other kind uses
+            DATAKIND_PARTITION_WALL = BaseDef.EL_PARTITION_WALL,
+            DATAKIND_WIN_WALL = BaseDef.EL_PARTITION_POLE,
+            DATAKIND_DOOR_WALL = BaseDef.EL_PARTITION_AREA_POLE,
+            DATAKIND_STRUCT_WALL = BaseDef.EL_STRUCTURAL_WALL,
+            DATAKIND_HARIDASHIWALL = BaseDef.EL_WHITE_WALL,
+        }
+
+        /// <summary>
         /// 図面ID
         /// </summary>
         public int DBType { get; set; }

@@ -500,7 +500,7 @@ namespace Briveto.Madori.DB {
 
                 //線種
                 if (DataKind == 22) {
-                    DoubleCollection LinePatternData = LinePattern.MakeLinePattern((int)LineDefInfo.Id.WALL_CENT);
+                    DoubleCollection LinePatternData = LinePattern.MakeLinePattern(LineTypeNo.Dashed1);
                     elem.StrokeDashArray = LinePatternData;
                 }
                 else if ((DataKind == 21) || (DataKind == 520)) {
@@ -603,7 +603,7 @@ namespace Briveto.Madori.DB {
 
                 //線種
                 if (DataKind == 22) {
-                    DoubleCollection LinePatternData = LinePattern.MakeLinePattern((int)LineDefInfo.Id.WALL_CENT);
+                    DoubleCollection LinePatternData = LinePattern.MakeLinePattern(LineTypeNo.Dashed1);
                     elem.StrokeDashArray = LinePatternData;
                 } else if ((DataKind == 21) || (DataKind == 520)) {
                     if (LineType != 0) {                                // 線種が０は実線なので、設定しない。

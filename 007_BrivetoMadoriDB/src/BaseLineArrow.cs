@@ -57,8 +57,8 @@ namespace Briveto.Madori.DB
         {
             // The element ID and the name "LINEARROW" identify this type; ElemName also prefixes
             // every shape name this element draws.
-            ElemID = (int)FieldType.LineArrow;
-            DataKind = (int)FieldDataType.Line;
+            ElemID = BaseDef.FIG_LINEARROW;
+            DataKind = BaseDef.EL_LINE;
             ElemName = "LINEARROW";
             DispName = "";
             // A new element starts with no arrowheads and solid-type heads. This replaces the

@@ -18,9 +18,9 @@ namespace Briveto.Madori.DB
         public BaseTrack()
         {
             // 要素ID(Index)
-            this.ElemID = (int)ElementID.INDEX_4_TRACK;
+            this.ElemID = BaseDef.FIG_TRACK;
             // 要素タイプ
-            this.DataKind = (int)DrawingState.DR_TRACK;
+            this.DataKind = BaseDef.EL_TRACK;
             // 要素名
             this.ElemName = "TRACK";
             // 描画エレメント名
@@ -37,9 +37,9 @@ namespace Briveto.Madori.DB
         public BaseTrack(DispPoint D1, DispPoint D2)
         {
             // 要素ID(Index)
-            this.ElemID = (int)ElementID.INDEX_4_TRACK;
+            this.ElemID = BaseDef.FIG_TRACK;
             // 要素タイプ
-            this.DataKind = (int)DrawingState.DR_TRACK;
+            this.DataKind = BaseDef.EL_TRACK;
             // 要素名
             this.ElemName = "TRACK";
             // 描画エレメント名
@@ -90,7 +90,7 @@ namespace Briveto.Madori.DB
                 default:
                     DispTrack();
                     break;
-                case (int)DrawingState.DR_WALL:
+                case BaseDef.EL_KWALL:
                     // For a wall, LineWidth packs two values: the low 16 bits are the wall
                     // thickness, scaled here by the local coordinate scale, and the high 16 bits
                     // are the stroke width of each outline. For example, 0x00020064 gives a
@@ -433,7 +433,7 @@ namespace Briveto.Madori.DB
                 default:
                     DragDispTrack();
                     break;
-                case (int)DrawingState.DR_WALL:
+                case BaseDef.EL_KWALL:
                     // This decodes LineWidth in the same way as Disp, so the drag preview has the
                     // same wall thickness as the final drawing.
                     this.WallWidth = (int)Math.Round((this.LineWidth & 0x0000FFFF) * Coord.GetScale(CoordID.CRD_LOCAL));
@@ -775,7 +775,7 @@ namespace Briveto.Madori.DB
 
             // For a wall, only shape 1 is tested, so a click anywhere inside that outline counts
             // as a hit.
-            if (this.DataKind == (int)DrawingState.DR_WALL)
+            if (this.DataKind == BaseDef.EL_KWALL)
             {
                 List<BasePoint> tempList = new List<BasePoint>();
                 MakeWallShape(ref tempList, 1);
@@ -862,7 +862,7 @@ namespace Briveto.Madori.DB
         {
             // For a wall, a point counts as on the side when it is within or on outline 1 but not
             // strictly inside outline 2, which is the band between the two outlines.
-            if (this.DataKind == (int)DrawingState.DR_WALL)
+            if (this.DataKind == BaseDef.EL_KWALL)
             {
                 List<BasePoint> tempList = new List<BasePoint>();
                 MakeWallShape(ref tempList, 1);

@@ -1,5 +1,4 @@
 using log4net;
-using Briveto.MadoriCommon;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -13,6 +12,10 @@ namespace Briveto.Madori.DB
         /// CheckDrawing.
         /// </summary>
         public const double CoordLimit = 30000;
+        /// <summary>
+        /// Largest plan coordinate a computed joint may have; the same bound as CoordLimit.
+        /// </summary>
+        public const double MAX_LENGTH = CoordLimit;
         /// <summary>
         /// Default half-width of the virtual area, counted in half-ken units; SetVirtualArea(int)
         /// halves it on each side of the origin.
@@ -870,7 +873,7 @@ namespace Briveto.Madori.DB
         /// Returns 1/scale truncated (not rounded) to the given number of decimals. Example: scale
         /// 0.3 with round 2 gives 3.33.
         /// </summary>
-        public static double GetScale(int round = 0)
+        public static double GetScale(double round = 0)
         {
             double result = 1.0 / (double)scale;
             if (round > 0)
@@ -1007,13 +1010,13 @@ namespace Briveto.Madori.DB
             switch (index)
             {
                 case 0:
-                    return (int)ADefInfo.POSNUM1;
+                    return (int)VertexType.LeftBottom;
                 case 1:
-                    return (int)ADefInfo.POSNUM2;
+                    return (int)VertexType.LeftTop;
                 case 2:
-                    return (int)ADefInfo.POSNUM3;
+                    return (int)VertexType.RightTop;
                 case 3:
-                    return (int)ADefInfo.POSNUM4;
+                    return (int)VertexType.RightBottom;
                 default:
                     return -1;
             }
@@ -1024,9 +1027,9 @@ namespace Briveto.Madori.DB
             switch (index)
             {
                 case 0:
-                    return (int)BDefInfo.FORESTX1Y1;
+                    return (int)VertexType.Start;
                 case 1:
-                    return (int)BDefInfo.FORESTX2Y2;
+                    return (int)VertexType.End;
                 default:
                     return -1;
             }
@@ -1056,19 +1059,19 @@ namespace Briveto.Madori.DB
             }
             if (CompareValue(pos1.X, list[0].X, DIST) == 0 && CompareValue(pos2.X, list[0].X, DIST) != 0)
             {
-                return (int)DefInfo.FOREST1;
+                return (int)SideType.Left;
             }
             if (CompareValue(pos1.Y, list[1].Y, DIST) == 0 && CompareValue(pos2.Y, list[1].Y, DIST) != 0)
             {
-                return (int)DefInfo.FOREST2;
+                return (int)SideType.Top;
             }
             if (CompareValue(pos1.X, list[2].X, DIST) == 0 && CompareValue(pos2.X, list[2].X, DIST) != 0)
             {
-                return (int)DefInfo.FOREST3;
+                return (int)SideType.Right;
             }
             if (CompareValue(pos1.Y, list[3].Y, DIST) == 0 && CompareValue(pos2.Y, list[3].Y, DIST) != 0)
             {
-                return (int)DefInfo.FOREST4;
+                return (int)SideType.Bottom;
             }
             return -1;
         }
@@ -1078,13 +1081,13 @@ namespace Briveto.Madori.DB
             switch (index)
             {
                 case 0:
-                    return (int)DefInfo.FOREST1;
+                    return (int)SideType.Left;
                 case 1:
-                    return (int)DefInfo.FOREST2;
+                    return (int)SideType.Top;
                 case 2:
-                    return (int)DefInfo.FOREST3;
+                    return (int)SideType.Right;
                 case 3:
-                    return (int)DefInfo.FOREST4;
+                    return (int)SideType.Bottom;
                 default:
                     return -1;
             }
@@ -1109,9 +1112,9 @@ namespace Briveto.Madori.DB
                 {
                     switch (posNum)
                     {
-                        case (int)ADefInfo.POSNUM1:
-                        case (int)ADefInfo.POSNUM2:
-                        case (int)DefInfo.FOREST1:
+                        case (int)VertexType.LeftBottom:
+                        case (int)VertexType.LeftTop:
+                        case (int)SideType.Left:
 
                             move_x1 = x1 + vectX;
 
@@ -1129,9 +1132,9 @@ namespace Briveto.Madori.DB
                             calc_val = ((calc_val - x1) / (x2 - x1)) * (x2 - move_x1) + move_x1;
                             break;
 
-                        case (int)ADefInfo.POSNUM3:
-                        case (int)ADefInfo.POSNUM4:
-                        case (int)DefInfo.FOREST3:
+                        case (int)VertexType.RightTop:
+                        case (int)VertexType.RightBottom:
+                        case (int)SideType.Right:
                             org_x2 = x2 + vectX;
                             if (org_x2 < x1)
                             {
@@ -1174,10 +1177,10 @@ namespace Briveto.Madori.DB
                 {
                     switch (posNum)
                     {
-                        case (int)BDefInfo.FORESTX1Y1:
-                        case (int)ADefInfo.POSNUM1:
-                        case (int)ADefInfo.POSNUM4:
-                        case (int)DefInfo.FOREST4:
+                        case (int)VertexType.Start:
+                        case (int)VertexType.LeftBottom:
+                        case (int)VertexType.RightBottom:
+                        case (int)SideType.Bottom:
                             move_y1 = y1 + vectY;
                             if (move_y1 > y2)      //移動前と移動後の幅が逆転するか
                             {
@@ -1191,10 +1194,10 @@ namespace Briveto.Madori.DB
                             calc_val = ((calc_val - y1) / (y2 - y1)) * (y2 - move_y1) + move_y1;
                             break;
 
-                        case (int)BDefInfo.FORESTX2Y2:
-                        case (int)ADefInfo.POSNUM2:
-                        case (int)ADefInfo.POSNUM3:
-                        case (int)DefInfo.FOREST2:
+                        case (int)VertexType.End:
+                        case (int)VertexType.LeftTop:
+                        case (int)VertexType.RightTop:
+                        case (int)SideType.Top:
                             org_y2 = y2 + vectY;
                             if (org_y2 < y1)
                             {

@@ -14,6 +14,14 @@ namespace Briveto.Madori.DB
 	 ******************************************/
 	public class ElemDB : BaseDB
 	{
+		/// <summary>
+		/// 作業モード（BaseDB.DBType、DBFactory の種別）
+		/// </summary>
+		public enum WorkMode
+		{
+			AREA_EDIT = BaseDef.DB_DRAG,
+		}
+
 		public Struct.FileHeaderStr clsFileHeaderStr = new Struct.FileHeaderStr();				///<	ファイルヘッダー情報
 		public Struct.SymInfo clsSymInfo = new Struct.SymInfo();								///<	シンボル情報
 		public Struct.GroupStr clsGroup = new Struct.GroupStr();								///<	グループ情報
@@ -2229,11 +2237,8 @@ namespace Briveto.Madori.DB
 		{
 			using (var fileStream = new System.IO.FileStream(fileName, System.IO.FileMode.Create))
 			{
-				// The inner save's return value is ignored, so this overload always reports
-				// success.
-				SaveRomFile(fileStream);
+				return SaveRomFile(fileStream);
 			}
-			return true;
 		}
 
 		/**@ingroup Group21DB */
@@ -2301,6 +2306,7 @@ namespace Briveto.Madori.DB
 			catch
 			{
 				MessageBox.Show("SaveRomFile::書き込みエラー");
+				return (false);
 			}
 			finally
 			{
@@ -2365,6 +2371,7 @@ namespace Briveto.Madori.DB
 			catch
 			{
 				MessageBox.Show("DatFileLoad::読み込みエラー");
+				return (false);
 			}
 			finally
 			{
@@ -2435,6 +2442,7 @@ namespace Briveto.Madori.DB
 			catch
 			{
 				MessageBox.Show("SaveDatFile::書き込みエラー");
+				return (false);
 			}
 			finally
 			{

@@ -12,7 +12,15 @@ namespace Briveto.Madori.DB
 		Circle,
 		Arc,
 		Ellipse,
-		EllipseArc
+		EllipseArc,
+		/// <summary>
+		/// Names the commands use: a circular arc, a partial circle and a fan are Arc, an arc
+		/// line with its own radii is EllipseArc.
+		/// </summary>
+		CIRCULAR_ARC = Arc,
+		TYPE_PART = Arc,
+		ARC_FAN = Arc,
+		ARC_LINE = EllipseArc
 	}
 
 	/// <summary>
