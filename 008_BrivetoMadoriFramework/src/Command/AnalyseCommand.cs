@@ -92,7 +92,7 @@ namespace Briveto.Madori.Framework.Command
                             mainPage.CurrentCommand = new BaseCommandDatAddFixStringEntrance(mainPage, commandParameterString[4], datFilePath, int.Parse(commandParameterString[8]), bool.Parse(commandParameterString[9]), bool.Parse(commandParameterString[10]), commandParameterString[11], commandParameterString[12], commandParameterString[13], bool.Parse(commandParameterString[14]), bool.Parse(commandParameterString[15]), MakeAddString(commandParameterString[16]), MakeAddStringLanguage(int.Parse(commandParameterString[18]), datFilePath), int.Parse(commandParameterString[17]), int.Parse(commandParameterString[21]));
                             break;
                         case "DatDirectionSign":
-                            List<BaseElement> dirList = mainPage.MainDB.GetElemToDataKind((int)DataKindType.Direction, false, false, false);
+                            List<BaseElement> dirList = mainPage.MainDB.GetElemToDataKind(BaseDef.EL_HOUI, false, false, false);
                             // Only one direction sign is allowed. In this dialog the Cancel result
                             // comes from the button labelled ＯＫ, so Cancel means delete and
                             // re-enter, and any other result returns without starting a command.

@@ -24,7 +24,7 @@ namespace Briveto.Madori.Framework.Command
       : base(page, "BackCommandBackgroundImageLoad")
     {
       // すでに画像が表示されている？
-      if (mainPage.MainDB.GetElemToDataKind((int)DataKind.BaseBackgroundImage, false, false, false).Count > 0)
+      if (mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false).Count > 0)
       {
         CalsarixMessageDialog msgdlg = new CalsarixMessageDialog("下絵が既に反映されています。\n先に下絵を解除してください。", MessageBoxButton.OK, MessageBoxImage.Exclamation, "ＯＫ");
         msgdlg.Owner = mainPage;
@@ -157,7 +157,7 @@ namespace Briveto.Madori.Framework.Command
                                      "表示レベル", "下絵", -99);
       // This DataKind is what the load, resize, move and release commands search for. While one
       // such element exists, another load is refused.
-      elem.DataKind = (int)DataKind.BaseBackgroundImage;
+      elem.DataKind = BaseDef.FIG_BACKIMAGE;
       mainPageDB.AddDB(elem);//			データベース格納
 
       page.FuncFit(false, false, true);
@@ -295,7 +295,7 @@ namespace Briveto.Madori.Framework.Command
       elem.LineType = PaletteManager.LinePalette_LineType;
       elem.LineColor = PaletteManager.MainPalette_DefColor_Line;
       elem.LineWidth = PaletteManager.MainPalette_LineBold;
-      elem.DataKind = (int)DataKind.BaseLine;
+      elem.DataKind = BaseDef.EL_LINE;
       // The display level is fixed at -1 and is not read from the profile.
       elem.DispLevel = -1;         //何も表示レベルを設定していないので。。。
 
@@ -364,7 +364,7 @@ namespace Briveto.Madori.Framework.Command
 
       // With no background image, the constructor returns after the message and no point
       // collection starts.
-      if (mainPage.MainDB.GetElemToDataKind((int)DataKind.BaseBackgroundImage, false, false, false).Count == 0)
+      if (mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false).Count == 0)
       {
         CalsarixMessageDialog msgdlg = new CalsarixMessageDialog("下絵が読込まれていません。", MessageBoxButton.OK, MessageBoxImage.Exclamation, "ＯＫ");
         msgdlg.Owner = mainPage;
@@ -458,8 +458,8 @@ namespace Briveto.Madori.Framework.Command
       lineHol.X2 += crossLength;
       lineHol.Y2 -= crossLength;
 
-      lineVer.LineType = LineType.BaseLine_HaikeiSen;
-      lineHol.LineType = LineType.BaseLine_HaikeiSen;
+      lineVer.LineType = LineTypeNo.Solid;
+      lineHol.LineType = LineTypeNo.Solid;
       lineVer.LineColor = 255;
       lineHol.LineColor = 255;
 
@@ -590,7 +590,7 @@ namespace Briveto.Madori.Framework.Command
 
 
           // 下絵を指定したサイズに変更
-          BaseBackgroundImage tempelem = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind((int)DataKind.BaseBackgroundImage, false, false, false)[0];
+          BaseBackgroundImage tempelem = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false)[0];
 
           switch (_ButtonName)
           {
@@ -816,7 +816,7 @@ namespace Briveto.Madori.Framework.Command
       : base(page, "BaseCommandBackImageMove")
     {
       // 下絵を読込んでいない？
-      if (mainPage.MainDB.GetElemToDataKind((int)DataKind.BaseBackgroundImage, false, false, false).Count == 0)
+      if (mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false).Count == 0)
       {
         CalsarixMessageDialog msgdlg = new CalsarixMessageDialog("下絵が読込まれていません。", MessageBoxButton.OK, MessageBoxImage.Exclamation, "ＯＫ");
         msgdlg.Owner = mainPage;
@@ -908,7 +908,7 @@ namespace Briveto.Madori.Framework.Command
             }
            
 
-            BaseBackgroundImage tempelem = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind((int)DataKind.BaseBackgroundImage, false, false, false)[0];
+            BaseBackgroundImage tempelem = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false)[0];
             // The snapshot is taken before the image moves, so undo puts it back.
             mainPage.AddUndoStack(mainPageDB, false);
 
@@ -986,7 +986,7 @@ namespace Briveto.Madori.Framework.Command
         tempLine1.X2 = tempLine1.X2 - crossLength;
         tempLine1.Y2 = tempLine1.Y2 - crossLength;
 
-        tempLine1.LineType = LineType.BaseLine_HaikeiSen;
+        tempLine1.LineType = LineTypeNo.Solid;
         tempLine1.LineColor = 255;
 
         BaseLine tempLine2 =
@@ -998,7 +998,7 @@ namespace Briveto.Madori.Framework.Command
         tempLine2.Y1 = tempLine2.Y1 + crossLength;
         tempLine2.X2 = tempLine2.X2 + crossLength;
         tempLine2.Y2 = tempLine2.Y2 - crossLength;
-        tempLine2.LineType = LineType.BaseLine_HaikeiSen;
+        tempLine2.LineType = LineTypeNo.Solid;
         tempLine2.LineColor = 255;
 
 
@@ -1030,7 +1030,7 @@ namespace Briveto.Madori.Framework.Command
       : base(page, "BackCommandBaskgroundImageRelease")
     {
       // Only the first background image found is deleted.
-      List<BaseElement> elemList = mainPage.MainDB.GetElemToDataKind((int)DataKind.BaseBackgroundImage, false, false, false);
+      List<BaseElement> elemList = mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false);
 
       if (elemList.Count == 0)
       {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
-using Briveto.Madori.Framework.Command.Toolbar;
 
 namespace Briveto.Madori.Framework.Command
 {

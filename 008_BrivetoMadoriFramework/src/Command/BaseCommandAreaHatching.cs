@@ -34,13 +34,13 @@ namespace Briveto.Madori.Framework.Command
         /// Area hatching command. Clicks trace a closed polygon, then two more clicks set the
         /// pattern's start and end. CommandCounter runs 0 to 4 as listed above.
         /// </summary>
-        public BaseCommandAreaHatching(Briveto.Madori.Framework.Command.MainPage page)
+        public BaseCommandAreaHatching(Briveto.Madori.Framework.MainPage page)
             : base(page, "BaseCommandAreaHatching")
         {
             CommandMode = Madori.Common.CommandType.E_AREA_HATHING;
 
             // パターンを選択してください
-            if (PaletteManager.RoomPalette_HatchPattern == (int)MadoriCommon.HatchPattern.NONE)
+            if (PaletteManager.RoomPalette_HatchPattern == (int)Madori.Define.FRORINGKIND.FRORINGKIND_NONE)
             {
                 // With no hatch pattern selected, the command warns and ends at once, so no mouse
                 // handler runs with a NONE pattern.
@@ -294,12 +294,12 @@ namespace Briveto.Madori.Framework.Command
             ha.LineType = 0;
             // This colour is later overwritten by the FLORING LineColor value below.
             ha.LineColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("カラー属性", "線デフォルト色");
-            ha.DataKind = (int)MadoriCommon.DSP.P_HATCHING;
+            ha.DataKind = BaseDef.FIG_HATCH;
 
-            int floor_level = (int)MadoriCommon.DispLevel.FLOOR;
+            int floor_level = (int)DispLevelType.Floor;
             ha.DispLevel = floor_level;
 
-            ha.Mode = (int)Madori.Common.DispMode.HATCH;
+            ha.Mode = (int)Madori.Define.HATCHINGMODEKINDS.MODE_HATCH;
             // The pattern number is shifted left 2 and masked with 28 (binary 11100), so it
             // occupies bits 2 to 4. Only values 0 to 7 fit. For example, pattern 3 gives 12.
             ha.Mode |= 28 & Common.PaletteManager.RoomPalette_HatchPattern << 2;

@@ -24,7 +24,7 @@ namespace Briveto.Madori.Framework.Command
         public BaseCommandBackGroundImageResize2(MainPage page)
             : base(page, "BaseCommandBackGroundImageResize2")
         {
-            if (mainPage.MainDB.GetElemToDataKind((int)MadoriData.DataKind.AutoCAD, false, false, false).Count == 0)
+            if (mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false).Count == 0)
             {
                 new Dialog.CalsarixMessageDialog("下絵が読込まれていません。", MessageBoxButton.OK, MessageBoxImage.Exclamation, "ＯＫ") { Owner = mainPage }.ShowDialog();
                 PaletteManager.BackImagePalette.CmdNo = 0;
@@ -156,7 +156,7 @@ namespace Briveto.Madori.Framework.Command
                 }
 
                 //下絵を選択
-                BaseBackgroundImage backImage = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind((int)MadoriData.DataKind.AutoCAD, false, false, false)[0];
+                BaseBackgroundImage backImage = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false)[0];
 
                 double width = backImage.Width * magX;
                 double height = backImage.Height * magY;
@@ -208,7 +208,7 @@ namespace Briveto.Madori.Framework.Command
 
               
                 // 下絵を選択
-                BaseBackgroundImage backImage = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind((int)MadoriData.DataKind.AutoCAD, false, false, false)[0];
+                BaseBackgroundImage backImage = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false)[0];
 
                 // ヘルプをアップデートする前にコマンドを移動してないと  正確な値を取得できない為
                 mainPage.AddUndoStack(mainPageDB, false);
@@ -291,14 +291,14 @@ namespace Briveto.Madori.Framework.Command
             LineL1.X2 -= crossLength;
             LineL1.Y2 -= crossLength;
 
-            LineL1.LineType = (int)LineType.LINE;
+            LineL1.LineType = LineTypeNo.Solid;
             LineL1.LineColor = 255;
             
             LineL2.X1 -= crossLength;
             LineL2.Y1 += crossLength;
             LineL2.X2 += crossLength;
             LineL2.Y2 -= crossLength;
-            LineL2.LineType = (int)LineType.LINE;
+            LineL2.LineType = LineTypeNo.Solid;
             LineL2.LineColor = 255;
             
             

@@ -9,10 +9,7 @@ using System.Drawing.Printing;
 
 using Briveto;
 using Briveto.Lib;
-using Briveto.Lib.Graphic2d;
-using Briveto.Lib.DocumentFormat;
 
-using Briveto.Madori.HighLevel;
 using Briveto.Madori.Common;
 
 
@@ -356,12 +353,12 @@ namespace Briveto.Madori.Framework.Command
             if (lang == 1)
             {
                 //英語
-                stringDirect = (uint)IsString.IS_YOKO;
+                stringDirect = CommonDef.StringYoko;
             }
 
             GetStringArea(stringData, stringDirect, out stringWidth, out stringHeight);
 
-            if (stringDirect == (uint)IsString.IS_YOKO)
+            if (stringDirect == CommonDef.StringYoko)
             {
                 // Horizontal text is anchored at its bottom-left, so the rectangle extends upward
                 // from the point; vertical text extends downward.
@@ -396,7 +393,7 @@ namespace Briveto.Madori.Framework.Command
                 {
                     //倍ダブ
                     //文字が枠から出ないように
-                    if (stringDirect == (uint)IsString.IS_YOKO)
+                    if (stringDirect == CommonDef.StringYoko)
                     {
                         //横書き
                         tmpRect.D1 = new DispPoint(tmpPos.X, tmpPos.Y - stringHeight);
@@ -566,7 +563,7 @@ namespace Briveto.Madori.Framework.Command
             area.LineColor = iColor;
             area.LineType = 0;
             area.LineWidth = 1;
-            area.DataKind = (uint)IsKind.IsAREA;
+            area.DataKind = BaseDef.EL_ROOM;
             area.DispLevel = DISPLEVEL;
             mainPageDB.AddElement(area);
 
@@ -577,7 +574,7 @@ namespace Briveto.Madori.Framework.Command
             int kind = 1;  //FIXED
             // The line width adds 65536 to the wall thickness for the FIXED tab (kind 1).
             lines.LineWidth = 65536 + DialogManager.GetWallThickVal(kind);    //BASE線　FIXEDタブがある限りこの値を使うことにする
-            lines.DataKind = (uint)IsKind.IsLOI;
+            lines.DataKind = BaseDef.EL_VERANDA;
             lines.DispLevel = 0;
             mainPageDB.AddElement(lines);
             //文字
@@ -593,7 +590,7 @@ namespace Briveto.Madori.Framework.Command
             //枠線
             bg.primList.Add(lines);
 
-            bg.DataKind = (uint)IsKind.IsGROUP;
+            bg.DataKind = BaseDef.GRP_VERANDA;
             bg.GroupName = @"ベランダ・テラス:ベランダ21(フリー)";
             mainPageDB.AddDB(bg);
 

@@ -8,7 +8,6 @@ using Briveto.Madori.DB;
 
 namespace Briveto.Madori.Framework.Command
 {
-    using Briveto.Madori.Framework.Command.Toolbar;
     using Briveto.Lib.XmlProfile;
 
     /// <summary>

@@ -1,7 +1,5 @@
 using Briveto.Lib.XmlProfile;
 using Briveto.Madori.DB;
-using Briveto.Madori.Framework.Page;
-using Briveto.Madori.Framework.Palette;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -115,7 +113,7 @@ namespace Briveto.Madori.Framework.Command
                 // getTargetLine returns only LINE elements or null, so the area and complex-wall
                 // branches depend on what it yields. Complex walls get no mark and no message, yet
                 // an undo entry has already been pushed.
-                if (targetElem.ElemID == (int)ElementID.LINE)
+                if (targetElem.ElemID == BaseDef.FIG_LINE)
                 {
                     this.LineWallHatching((BaseLine)targetElem, dp);
                 }
@@ -175,7 +173,7 @@ namespace Briveto.Madori.Framework.Command
             {
                 if (width == elem.WallWidth)
                 {
-                    if (elem.ElemID == (int)ElementID.LINE)
+                    if (elem.ElemID == BaseDef.FIG_LINE)
                     {
                         // A copy is returned so the later width and mode changes do not touch the
                         // exploded element.
@@ -330,9 +328,9 @@ namespace Briveto.Madori.Framework.Command
             line3.Y2 = dp.Y + widthLen;
             mainPageDB.AddElement(line3);
 
-            line1.DataKind = (int)DataKindType.MARK_INSERT;
-            line2.DataKind = (int)DataKindType.MARK_INSERT;
-            line3.DataKind = (int)DataKindType.MARK_INSERT;
+            line1.DataKind = BaseDef.EL_CONCRETE_MARK;
+            line2.DataKind = BaseDef.EL_CONCRETE_MARK;
+            line3.DataKind = BaseDef.EL_CONCRETE_MARK;
             baseGroup.GroupName = "マーク:コンクリートマーク";
             baseGroup.primList.Add(line1);
             baseGroup.primList.Add(line2);
@@ -522,9 +520,9 @@ namespace Briveto.Madori.Framework.Command
             line3.Y2 = dp.Y + widthLen;
             mainPageDB.AddElement(line3);
 
-            line1.DataKind = (int)DataKindType.MARK_INSERT;
-            line2.DataKind = (int)DataKindType.MARK_INSERT;
-            line3.DataKind = (int)DataKindType.MARK_INSERT;
+            line1.DataKind = BaseDef.EL_CONCRETE_MARK;
+            line2.DataKind = BaseDef.EL_CONCRETE_MARK;
+            line3.DataKind = BaseDef.EL_CONCRETE_MARK;
             baseGroup.GroupName = "マーク:コンクリートマーク";
             baseGroup.primList.Add(line1);
             baseGroup.primList.Add(line2);

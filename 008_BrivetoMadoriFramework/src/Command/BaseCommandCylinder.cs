@@ -27,7 +27,7 @@ namespace Briveto.Madori.Framework.Command
         /// Circular pillar command. The first click sets the centre and the second a point on the
         /// rim. The distance between them is the radius.
         /// </summary>
-        public BaseCommandCylinder(Framework.Command.MainPage page, int mode)
+        public BaseCommandCylinder(Framework.MainPage page, int mode)
             : base(page, "BaseCommandCylinder")
         {
             CommandMode = Madori.Common.CommandType.CYLINDER;
@@ -116,8 +116,8 @@ namespace Briveto.Madori.Framework.Command
                 var cylinder = new BaseEllipse(MouseDownPos.X, MouseDownPos.Y, radius);
 
                 cylinder.FillColor = 0;
-                cylinder.LineType = (int)LineType.REAL;
-                cylinder.DataKind = (int)MadoriCommon.DSP.P_SQUE;
+                cylinder.LineType = LineTypeNo.Solid;
+                cylinder.DataKind = BaseDef.EL_POLE;
 
                 cylinder.LineColor = 0;
                 cylinder.LineWidth = 1;
@@ -134,7 +134,7 @@ namespace Briveto.Madori.Framework.Command
                 // The kind and level set above are defaults. The wall mode replaces them here.
                 if (wallMode == (int)WallMode.CEILING)
                 {
-                    cylinder.DataKind = (int)MadoriCommon.DSP.P_PILLARCIRCLE;
+                    cylinder.DataKind = BaseDef.EL_PARTITION_CIRCLE_POLE;
 
                     // レベルを設定
                     int ceiling_level = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "間仕切り壁");
@@ -142,7 +142,7 @@ namespace Briveto.Madori.Framework.Command
                 }
                 else
                 {
-                    cylinder.DataKind = (int)MadoriCommon.DSP.P_PILLARECIRCLE;
+                    cylinder.DataKind = BaseDef.EL_STRUCTURAL_CIRCLE_POLE;
 
                     // レベルを設定
                     int stru_level = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "構造壁");
@@ -153,7 +153,7 @@ namespace Briveto.Madori.Framework.Command
                 // wall, whatever the wall mode.
                 if ((int)XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "WallModeOff") == 1)
                 {
-                    cylinder.DataKind = (int)MadoriCommon.DSP.P_WALL;
+                    cylinder.DataKind = BaseDef.EL_WALL;
 
                     // レベルを設定
                     int wall_level = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "壁");

@@ -1,12 +1,9 @@
 using System;
 using System.Windows;
 
-using LibGeo2D;
-
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
 using Briveto.Madori.Define;
-using Briveto.Madori.Framework.View;
 
 namespace Briveto.Madori.Framework.Command
 {
@@ -23,7 +20,7 @@ namespace Briveto.Madori.Framework.Command
                                         , bool lineColor = false, bool lineBold = true, String fix = ""
                                         , int stringAspect = (int)STRINGASPECT.STRINGASPECT_AUTO)
             : base(page, cmdName, datPath, datAspect, wall, repeat, fontName, colorName, colorKey, lineColor, lineBold,
-                  "", (int)VERTICALKIND.VERTICALKIND_HORIZONTAL, 1, -1)
+                  "", CommonDef.StringYoko, 1, -1)
     {
       // The base gets an empty string; the fixed text and its direction are held here and used in
       // AddFixStringElement.
@@ -72,21 +69,21 @@ namespace Briveto.Madori.Framework.Command
           double l2 = GetLength(new Point(pos1.X, pos1.Y), new Point(pos1.X, pos3.Y));
           if (l1 < l2)
           {
-            stringKind = (int)VERTICALKIND.VERTICALKIND_VERTICAL;
+            stringKind = CommonDef.StringTate;
           }
           break;
         case (int)STRINGASPECT.STRINGASPECT_YOKO:
-          stringKind = (int)VERTICALKIND.VERTICALKIND_HORIZONTAL;
+          stringKind = CommonDef.StringYoko;
           break;
         case (int)STRINGASPECT.STRINGASPECT_TATE:
-          stringKind = (int)VERTICALKIND.VERTICALKIND_VERTICAL;
+          stringKind = CommonDef.StringTate;
           break;
       }
       double width = 0; //文字列全体の大きさ取得に使用する横幅
       double height = 0;//文字列全体の大きさ取得に使用する縦幅
       GetStringArea(FixString , stringKind , ref width , ref height);
       Point stringPos = new Point();
-      if (stringKind == (int)VERTICALKIND.VERTICALKIND_HORIZONTAL) //横書き
+      if (stringKind == CommonDef.StringYoko) //横書き
       {
         // The text is centred on the box midpoint: X is moved back by half the width, Y forward by
         // half the height; e.g. box (0,0)-(100,40) with text 60 by 10 gives (20,25).

@@ -1,5 +1,4 @@
 using System;
-using LibGeo2D;
 
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
@@ -62,7 +61,7 @@ namespace Briveto.Madori.Framework.Command
                                        , bool lineColor = false, bool lineBold = true, String fix = ""
                                        , int stringAspect = (int)STRINGASPECT.STRINGASPECT_AUTO)
             : base(page, cmdName, datPath, datAspect, wall, repeat, fontName, colorName, colorKey, lineColor, lineBold,
-                  "", (int)VERTICALKIND.VERTICALKIND_HORIZONTAL, 1, -1)
+                  "", CommonDef.StringYoko, 1, -1)
     {
       FixString = fix; //固定文字列情報の保存
       stringAspectMode = stringAspect;//文字要素の追加方向の指示情報保存
@@ -133,7 +132,7 @@ namespace Briveto.Madori.Framework.Command
 
       firring.LineColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("カラー属性", "線デフォルト色", 0);
 
-      firring.DataKind = (int)DATAKINDS.DATAKIND_HATCHING;
+      firring.DataKind = BaseDef.FIG_HATCH;
 
       //コンフィグの情報から表示情報を取得して装飾要素表示レベルを取得して
       //子の要素情報に対して、表示情報を設定する。

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
-using Briveto.Madori.DB.Coord;
+using static Briveto.Madori.DB.Coord;
 using Briveto.Madori.DB.Struct;
 
 namespace Briveto.Madori.Framework.Command

@@ -1,7 +1,6 @@
 using Briveto.Madori.DB;
 using Briveto.Madori.DB.Struct;
 using System.Windows;
-using Briveto.Madori.Framework.Undo;
 using Briveto.Madori.Common;
 
 namespace Briveto.Madori.Framework.Command {
@@ -361,7 +360,7 @@ namespace Briveto.Madori.Framework.Command {
             // Only the final build (ditail true) groups the outline, glass and two frame pieces
             // into one Oriel group. The preview adds just the outline.
             BaseGroup group = new BaseGroup();
-            group.DataKind = (int)Const.DataKind.Oriel;
+            group.DataKind = BaseDef.GRP_CORNER_BOWWINDOW;
             group.GroupName = "出窓:" + "コーナー出窓";
             switch (aspectLshape) {  // 建具右勝ち
               case -1:
@@ -495,7 +494,7 @@ namespace Briveto.Madori.Framework.Command {
       // This value is overwritten on the next line, so the line width always ends up as 1.
       elem.LineWidth = PaletteManager.MainPalette_LineBold;
       elem.LineWidth = 1;
-      elem.DataKind = (int)Const.DataKind.Oriel;
+      elem.DataKind = BaseDef.EL_CORNER_BOWWINDOW;
       // Each part gets its display level from the settings. The frame pieces then raise theirs by
       // one, so this assignment must come before those increments.
       elem.DispLevel = orielDispLevel;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 
 using Briveto.Madori.DB;
-using Briveto.Madori.DB.MadoriDB12;
 using Briveto.Madori.Framework.Dialog;
 using Briveto.Madori.Common;
 
@@ -91,7 +90,7 @@ namespace Briveto.Madori.Framework.Command
             UnitPoint unitPoint = new UnitPoint(snapPoint.X, snapPoint.Y);
             Point dispPoing = new Point(unitPoint.X, unitPoint.Y);
 
-            List<BaseElement> retList = mainPageDB.GetElemToElemID((int)BaseElementType.Line, false, false, false);
+            List<BaseElement> retList = mainPageDB.GetElemToElemID(BaseDef.FIG_LINE, false, false, false);
             bool IsGetItem = false;
             foreach (BaseElement el in retList)
             {
@@ -299,9 +298,9 @@ namespace Briveto.Madori.Framework.Command
             cutArea.LineType = (int)PaletteManager.LinePalette_LineType;
             cutArea.LineColor = PaletteManager.MainPalette_DefColor_Line;
             cutArea.LineWidth = PaletteManager.MainPalette_LineBold;
-            cutArea.DataKind = (int)BaseElementType.Area;
+            cutArea.DataKind = BaseDef.EL_AREA;
             cutArea.DispLevel = 0;
-            cutArea.FillFlag = (int)FillType.Div;//塗りつぶしから固定
+            cutArea.FillFlag = (int)BaseArea.AREAFILL.FILL;//塗りつぶしから固定
 
             // 塗り色のセット
             int[] conv_ColArray;

@@ -132,7 +132,7 @@ namespace Briveto.Madori.Framework.Command
                         BaseElement elem = null;
                         // Only the first selected BaseString is edited. If no string is selected,
                         // no new command is created and the current one stays.
-                        for (int check = 0; check < page.MainDB.SelectElem.Count; check++) { if (page.MainDB.SelectElem[check].ElemID == (int)ElemID.BaseString) { elem = page.MainDB.SelectElem[check]; break; } }
+                        for (int check = 0; check < page.MainDB.SelectElem.Count; check++) { if (page.MainDB.SelectElem[check].ElemID == BaseDef.FIG_STRING) { elem = page.MainDB.SelectElem[check]; break; } }
                         if (elem != null) { created = new BaseCommandEditString(page, elem); }
                         break;
                     case "BaseCommandDoor3":

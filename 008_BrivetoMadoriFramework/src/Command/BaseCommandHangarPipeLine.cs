@@ -64,7 +64,7 @@ namespace Briveto.Madori.Framework.Command
         //直線を登録します。
         tmpLine = new BaseLine(new SnapPoint(MouseDownPos.X, MouseDownPos.Y), new SnapPoint(pos.X, pos.Y));
         tmpLine.LineWidth = (PaletteManager.MainPalette_LineBold * 256 * 256) + 5;
-        tmpLine.DataKind = (int)DATAKINDS.DATAKIND_HANGERPIPELINE;
+        tmpLine.DataKind = BaseDef.EL_HANGAR_PIPE;
         mainPageDB.AddElement(tmpLine);
       }
       else
@@ -95,13 +95,13 @@ namespace Briveto.Madori.Framework.Command
       line.LineType = _LineType;
       line.LineColor = 0; //デフォ色！
       line.LineWidth = 65541;
-      line.DataKind = (int)DATAKINDS.DATAKIND_HANGERPIPELINE;
+      line.DataKind = BaseDef.EL_HANGAR_PIPE;
       line.DispLevel = -1;
       mainPageDB.AddElement(line);
 
       BaseGroup pipeLine = new BaseGroup();
       pipeLine.primList.Add(line);
-      pipeLine.DataKind = (int) DATAKINDS.DATAKIND_ROOMPARTDATA;
+      pipeLine.DataKind = BaseDef.GRP_PARTS;
       // A value of 2 selects the group name ending in 1, any other value the one ending in 3.
       if (_LineType == 2)
       {

@@ -105,7 +105,7 @@ namespace Briveto.Madori.Framework.Command
         //線を作成
         tmpLine = new BaseLine(new SnapPoint(MouseDownPos.X, MouseDownPos.Y), new SnapPoint(newSPos.X, newSPos.Y));
         tmpLine.LineWidth = (PaletteManager.MainPalette_LineBold * 256 * 256) + 5;
-        tmpLine.DataKind = (int)DATAKINDS.DATAKIND_HANGERPIPELINE;
+        tmpLine.DataKind = BaseDef.EL_HANGAR_PIPE;
         mainPageDB.AddElement(tmpLine);
       }
       else
@@ -123,7 +123,7 @@ namespace Briveto.Madori.Framework.Command
         //1つめの線を作成
         BaseLine firstLine = new BaseLine(new SnapPoint(MouseDownPos.X, MouseDownPos.Y), new SnapPoint(newSPos.X, newSPos.Y));
         firstLine.LineWidth = (PaletteManager.MainPalette_LineBold * 256 * 256) + 5;
-        firstLine.DataKind = (int)DATAKINDS.DATAKIND_HANGERPIPELINE;
+        firstLine.DataKind = BaseDef.EL_HANGAR_PIPE;
         mainPageDB.AddElement(firstLine);
         tmpLineList.Add(firstLine);
 
@@ -139,7 +139,7 @@ namespace Briveto.Madori.Framework.Command
         //次の線
         tmpLine = new BaseLine(new SnapPoint(MouseDownPos.X, MouseDownPos.Y), new SnapPoint(newSPos.X, newSPos.Y));
         tmpLine.LineWidth = (PaletteManager.MainPalette_LineBold * 256 * 256) + 5;
-        tmpLine.DataKind = (int)DATAKINDS.DATAKIND_HANGERPIPELINE;
+        tmpLine.DataKind = BaseDef.EL_HANGAR_PIPE;
         mainPageDB.AddElement(tmpLine);
 
         // The counter stays at 2 from the second vertex on, since status messages exist only for 0
@@ -179,13 +179,13 @@ namespace Briveto.Madori.Framework.Command
       line.LineType = _LineType;
       line.LineColor = 0; //デフォ色！
       line.LineWidth = 65541;
-      line.DataKind = (int)DATAKINDS.DATAKIND_HANGERPIPELINE;
+      line.DataKind = BaseDef.EL_HANGAR_PIPE;
       line.DispLevel = -1;
       mainPageDB.AddElement(line);
 
       BaseGroup pipeLine = new BaseGroup();
       pipeLine.primList.Add(line);
-      pipeLine.DataKind = (int)DATAKINDS.DATAKIND_ROOMPARTDATA;
+      pipeLine.DataKind = BaseDef.GRP_PARTS;
 
       if (_LineType == 2)
       {

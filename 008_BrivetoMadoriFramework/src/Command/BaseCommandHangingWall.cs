@@ -154,7 +154,7 @@ namespace Briveto.Madori.Framework.Command
             BaseLine line = new BaseLine(new SnapPoint(MouseDownPos.X, MouseDownPos.Y),
                                                new SnapPoint(pos.X, pos.Y));
             
-            line.LineType = (int)LineType.DOTTED;
+            line.LineType = LineTypeNo.Dot;
             line.LineColor = 0;
 
             // 間仕切の厚みを取得
@@ -176,7 +176,7 @@ namespace Briveto.Madori.Framework.Command
                 line.LineWidth = beamList[nearBeamNo].LineWidth;
             }
 
-            line.DataKind = (int)MadoriCommon.DSP.P_HANGINGWALL;
+            line.DataKind = BaseDef.EL_DWALL;
 
             // レベルを設定
             int wall_level = -1;

@@ -164,7 +164,7 @@ namespace Briveto.Madori.Framework.Command
             bl.LineType = PaletteManager.LinePalette_LineType;
             bl.LineColor = PaletteManager.MainPalette_DefColor_Line;
             bl.LineWidth = PaletteManager.MainPalette_LineBold;
-            bl.DataKind = (int)MadoriData.DataKind.Line;
+            bl.DataKind = BaseDef.EL_LINE;
             bl.arrowMode = _arrowMode; //通常の矢印・両矢印 JOB0011_053 0611300 【課題】矢印・両矢印 横で線が出来る不具合
 
             // 矢印の種類

@@ -1,6 +1,5 @@
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
-using MyCommon_Win32.Geo2D;
 using System.Windows;
 
 namespace Briveto.Madori.Framework.Command
@@ -165,28 +164,28 @@ namespace Briveto.Madori.Framework.Command
             area.PosList.Add(new BasePoint(ep1.X, ep4.Y));
 
             area.PosNum = area.PosList.Count;
-            area.LineType = BaseDefine.LINETYPE_REAL;
+            area.LineType = LineTypeNo.Solid;
             area.LineColor = 0;
             area.LineWidth = PaletteManager.MainPalette_LineBold;
-            area.DataKind = BaseDefine.DATAKIND_UPPER_LOFT_AREA;
+            area.DataKind = BaseDef.EL_LOFT;
             area.DispLevel = BaseDefine.DISPLEVEL_NORMAL;
             mainPageDB.AddElement(area);
 
             //対角線1を登録
             BaseLine kaku1 = new BaseLine(ep1, ep4);
-            kaku1.LineType = BaseDefine.LINETYPE_DASH;
+            kaku1.LineType = LineTypeNo.Dash;
             kaku1.LineColor = 0;
             kaku1.LineWidth = PaletteManager.MainPalette_LineBold;
-            kaku1.DataKind = BaseDefine.DATAKIND_UPPER_LOFT_AREA;
+            kaku1.DataKind = BaseDef.EL_LOFT;
             kaku1.DispLevel = BaseDefine.DISPLEVEL_NORMAL;
             mainPageDB.AddElement(kaku1);
 
             //対角線2を登録
             BaseLine kaku2 = new BaseLine(ep3, ep2);
-            kaku2.LineType = BaseDefine.LINETYPE_DASH;
+            kaku2.LineType = LineTypeNo.Dash;
             kaku2.LineColor = 0;
             kaku2.LineWidth = PaletteManager.MainPalette_LineBold;
-            kaku2.DataKind = BaseDefine.DATAKIND_UPPER_LOFT_AREA;
+            kaku2.DataKind = BaseDef.EL_LOFT;
             kaku2.DispLevel = BaseDefine.DISPLEVEL_NORMAL;
             mainPageDB.AddElement(kaku2);
 
@@ -195,7 +194,7 @@ namespace Briveto.Madori.Framework.Command
             group.primList.Add(area);
             group.primList.Add(kaku1);
             group.primList.Add(kaku2);
-            group.DataKind = BaseDefine.DATAKIND_UPPER_LOFT_AREA;
+            group.DataKind = BaseDef.GRP_LOFT;
             group.GroupName = "";
 
             //undo

@@ -1,6 +1,5 @@
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
-using MyCommon_Win32.Geo2D;
 using System;
 using System.Windows;
 
@@ -87,10 +86,10 @@ namespace Briveto.Madori.Framework.Command
                 area.PosList.Add(new BasePoint(tmpLineList[i].X2, tmpLineList[i].Y2));
             }
             area.PosNum = area.PosList.Count;
-            area.LineType = BaseDefine.LINETYPE_REAL;
+            area.LineType = LineTypeNo.Solid;
             area.LineColor = 0;
             area.LineWidth = lineWidth;
-            area.DataKind = BaseDefine.DATAKIND_UPPER_LOFT_AREA;
+            area.DataKind = BaseDef.EL_LOFT;
             area.DispLevel = BaseDefine.DISPLEVEL_NORMAL;
             mainPageDB.AddElement(area);
 
@@ -152,10 +151,10 @@ namespace Briveto.Madori.Framework.Command
                     UnitPoint up1 = new UnitPoint(b_XS[j * 4], b_XS[j * 4 + 1]);
                     UnitPoint up2 = new UnitPoint(b_XS[j * 4 + 2], b_XS[j * 4 + 3]);
                     line1 = new BaseLine(up1.X, up1.Y, up2.X, up2.Y);
-                    line1.LineType = BaseDefine.LINETYPE_DASH;
+                    line1.LineType = LineTypeNo.Dash;
                     line1.LineColor = 0;
                     line1.LineWidth = lineWidth;
-                    line1.DataKind = BaseDefine.DATAKIND_UPPER_LOFT_AREA;
+                    line1.DataKind = BaseDef.EL_LOFT;
                     line1.DispLevel = BaseDefine.DISPLEVEL_NORMAL;
                     mainPageDB.AddElement(line1);
 
@@ -189,10 +188,10 @@ namespace Briveto.Madori.Framework.Command
                     UnitPoint up1 = new UnitPoint(b_XS[j * 4], b_XS[j * 4 + 1]);
                     UnitPoint up2 = new UnitPoint(b_XS[j * 4 + 2], b_XS[j * 4 + 3]);
                     line2 = new BaseLine(up1.X, up1.Y, up2.X, up2.Y);
-                    line2.LineType = BaseDefine.LINETYPE_DASH;
+                    line2.LineType = LineTypeNo.Dash;
                     line2.LineColor = 0;
                     line2.LineWidth = lineWidth;
-                    line2.DataKind = BaseDefine.DATAKIND_UPPER_LOFT_AREA;
+                    line2.DataKind = BaseDef.EL_LOFT;
                     line2.DispLevel = BaseDefine.DISPLEVEL_NORMAL;
                     mainPageDB.AddElement(line2);
 
@@ -206,7 +205,7 @@ namespace Briveto.Madori.Framework.Command
             }
             #endregion
 
-            group.DataKind = BaseDefine.DATAKIND_UPPER_LOFT_AREA;
+            group.DataKind = BaseDef.GRP_LOFT;
             group.GroupName = "室内:ロフト2(多角形)";
 
             //メイングループにセット

@@ -62,7 +62,7 @@ namespace Briveto.Madori.Framework.Command
             tmp.LineType = 2;//二点鎖線
             tmp.LineColor = 0;//黒
             tmp.LineWidth = lineWidth;
-            tmp.DataKind = (int)DataKindType.Floor;//床
+            tmp.DataKind = BaseDef.EL_FLOOR;//床
             tmp.DispLevel = (int)DispLevelType.Floor;
             tmp.FillFlag = 1;
             tmp.FillColor = new int[] { 255, 243, 238 };
@@ -70,7 +70,7 @@ namespace Briveto.Madori.Framework.Command
 
             BaseGroup baseGroup = new BaseGroup();
             baseGroup.primList.Add(tmp);
-            baseGroup.DataKind = (int)DataKindType.Group;//グループ
+            baseGroup.DataKind = BaseDef.GRP_PARTS;//グループ
             baseGroup.GroupName = "室内:床暖房範囲2(多角形)";
             // The undo snapshot is taken after the area goes into mainPageDB and before the group
             // is added, so the whole group is undone as one step.

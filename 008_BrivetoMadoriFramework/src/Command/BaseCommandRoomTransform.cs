@@ -428,8 +428,8 @@ namespace Briveto.Madori.Framework.Command
                                                                 line.X2 = baseAreaCopy.PosList[0].X;
                                                                 line.Y2 = baseAreaCopy.PosList[0].Y;
                                                             }
-                                                            line.LineType = (int)WallType.WALLTYPE_WALL;
-                                                            line.LineColor = (int)ColorType.COLOR_BLACK;
+                                                            line.LineType = LineTypeNo.Solid;
+                                                            line.LineColor = (int)COLOR_CODE.COLOR_BLACK;
 
                                                             //入力部屋データから壁厚を取得（但し部屋は新しく決まった部屋のデータの部屋総（エリアデータ））
                                                             line.LineWidth = DialogManager.GetWallThickVal(elem.LineWidth);
@@ -517,8 +517,8 @@ namespace Briveto.Madori.Framework.Command
                                                                 baseAreaCopy.PosList[0].X,
                                                                 baseAreaCopy.PosList[0].Y));
                                                         baseLines.PosNum = baseLines.PosList.Count;
-                                                        baseLines.LineType = (int)WallType.WALLTYPE_WALL;
-                                                        baseLines.LineColor = (int)ColorType.COLOR_BLACK;
+                                                        baseLines.LineType = LineTypeNo.Solid;
+                                                        baseLines.LineColor = (int)COLOR_CODE.COLOR_BLACK;
                                                         //入力部屋データから壁厚を取得（但し部屋は新しく決まった部屋のデータの部屋総（エリアデータ））
 
                                                         baseLines.LineWidth = DialogManager.GetWallThickVal(elem.LineWidth);
@@ -729,17 +729,17 @@ namespace Briveto.Madori.Framework.Command
                     wallThick = DialogManager.GetWallThickVal(wallThick);
                     this.tmpLine2.SetPoint(new SnapPoint(points[1].X, points[1].Y), new SnapPoint(points[2].X, points[2].Y));
                     this.tmpLine2.lineWidth = wallThick; // 内壁
-                    this.tmpLine2.DataKind = (int)MEvt.STR_WALL;
+                    this.tmpLine2.DataKind = BaseDef.EL_STRUCTURAL_WALL;
                     this.tmpLine2.DragDisp();
                     
                     this.tmpLine3.SetPoint(new SnapPoint(points[2].X, points[2].Y), new SnapPoint(points[3].X, points[3].Y));
                     this.tmpLine3.lineWidth = wallThick; // 内壁
-                    this.tmpLine3.DataKind = (int)MEvt.STR_WALL;
+                    this.tmpLine3.DataKind = BaseDef.EL_STRUCTURAL_WALL;
                     this.tmpLine3.DragDisp();
 
                     this.tmpLine4.SetPoint(new SnapPoint(points[3].X, points[3].Y), new SnapPoint(points[0].X, points[0].Y));
                     this.tmpLine4.lineWidth = wallThick; // 内壁
-                    this.tmpLine4.DataKind = (int)MEvt.STR_WALL;
+                    this.tmpLine4.DataKind = BaseDef.EL_STRUCTURAL_WALL;
                     this.tmpLine4.DragDisp();
 
                     break;
@@ -1029,7 +1029,7 @@ namespace Briveto.Madori.Framework.Command
             List<int> checkList = new List<int>
             {
             (int)BaseElementID.ELEMID_TILE,
-            (int)BaseElementID.ELEMID_GROUP,
+            BaseDef.FIG_GROUP,
             };
 
             bool retBool = false;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
-using Briveto.Madori.GUI;
 using System.Windows.Input;
 
 namespace Briveto.Madori.Framework.Command
@@ -233,16 +232,16 @@ namespace Briveto.Madori.Framework.Command
                     // stays null and the original is left unchanged.
                     switch (targetElem.ElemID)
                     {
-                        case BaseElement.LINE:
+                        case BaseDef.FIG_LINE:
                             resultElem = TransFormLine((BaseLine)targetElem);
                             break;
-                        case BaseElement.LINES:
+                        case BaseDef.FIG_LINES:
                             resultElem = TransFormLines((BaseLines)targetElem);
                             break;
-                        case BaseElement.AREA:
+                        case BaseDef.FIG_AREA:
                             resultElem = TransFormArea((BaseArea)targetElem);
                             break;
-                        case BaseElement.GROUP:
+                        case BaseDef.FIG_GROUP:
                             resultElem = TransFormGroup((BaseGroup)targetElem);
                             break;
                     }
@@ -462,7 +461,7 @@ namespace Briveto.Madori.Framework.Command
 
             foreach (BaseElement wpElem in elem.primList)
             {
-                if (wpElem.ElemID == BaseElement.GROUP)
+                if (wpElem.ElemID == BaseDef.FIG_GROUP)
                 {
                     List<BaseElement> pList = new List<BaseElement>();
                     GroupProcessingSub((BaseGroup)wpElem, ref pList);
@@ -495,7 +494,7 @@ namespace Briveto.Madori.Framework.Command
             {
                 BaseElement wpElem = group.primList[i];
                 //ÉOÉãÅ[ÉvÉ`ÉFÉbÉN
-                if (wpElem.ElemID == BaseElement.GROUP)
+                if (wpElem.ElemID == BaseDef.FIG_GROUP)
                 {
                     GroupProcessingSub((BaseGroup)wpElem, ref retList);
                 }
@@ -519,7 +518,7 @@ namespace Briveto.Madori.Framework.Command
             BaseElement mdElem = elem;
             switch (elem.ElemID)
             {
-                case BaseElement.LINE:
+                case BaseDef.FIG_LINE:
                     if (elem.IsWallElement3())
                     {
                         BaseGeo lGeo = new BaseGeo();
@@ -549,13 +548,13 @@ namespace Briveto.Madori.Framework.Command
                         }
                     }
                     break;
-                case BaseElement.LINES:
+                case BaseDef.FIG_LINES:
                     if (elem.IsWallElement3())
                     {
                         mdElem = TransFormLines((BaseLines)elem);
                     }
                     break;
-                case BaseElement.AREA:
+                case BaseDef.FIG_AREA:
                     // Inside groups, only DataKind 11 areas are reshaped, unlike the top-level
                     // selection, which also takes 12 and 13.
                     if (elem.DataKind == 11)
@@ -680,7 +679,7 @@ namespace Briveto.Madori.Framework.Command
         {
             switch (elem.ElemID)
             {
-                case BaseElement.LINE:
+                case BaseDef.FIG_LINE:
                     // A zero-length line adds no points. A polyline adds every vertex, including
                     // duplicates.
                     BasePoint lposStart = new BasePoint(((BaseLine)elem).X1, ((BaseLine)elem).Y1);
@@ -690,7 +689,7 @@ namespace Briveto.Madori.Framework.Command
                     addList.Add(lposStart);
                     addList.Add(lposEnd);
                     break;
-                case BaseElement.LINES:
+                case BaseDef.FIG_LINES:
                     BaseLines pLine = (BaseLines)elem;
                     for (int i = 0; i < pLine.PosList.Count; i++)
                     {
@@ -718,7 +717,7 @@ namespace Briveto.Madori.Framework.Command
 
             switch (elem.ElemID)
             {
-                case BaseElement.LINE:
+                case BaseDef.FIG_LINE:
                     // Orders the two picks by distance from the line's first endpoint, so the pair
                     // runs in the line's direction.
                     ReplacePoint(new BasePoint(((BaseLine)elem).X1, ((BaseLine)elem).Y1), ref pos3, ref pos4);
@@ -726,7 +725,7 @@ namespace Briveto.Madori.Framework.Command
                     ret.Add(pos4);
                break;
 
-                case BaseElement.LINES:
+                case BaseDef.FIG_LINES:
 
                     BaseLines pLine = (BaseLines)elem;
 
@@ -821,7 +820,7 @@ namespace Briveto.Madori.Framework.Command
             {
                 switch (list[i].ElemID)
                 {
-                    case BaseElement.LINE:
+                    case BaseDef.FIG_LINE:
                         BaseLine wLine = (BaseLine)list[i];
                         BasePoint npos = Coord.GetNearPoint(
                                                 new BasePoint(wLine.X1, wLine.Y1),
@@ -832,7 +831,7 @@ namespace Briveto.Madori.Framework.Command
                         nearLength = len;
                         ret = i;
                         break;
-                    case BaseElement.LINES:
+                    case BaseDef.FIG_LINES:
                         BaseLines wLines = (BaseLines)list[i];
                         BasePoint npos2 = new BasePoint(0, 0); ;
                         for (int j = 0; j < wLines.PosList.Count - 1; j++)
@@ -866,13 +865,13 @@ namespace Briveto.Madori.Framework.Command
             BasePoint ret = new BasePoint(0, 0);
             switch (elem.ElemID)
             {
-                case BaseElement.LINE:
+                case BaseDef.FIG_LINE:
                     BaseLine wLine = (BaseLine)elem;
                     ret = Coord.GetNearPoint(
                                                 new BasePoint(wLine.X1, wLine.Y1),
                                                 new BasePoint(wLine.X2, wLine.Y2), pos);
                     break;
-                case BaseElement.LINES:
+                case BaseDef.FIG_LINES:
                     BaseLines wLines = (BaseLines)elem;
                     BasePoint npos2 = new BasePoint(0, 0); ;
                     double nearLength = Double.MaxValue;
@@ -899,7 +898,7 @@ namespace Briveto.Madori.Framework.Command
         {
             // True only for AREA and SYMBOL.
             List<int> cntset = new List<int>();
-            cntset.Add(BaseElement.AREA);
+            cntset.Add(BaseDef.FIG_AREA);
             cntset.Add(BaseElement.SYMBOL);
 
             bool result = false;

@@ -151,7 +151,7 @@ namespace Briveto.Madori.Framework.Command
             upperArc.LineType = 0;
             upperArc.LineColor = 0;
             upperArc.LineWidth = 1;
-            upperArc.DataKind = BaseDefine.DATAKIND_STAIR_UPDOWN_SPIRAL_KORO;
+            upperArc.DataKind = BaseDef.FIG_UPPERARC;
             upperArc.DispLevel = BaseDefine.DISPLEVEL_NORMAL;
             mainPageDB.AddElement(upperArc);
 
@@ -159,7 +159,7 @@ namespace Briveto.Madori.Framework.Command
             BaseGroup group = new BaseGroup();
             // The arc is wrapped in a group so the stair mark is selected and undone as one item.
             group.primList.Add(upperArc);
-            group.DataKind = BaseDefine.DATAKIND_STAIR;
+            group.DataKind = BaseDef.GRP_SSTAIR;
             group.GroupName = "階段:螺旋階段昇降マーク";
 
             // UndoStackに記録

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Briveto.Lib;
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
-using Briveto.Madori.DB.Ex1;
 
 namespace Briveto.Madori.Framework.Command
 {
@@ -124,8 +123,8 @@ namespace Briveto.Madori.Framework.Command
             tmpCrossYokoLine.X2 += crossLength;
             tmpCrossYokoLine.Y2 -= crossLength;
 
-            tmpCrossTateLine.LineType = (int)BasePenConfigType.BASE_PEN_TYPE_EX_DISP;
-            tmpCrossYokoLine.LineType = (int)BasePenConfigType.BASE_PEN_TYPE_EX_DISP;
+            tmpCrossTateLine.LineType = LineTypeNo.Drag;
+            tmpCrossYokoLine.LineType = LineTypeNo.Drag;
 
             if (CommandCounter == 0) {
                 MouseDownPos = p;
@@ -153,7 +152,7 @@ namespace Briveto.Madori.Framework.Command
                 CommandCounter++;
                 // 描画要素を作成
                 tmpArc = new BaseEllipse();
-                tmpArc.LineType = (int)BasePenConfigType.BASE_PEN_TYPE_EX_DISP;
+                tmpArc.LineType = LineTypeNo.Drag;
                 mainPageDB.AddElement(tmpArc);
 
             } else if (CommandCounter == 2) {
@@ -182,8 +181,8 @@ namespace Briveto.Madori.Framework.Command
                     circle.PosList.Add(new BasePoint(pp.X, pp.Y));
                 }
                 circle.PosNum = circle.PosList.Count;
-                circle.DataKind = (int)DataType.DATA_TYPE_POLYLINE;
-                circle.LineType = (int)BasePenConfigType.BASE_PEN_TYPE_SOLID_LINE;
+                circle.DataKind = BaseDef.EL_WALL;
+                circle.LineType = LineTypeNo.Solid;
                 int thickType = (int) XmlInstance.XmlConfig.GetDatumDecimal(
                                                 "WALL", "WallThickTypePartitionWall", 0);
                 circle.LineWidth = DialogManager.GetWallThickVal(thickType);
@@ -194,24 +193,24 @@ namespace Briveto.Madori.Framework.Command
                 switch (wallMode) {
                     case 0:
                     default:
-                        circle.DataKind = (int)DataType.DATA_TYPE_WALL_PARTITION;
+                        circle.DataKind = BaseDef.EL_PARTITION_WALL;
                         dispLevel = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "間仕切り壁", 0);
                         circle.DispLevel = dispLevel;
                         break;
                     case 1:
-                        circle.DataKind = (int)DataType.DATA_TYPE_WALL_STRUCTURE;
+                        circle.DataKind = BaseDef.EL_STRUCTURAL_WALL;
                         dispLevel = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "構造壁", 0);
                         circle.DispLevel = dispLevel;
                         break;
                     case 2:
-                        circle.DataKind = (int)DataType.DATA_TYPE_WALL_WHITE_OUT;
+                        circle.DataKind = BaseDef.EL_WHITE_WALL;
                         dispLevel = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "白抜き壁", 0);
                         circle.DispLevel = dispLevel;
                         break;
                 }
                 // 壁の作成モード
                 if ((int)XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "WallModeOff", 0) == (int)WallModeType.ON) {
-                    circle.DataKind = (int)DataType.DATA_TYPE_POLYLINE;
+                    circle.DataKind = BaseDef.EL_WALL;
                     dispLevel = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "壁", 0);
                     circle.DispLevel = dispLevel;
                 }

@@ -301,7 +301,7 @@ namespace Briveto.Madori.Framework.Command
             }
 
             area.LineColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("カラー属性", lineColorItem);
-            area.FillFlag = (int)DATAINFO_FLAG.ON;
+            area.FillFlag = (int)BaseArea.AREAFILL.FILL;
 
             // An empty colour item, used only for floors, skips the colour-tab lookup. The floor
             // then uses the palette's default fill for both its line and its fill colour.
@@ -333,22 +333,22 @@ namespace Briveto.Madori.Framework.Command
 
             if (ElementMode == CommandType.床面ポリゴン作成)
             {
-                area.LineType = (int)SOLIDLINE_PATTERN.SOLIDLINE_PATTERN_1;
+                area.LineType = LineTypeNo.Solid;
             }
             else
             {
-                area.LineType = (int)SOLIDLINE_PATTERN.SOLIDLINE_PATTERN_6;
+                area.LineType = LineTypeNo.None;
             }
 
-            area.LineWidth = (int)LINE_WIDTH.ONE;
+            area.LineWidth = LineBoldNo.GokuHoso;
 
             if (ElementMode == CommandType.床面ポリゴン作成)
             {
-                area.DataKind = (int)DATAINFO_KIND.FLOORMEN_KIND;
+                area.DataKind = BaseDef.EL_FLOOR;
             }
             else
             {
-                area.DataKind = (int)DATAINFO_KIND.BLDMEN_KIND;
+                area.DataKind = BaseDef.EL_ROOM;
             }
 
             //部屋・収納・床は黒壁よりも下に表示する
@@ -384,7 +384,7 @@ namespace Briveto.Madori.Framework.Command
             {
                 //グループ管理DBインスタンス生成＆要素追加
                 BaseGroup bg = new BaseGroup();
-                bg.DataKind = (int)(DATA_CATEGORY.GROUP_DATA);
+                bg.DataKind = BaseDef.GRP_MADORI;
                 bg.GroupName = roomName;
                 bg.primList.Add(area);
 
@@ -396,9 +396,9 @@ namespace Briveto.Madori.Framework.Command
                 for (int ii = 1; ii < area.PosList.Count; ii++)
                 {
                     wallLine = new BaseLine(new SnapPoint(vertexList[ii - 1].X, vertexList[ii - 1].Y), new SnapPoint(vertexList[ii].X, vertexList[ii].Y));
-                    wallLine.DataKind = (int)(DATAINFO_KIND.WALLLINE_KIND);
-                    wallLine.LineType = (int)(SOLIDLINE_PATTERN.SOLIDLINE_PATTERN_1);
-                    wallLine.LineWidth = (int)(LINE_WIDTH.FOUR);
+                    wallLine.DataKind = BaseDef.EL_WALL;
+                    wallLine.LineType = LineTypeNo.Solid;
+                    wallLine.LineWidth = LineBoldNo.Futo;
                     wallLine.LineColor = (int)(COLOR_CODE.COLOR_BLACK);
                     // The group's display level is set to the wall level on every edge. It ends as
                     // the wall level whenever at least one edge exists.
@@ -410,9 +410,9 @@ namespace Briveto.Madori.Framework.Command
                     if (ii == area.PosList.Count - 1)
                     {
                         wallLine = new BaseLine(new SnapPoint(vertexList[ii].X, vertexList[ii].Y), new SnapPoint(vertexList[0].X, vertexList[0].Y));
-                        wallLine.DataKind = (int)(DATAINFO_KIND.WALLLINE_KIND);
-                        wallLine.LineType = (int)(SOLIDLINE_PATTERN.SOLIDLINE_PATTERN_1);
-                        wallLine.LineWidth = (int)(LINE_WIDTH.FOUR);
+                        wallLine.DataKind = BaseDef.EL_WALL;
+                        wallLine.LineType = LineTypeNo.Solid;
+                        wallLine.LineWidth = LineBoldNo.Futo;
                         wallLine.LineColor = (int)(COLOR_CODE.COLOR_BLACK);
                         bg.DispLevel = BuildingWallDispLevel;
                         this.mainPageDB.AddElement(wallLine);
@@ -423,29 +423,29 @@ namespace Briveto.Madori.Framework.Command
                 foreach (BaseElement ele in bg.primList)
                 {
                     //壁のみ構造/間仕切り壁を指定する
-                    if (ele.DataKind == (int)(DATAINFO_KIND.WALLLINE_KIND)
+                    if (ele.DataKind == BaseDef.EL_WALL
                      && (int)XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "WallModeOff") == 0)
                     {
-                        int kind = (int)DATAINFO_KIND.WALLLINE_KIND;
+                        int kind = BaseDef.EL_WALL;
                         // With wallMode 0 the walls become the partition kind and take the
                         // partition-wall display level. Any other value gives the structural kind
                         // and level. The level is overwritten here before ele.DispLevel uses it.
                         if (wallMode == 0)//柱芯
                         {
-                            kind = (int)(DATAINFO_KIND.WALL_MEN_KIND_OWN_ISSET);
+                            kind = BaseDef.EL_PARTITION_WALL;
                             BuildingWallDispLevel = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "間仕切り壁");
                         }
                         else//壁芯
                         {
-                            kind = (int)(DATAINFO_KIND.WALLLINE_KIND_OWN_ISSET);
+                            kind = BaseDef.EL_STRUCTURAL_WALL;
                             BuildingWallDispLevel = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "構造壁");
                         }
                         ele.DataKind = kind;
-                        ele.LineType = (int)(SOLIDLINE_PATTERN.SOLIDLINE_PATTERN_1);
-                        ele.LineWidth = (int)(LINE_WIDTH.FOUR);
+                        ele.LineType = LineTypeNo.Solid;
+                        ele.LineWidth = LineBoldNo.Futo;
 
                         // Only room polygons take their line width from the configured partition
-                        // wall thickness. Storage walls keep the width FOUR.
+                        // wall thickness. Storage walls keep the width Futo.
                         if (this.ElementMode == CommandType.建物面ポリゴン作成)
                         {
                             //壁厚
@@ -513,15 +513,15 @@ namespace Briveto.Madori.Framework.Command
                 // always kept horizontal, whatever the shape.
                 if (width < height)
                 {
-                    moji.DirectInfo = (int)LOTATE_ANGLE_INFO.RATATE_90;
+                    moji.DirectInfo = CommonDef.StringTate;
                 }
                 else
                 {
-                    moji.DirectInfo = (int)LOTATE_ANGLE_INFO.RATATE_ZERO;
+                    moji.DirectInfo = CommonDef.StringYoko;
                 }
                 if (language == (int)LANGUAGE.ENGLISH)
                 {
-                    moji.DirectInfo = (int)LOTATE_ANGLE_INFO.RATATE_ZERO;
+                    moji.DirectInfo = CommonDef.StringYoko;
                 }
                 moji.Str = sstr;
                 moji.FontSize = fontSize;
@@ -558,13 +558,13 @@ namespace Briveto.Madori.Framework.Command
                 moji.AnglePosY = tmpPos.Y - offy;
 
                 moji.BackTransPerent = (int)XmlInstance.XmlConfig.GetDatumDecimal("STRINGPLACETYPE", "FontBackType");
-                moji.DataKind = (int)DATAINFO_KIND.MOJIRETU_KIND;
+                moji.DataKind = BaseDef.EL_STRING;
                 moji.KindInfo = new FixdFontManager().getKindInfo(moji.Str);
                 moji.DispLevel = 10;
 
                 //原点座標
                 BasePoint tmpBasePoint = new UnitPoint(tmpPos.X, tmpPos.Y);
-                if (moji.DirectInfo == (int)LOTATE_ANGLE_INFO.RATATE_ZERO)
+                if (moji.DirectInfo == CommonDef.StringYoko)
                 {
 
                     // A horizontal label is anchored half a height below the centre, and a rotated

@@ -137,19 +137,19 @@ namespace Briveto.Madori.Framework.Command
 
 			for (int i = 0; i < mainPageDB.AllElem.Count; i++)
 			{
-				if (mainPageDB.AllElem[i].ElemID == (int)ElementDef.Line ||
-					mainPageDB.AllElem[i].ElemID == (int)ElementDef.LineS)
+				if (mainPageDB.AllElem[i].ElemID == BaseDef.FIG_LINE ||
+					mainPageDB.AllElem[i].ElemID == BaseDef.FIG_LINES)
 				{
 					if (mainPageDB.AllElem[i].IsWallElement1())
 					{
-						if (mainPageDB.AllElem[i].ElemID == (int)ElementDef.Line)
+						if (mainPageDB.AllElem[i].ElemID == BaseDef.FIG_LINE)
 						{
 							edX = ((BaseLine)mainPageDB.AllElem[i]).X1;
 							edY = ((BaseLine)mainPageDB.AllElem[i]).Y1;
 							ddX = ((BaseLine)mainPageDB.AllElem[i]).X2;
 							ddY = ((BaseLine)mainPageDB.AllElem[i]).Y2;
 						}
-						else if (mainPageDB.AllElem[i].ElemID == (int)ElementDef.LineS)
+						else if (mainPageDB.AllElem[i].ElemID == BaseDef.FIG_LINES)
 						{
 							edX = ((BaseLines)mainPageDB.AllElem[i]).PosList[0].X;
 							edY = ((BaseLines)mainPageDB.AllElem[i]).PosList[0].Y;
@@ -230,7 +230,7 @@ namespace Briveto.Madori.Framework.Command
 			{
 				if (dis1 < dis2)
 				{
-					if (mainPageDB.AllElem[SelElemNo1].ElemID == (int)ElementDef.Line)
+					if (mainPageDB.AllElem[SelElemNo1].ElemID == BaseDef.FIG_LINE)
 					{
 						if (row == 1)
 						{
@@ -267,7 +267,7 @@ namespace Briveto.Madori.Framework.Command
 						}
 					}
 
-					if (mainPageDB.AllElem[SelElemNo2].ElemID == (int)ElementDef.Line)
+					if (mainPageDB.AllElem[SelElemNo2].ElemID == BaseDef.FIG_LINE)
 					{
 						if (col == 1)
 						{
@@ -300,7 +300,7 @@ namespace Briveto.Madori.Framework.Command
 				}
 				else
 				{
-					if (mainPageDB.AllElem[SelElemNo2].ElemID == (int)ElementDef.Line)
+					if (mainPageDB.AllElem[SelElemNo2].ElemID == BaseDef.FIG_LINE)
 					{
 						if (col == 1)
 						{
@@ -333,7 +333,7 @@ namespace Briveto.Madori.Framework.Command
 						}
 					}
 
-					if (mainPageDB.AllElem[SelElemNo1].ElemID == (int)ElementDef.Line)
+					if (mainPageDB.AllElem[SelElemNo1].ElemID == BaseDef.FIG_LINE)
 					{
 						if (row == 1)
 						{

@@ -33,7 +33,7 @@ namespace Briveto.Madori.Framework.Dialog
             BaseHatching target = null;
             foreach (BaseElement elem in _targetList)
             {
-                if (elem.ElemID == eElementID.HATCHING)
+                if (elem.ElemID == BaseDef.FIG_HATCH)
                 {
                     target = elem as BaseHatching;
                     break;
@@ -138,7 +138,7 @@ namespace Briveto.Madori.Framework.Dialog
 
             foreach (BaseElement elem in _targetList)
             {
-                if (elem.ElemID == eElementID.HATCHING)
+                if (elem.ElemID == BaseDef.FIG_HATCH)
                 {
                     // LineColor is set on the base element, so no cast is needed.
                     elem.LineColor = setColor;

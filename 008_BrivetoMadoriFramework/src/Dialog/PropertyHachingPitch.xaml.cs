@@ -33,7 +33,7 @@ namespace Briveto.Madori.Framework.Dialog
             BaseHatching target = null;
             foreach (BaseElement elem in _targetList)
             {
-                if (elem.ElemID == eElementID.HATCHING)
+                if (elem.ElemID == BaseDef.FIG_HATCH)
                 {
                     target = (BaseHatching)elem;
                     break;
@@ -81,7 +81,7 @@ namespace Briveto.Madori.Framework.Dialog
             {
                 switch (elem.ElemID)
                 {
-                    case eElementID.HATCHING:
+                    case BaseDef.FIG_HATCH:
                         ((BaseHatching)elem).Pitch = (int)C1NumericBox.Value;
                         break;
                     default:

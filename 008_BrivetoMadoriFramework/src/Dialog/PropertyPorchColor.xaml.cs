@@ -35,7 +35,7 @@ namespace Briveto.Madori.Framework.Dialog
             BaseGroup porchGroup = null;
             foreach (BaseElement elem in _targetList)
             {
-                if (elem.ElemID == eElementID.GROUP)
+                if (elem.ElemID == BaseDef.FIG_GROUP)
                 {
                     BaseGroup group = elem as BaseGroup;
                     if (group.GroupName.Contains("ポーチ"))
@@ -55,7 +55,7 @@ namespace Briveto.Madori.Framework.Dialog
             BaseLine baseLine = null;
             foreach (BaseElement elem in porchGroup.primList)
             {
-                if (elem.ElemID == eElementID.LINE)
+                if (elem.ElemID == BaseDef.FIG_LINE)
                 {
                     baseLine = elem as BaseLine;
                     break;
@@ -132,14 +132,14 @@ namespace Briveto.Madori.Framework.Dialog
 
             foreach (BaseElement elem in _targetList)
             {
-                if (elem.ElemID == eElementID.GROUP)
+                if (elem.ElemID == BaseDef.FIG_GROUP)
                 {
                     BaseGroup group = elem as BaseGroup;
                     if (group.GroupName.Contains("ポーチ"))
                     {
                         foreach (BaseElement porchElem in group.primList)
                         {
-                            if (porchElem.ElemID == eElementID.LINE)
+                            if (porchElem.ElemID == BaseDef.FIG_LINE)
                             {
                                 (porchElem as BaseLine).LineColor = iColor;
                             }

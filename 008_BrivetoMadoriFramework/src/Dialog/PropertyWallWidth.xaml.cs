@@ -43,21 +43,21 @@ namespace Briveto.Madori.Framework.Dialog
                 return;
             }
             int width = targetElem.LineWidth;
-            // Any width that is not one of the three WallWidth values shows as medium.
+            // Any width that is not one of the three DialogManager wall thicknesses shows as medium.
             switch (width)
             {
-                case (int)WallWidth.WallThickSmall:
+                case DialogManager.WallWidthDialog_WallThickSmall:
 
                     this.rdoHoso.IsChecked = true;
                     break;
 
-                case (int)WallWidth.WallThickMiddle:
+                case DialogManager.WallWidthDialog_WallThickMiddle:
                 default:
 
                     this.rdoTyuu.IsChecked = true;
                     break;
 
-                case (int)WallWidth.WallThickLarge:
+                case DialogManager.WallWidthDialog_WallThickLarge:
 
                     this.rdoFuto.IsChecked = true;
                     break;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Briveto.Madori.Common;
-using Briveto.Madori.Framework.Page;
 using Briveto.Lib.XmlProfile;
 
 namespace Briveto.Madori.Framework.Dialog

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using Briveto.Madori.Common;
-using Briveto.Madori.Framework.GeoDomain.ActionProcess;
 using System.Diagnostics;
 
 namespace Briveto.Madori.Framework.Dialog

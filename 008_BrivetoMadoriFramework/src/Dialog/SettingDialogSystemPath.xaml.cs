@@ -9,7 +9,6 @@ using System.Text;
 using System.IO;
 using System.Reflection;
 using Briveto.Madori.Common;
-using Briveto.Madori.Framework.GeoDomain.ActionProcess;
 
 namespace Briveto.Madori.Framework.Dialog
 {
