@@ -356,7 +356,7 @@ namespace Briveto.Madori.Framework.Command
                 stringDirect = CommonDef.StringYoko;
             }
 
-            GetStringArea(stringData, stringDirect, out stringWidth, out stringHeight);
+            GetStringArea(stringData, stringDirect, ref stringWidth, ref stringHeight);
 
             if (stringDirect == CommonDef.StringYoko)
             {

@@ -197,10 +197,10 @@ namespace Briveto.Madori.Framework.Command
 
                 // The undo snapshot is taken before AddDB, so undo restores the drawing without
                 // this shape.
-                this.mainPage.AddUndoStack(this.mainPageDB, true);
+                mainPage.AddUndoStack(mainPageDB, true);
 
-                this.mainPageDB.AddDB(areaElement);    ////図面に図形を追加
-                this.mainPage.ReDispCommand(true, false, true);
+                mainPageDB.AddDB(areaElement);    ////図面に図形を追加
+                mainPage.ReDispCommand(true, false, true);
             }
             else
             {
@@ -348,10 +348,10 @@ namespace Briveto.Madori.Framework.Command
                 areaElement.DataKind = 21;
                 areaElement.DispLevel = -1;
 
-                this.mainPage.AddUndoStack(this.mainPageDB, true);
+                mainPage.AddUndoStack(mainPageDB, true);
 
-                this.mainPageDB.AddDB(areaElement);    ////図面に図形を追加
-                this.mainPage.ReDispCommand(true, false, true);
+                mainPageDB.AddDB(areaElement);    ////図面に図形を追加
+                mainPage.ReDispCommand(true, false, true);
             }
 
         }

@@ -4520,6 +4520,14 @@ namespace Briveto.Madori.Framework.Command
         }
 
         /// <summary>
+        /// p0 を p1 について点対称に移した点（p1 を中心に 180 度回転）
+        /// </summary>
+        protected Point GetRotatePoint(Point p0, Point p1)
+        {
+            return GetRotatePoint(p1, p0, 180);
+        }
+
+        /// <summary>
         /// Gives 0 when no perpendicular exists, so the sub length derived from it collapses to
         /// zero.
         /// </summary>

@@ -265,7 +265,7 @@ namespace Briveto.Madori.Framework.Command
                 WorkDB.AllUnDisp();
 
                 // wdbに図形情報グループ挿入
-                SetWorkDB(this.mainPage.MainDB.UniqID);
+                SetWorkDB(mainPage.MainDB.UniqID);
                 SetElementParam(WorkDB);
                 // WorkDBの図形をDBに挿入してはいけない
                 switch (symInfo.iActionMode)

@@ -281,7 +281,7 @@ namespace Briveto.Madori.Framework.Command
 		/// <param name="e"></param>
 		public override void BaseMouseMove(object sender, MouseEventArgs e)
 		{
-			Point pos = e.GetPosition(this.mainPageDB.Ink);
+			Point pos = e.GetPosition(mainPageDB.Ink);
 
 			switch (CommandCounter)
 			{
@@ -369,9 +369,9 @@ namespace Briveto.Madori.Framework.Command
 			line.SetParaValue(this.tmpBox.Text, DialogManager.StringSettingDialog_FontFamily, DialogManager.StringSettingDialog_FontSize);
 			// The undo snapshot is pushed before the dimension is added, so undo restores the
 			// drawing without it.
-			this.mainPage.AddUndoStack(this.mainPageDB, true);
+			mainPage.AddUndoStack(mainPageDB, true);
 			mainPageDB.AddDB(line);
-			this.mainPage.ReDispCommand(true, false, true);
+			mainPage.ReDispCommand(true, false, true);
 			
 		}
 	}

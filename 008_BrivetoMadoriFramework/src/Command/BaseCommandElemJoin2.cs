@@ -84,7 +84,7 @@ namespace Briveto.Madori.Framework.Command
         /// <param name="e"></param>
         public override void BaseMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            Point inputPoint = e.GetPosition(this.mainPageDB.Ink);
+            Point inputPoint = e.GetPosition(mainPageDB.Ink);
 
             SnapPoint snapPoint = new SnapPoint(inputPoint.X, inputPoint.Y);
             UnitPoint unitPoint = new UnitPoint(snapPoint.X, snapPoint.Y);
@@ -113,7 +113,7 @@ namespace Briveto.Madori.Framework.Command
                 copyLine = (BaseLine)MasterLineList[MasterLineList.Count - 1].CreateCopy();
                 copyLine.LineColor = (new ColorConvert().RGB2ColorRef(255, 0, 0));
                 copyLine.LineWidth = 2;
-                this.mainPageDB.AddElement(copyLine);
+                mainPageDB.AddElement(copyLine);
                 tmpLineList.Add(copyLine);
                 // From the second pick onward, the new line is joined to the previous one at their
                 // crossing.
@@ -237,7 +237,7 @@ namespace Briveto.Madori.Framework.Command
                 return;
             }
 
-            Point inputPoint = e.GetPosition(this.mainPageDB.Ink);
+            Point inputPoint = e.GetPosition(mainPageDB.Ink);
 
 
             this.AddElement(inputPoint);
@@ -326,7 +326,7 @@ namespace Briveto.Madori.Framework.Command
         /// <param name="e"></param>
         public override void BaseMouseRightButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            Point inputPoint = e.GetPosition(this.mainPageDB.Ink);
+            Point inputPoint = e.GetPosition(mainPageDB.Ink);
 
             foreach(BaseLine line in tmpLineList)
             {

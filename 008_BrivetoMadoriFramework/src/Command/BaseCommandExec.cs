@@ -186,13 +186,13 @@ namespace Briveto.Madori.Framework.Command
                         }
                         break;
                     case "BaseCommandZoomIn":
-                        created = new BaseCommandZoomIn(page);
+                        created = new BaseCommandZoomIn2(page);
                         // Records the palette slot of the chosen tool so the palette can show it
                         // as selected.
                         PaletteManager.MainPaletteCmdNo = (int)CommandPositionIndex.ZoomIn;
                         break;
                     case "BaseCommandZoomOut":
-                        created = new BaseCommandZoomOut(page);
+                        created = new BaseCommandZoomOut2(page);
                         PaletteManager.MainPaletteCmdNo = (int)CommandPositionIndex.ZoomOut;
                         break;
                     case "BaseCommandFillColorChange":

@@ -92,7 +92,7 @@ namespace Briveto.Madori.Framework.Command
                 // by BaseMouseMove.
                 tmpLine = new BaseLine(new SnapPoint(this.MouseDownPos.X, this.MouseDownPos.Y), new SnapPoint(pos.X, pos.Y));
 
-                this.mainPageDB.AddElement(this.tmpLine);
+                mainPageDB.AddElement(this.tmpLine);
             }
             else
             {
@@ -148,12 +148,12 @@ namespace Briveto.Madori.Framework.Command
             tmp.DispLevel = -1;
 
             // The snapshot is taken before AddDB, so undo removes exactly this line.
-            this.mainPage.AddUndoStack(this.mainPageDB, true);
+            mainPage.AddUndoStack(mainPageDB, true);
 
-            this.mainPageDB.AddDB(tmp);    ////図面に図形を追加
+            mainPageDB.AddDB(tmp);    ////図面に図形を追加
             this.MakeLogTraceData(tmp);
 
-            this.mainPage.ReDispCommand(true, false, true);        //直線をひくときだけはこれを使うための処置
+            mainPage.ReDispCommand(true, false, true);        //直線をひくときだけはこれを使うための処置
         }
 
         /// <summary>

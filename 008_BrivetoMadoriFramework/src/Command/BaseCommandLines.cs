@@ -134,11 +134,11 @@ namespace Briveto.Madori.Framework.Command
 
             // The undo snapshot is taken before AddDB, so undo removes the whole polyline in one
             // step.
-            this.mainPage.AddUndoStack(this.mainPageDB, true);
+            mainPage.AddUndoStack(mainPageDB, true);
 
-            this.mainPageDB.AddDB(tmp);    ////図面に図形を追加
+            mainPageDB.AddDB(tmp);    ////図面に図形を追加
             this.MakeLogTraceData(tmp);
-            this.mainPage.ReDispCommand(true, false, true);
+            mainPage.ReDispCommand(true, false, true);
         }
     }
 }

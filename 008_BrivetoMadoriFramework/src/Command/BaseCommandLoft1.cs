@@ -19,8 +19,8 @@ namespace Briveto.Madori.Framework.Command
         public BaseCommandLoft1(MainPage page)
             : base(page, "BaseCommandLoft1")
         {
-            base.mainPage = page;
-            base.mainPageDB = base.mainPage.MainDB;
+            mainPage = page;
+            mainPageDB = mainPage.MainDB;
             Status = true;
             CommandMode = CommandType.AREA_LOFT1;
             SetStatusMessage(0);

@@ -182,8 +182,8 @@ namespace Briveto.Madori.Framework.Command
             cross2.LineType = 0;
             cross2.LineColor = 255;
 
-            this.mainPageDB.AddElement(cross1);
-            this.mainPageDB.AddElement(cross2);
+            mainPageDB.AddElement(cross1);
+            mainPageDB.AddElement(cross2);
 
             BaseGroup  bg = new BaseGroup();
             bg.primList.Add(cross1);

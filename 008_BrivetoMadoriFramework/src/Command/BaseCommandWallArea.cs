@@ -138,7 +138,7 @@ namespace Briveto.Madori.Framework.Command
 
                 // マウスポインタに線を表示する
                 this.tmpLine = new BaseLine(new SnapPoint(this.MouseDownPos.X, this.MouseDownPos.Y), new SnapPoint(pos.X, pos.Y));
-                this.mainPageDB.AddElement(this.tmpLine);
+                mainPageDB.AddElement(this.tmpLine);
                 this.vertexList.Add(pos);
                 ++this.CommandCounter;
             }
@@ -157,7 +157,7 @@ namespace Briveto.Madori.Framework.Command
 
                 //頂点を結ぶ線を作成
                 var ele = new BaseLine(new SnapPoint(this.MouseDownPos.X, this.MouseDownPos.Y), new SnapPoint(pos.X, pos.Y));
-                this.mainPageDB.AddElement(ele);
+                mainPageDB.AddElement(ele);
                 this.vertexList.Add(pos);
                 this.tmpLineList.Add(ele);
 
@@ -171,7 +171,7 @@ namespace Briveto.Madori.Framework.Command
                 //始点終点作成
                 this.MouseDownPos = pos;//始点=開始点を始点とする
                 this.tmpLine = new BaseLine(new SnapPoint(this.MouseDownPos.X, this.MouseDownPos.Y), new SnapPoint(pos.X, pos.Y));
-                this.mainPageDB.AddElement(this.tmpLine);
+                mainPageDB.AddElement(this.tmpLine);
                 //カウンタを増加
                 if (this.CommandCounter < 2)
                     ++this.CommandCounter;
@@ -373,7 +373,7 @@ namespace Briveto.Madori.Framework.Command
 
             // The area is added before the undo snapshot and the grouping, so the snapshot and the
             // group both refer to the same area instance.
-            this.mainPageDB.AddElement(area);
+            mainPageDB.AddElement(area);
 
             //アンドゥスタック登録
             mainPage.AddUndoStack(mainPageDB, true);
@@ -403,7 +403,7 @@ namespace Briveto.Madori.Framework.Command
                     // The group's display level is set to the wall level on every edge. It ends as
                     // the wall level whenever at least one edge exists.
                     bg.DispLevel = BuildingWallDispLevel;
-                    this.mainPageDB.AddElement(wallLine);
+                    mainPageDB.AddElement(wallLine);
                     bg.primList.Add(wallLine);
 
                     //最後の頂点から始点へ閉じる線を作成
@@ -415,7 +415,7 @@ namespace Briveto.Madori.Framework.Command
                         wallLine.LineWidth = LineBoldNo.Futo;
                         wallLine.LineColor = (int)(COLOR_CODE.COLOR_BLACK);
                         bg.DispLevel = BuildingWallDispLevel;
-                        this.mainPageDB.AddElement(wallLine);
+                        mainPageDB.AddElement(wallLine);
                         bg.primList.Add(wallLine);
                     }
                 }
@@ -457,12 +457,12 @@ namespace Briveto.Madori.Framework.Command
                     }
                 }
 
-                this.mainPageDB.AddDB(bg);
+                mainPageDB.AddDB(bg);
                 bg.Disp();
             }
             else
             {
-                this.mainPageDB.AddDB(area);
+                mainPageDB.AddDB(area);
                 area.Disp();
             }
 
@@ -632,7 +632,7 @@ namespace Briveto.Madori.Framework.Command
                 // The alignment point defaults to 5 when it is not configured. It is set after the
                 // text is moved, so the move works on the geometry as laid out.
                 moji.setAlignmentPoint((int)XmlInstance.XmlConfig.GetDatumDecimal("STRING", "AlignmentPoint", 5));
-                this.mainPageDB.AddDB(moji);
+                mainPageDB.AddDB(moji);
                 moji.Disp();
             }
             #endregion
@@ -731,7 +731,7 @@ namespace Briveto.Madori.Framework.Command
                 // The new rubber-band line starts with zero length at the restored point. The next
                 // mouse move stretches it to the pointer.
                 this.tmpLine = new BaseLine(new SnapPoint(this.MouseDownPos.X, this.MouseDownPos.Y), new SnapPoint(x, y));
-                this.mainPageDB.AddElement(this.tmpLine);
+                mainPageDB.AddElement(this.tmpLine);
             }
 
             SetStatusMessage(this.CommandCounter);

@@ -187,18 +187,14 @@ namespace Briveto.Madori.Framework.Command
             {
                 //横は画面に収まる
                 tmpScale = Math.Round(height / diagonalLength2, 2, MidpointRounding.AwayFromZero);
-                setScale = tmpScale / Coord.scale;
+                setScale = Coord.scale * tmpScale;
             }
             else
             {
                 //縦は画面に収まる
                 tmpScale = Math.Round(width / diagonalLength1, 2, MidpointRounding.AwayFromZero);
-                setScale = tmpScale / Coord.scale;
+                setScale = Coord.scale * tmpScale;
             }
-            // This overwrites the quotient computed in the branch, so the scale passed on is the
-            // rounded ratio itself, not the ratio divided by the current scale.
-            setScale = tmpScale;
-
             //ここから、描写位置
 
             //画面の中心

@@ -128,8 +128,8 @@ namespace Briveto.Madori.Framework.Dialog
 
 			// Searches the expanded members of every selected parent, not only the one shown in
 			// comboBox1.
-			List<BaseElement> listGroup = this.mainPage.MainDB.GetThisElemToElemList( SelectElemList, isDispGroupPrimList:true
-																					  , isDispKaisou:false, isDispGLine:false, isDispRoom:false );
+			List<BaseElement> listGroup = this.mainPage.MainDB.GetThisElemToElemList( SelectElemList, true
+																					  , false, false, false );
 			for( int j = 0; j < listGroup.Count; j ++ )
 			{
 				BaseElement worke = listGroup[j];

@@ -162,7 +162,7 @@ namespace Briveto.Madori.Framework.Dialog
 				if ( mainPage.CurrentCommand != null )
 				{
 					mainPage.CurrentCommand.CommandCounter++;
-					mainPage.CurrentCommand.SetStatusMessage();
+					mainPage.CurrentCommand.SetStatusMessage( mainPage.CurrentCommand.CommandCounter );
 				}
 				// ダイアログを閉じる
 				DialogResult = true;
