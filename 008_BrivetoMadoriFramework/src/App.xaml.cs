@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows;
@@ -96,6 +97,15 @@ namespace Briveto.Madori.Framework
 
             // 設定ファイルを読み込む
             XmlInstance.GetXmlConfig();
+            // 操作設定で「ユーザ設定情報を初期化」したときは、ユーザ設定ファイルを消して既定値に戻す
+            if ((int)XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "DataInit", 0) == 1)
+            {
+                foreach (string file in Directory.GetFiles(new CalsarixSystemPath().GetSystemConfig(), "*.Config.xml"))
+                {
+                    File.Delete(file);
+                }
+                XmlInstance.GetXmlConfig();
+            }
             XmlInstance.GetXmlSymbol();
             XmlInstance.GetXmlImage();
             XmlInstance.GetXmlColor();
@@ -113,9 +123,21 @@ namespace Briveto.Madori.Framework
             SetColorResource("SystemTabHeaderBackColor", 4210752);
             SetColorResource("SystemTabHeaderForeColor", 15263462);
 
+            // ログはシステムフォルダの Log に出す(デバッグ用の設定・ログ保存がこのフォルダをまとめる)
+            log4net.Appender.FileAppender appender = new log4net.Appender.FileAppender();
+            appender.File = Path.Combine(new CalsarixSystemPath().GetSystemLog(), "calsarix.log");
+            appender.Layout = new log4net.Layout.PatternLayout("%date [%thread] %-5level %logger - %message%newline");
+            appender.ActivateOptions();
+            log4net.Config.BasicConfigurator.Configure(appender);
+
             MainPage page = new MainPage();
             MainWindow = page;
             page.Show();
+            page.StartAutoBackup();
+            if ((int)XmlInstance.XmlConfig.GetDatumDecimal("System", "RunHelpShow", 0) == 1)
+            {
+                page.BaseCommandHelp("");
+            }
 
             // 指定されたファイルを開く
             if (GetCmdLineParam("/F").Length > 0)

@@ -222,6 +222,8 @@ namespace Briveto.Madori.Framework{
 
                 //選択されたパレットのコマンドIDを保存
                 pltName.CmdNo = idx;
+                // EndCurrentCommand がチェックを外したので、始まったコマンドのボタンをチェックする
+                SetButtonCheckedPanel(mainPage.CurrentCommand != null ? idx : -1);
             }
             mainPage.SetButtonMenuToggle(false);
 

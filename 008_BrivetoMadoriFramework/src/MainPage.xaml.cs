@@ -13,6 +13,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using System.Windows.Threading;
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
 using Briveto.Madori.Framework.Command;
@@ -63,6 +64,9 @@ namespace Briveto.Madori.Framework
         private BaseCommand currentCommand = null;
         private string titleBase = "";
 
+        /// <summary>変更のある図面を自動バックアップする間隔</summary>
+        private DispatcherTimer autoBackupTimer = new DispatcherTimer() { Interval = TimeSpan.FromMinutes(1) };
+
         /// <summary>
         /// 実行中のコマンド。終了済み(Status=false)のコマンドは保持しない
         /// </summary>
@@ -100,6 +104,7 @@ namespace Briveto.Madori.Framework
             statusbarGrid.Visibility = debugVisibility;
 
             InitPaletteUserCommandCopy();
+            InitPalettes();
             PaintDirectionButton(PaletteManager.MainPalette_DirectionAngle);
             SetWindowTitle(App.saveFileName);
         }
@@ -164,6 +169,11 @@ namespace Briveto.Madori.Framework
         private void MenuItem_Click(object sender, RoutedEventArgs e)
         {
             string cmdData = ((FrameworkElement)sender).Tag + ",,,,,";
+            // パレットのボタンと同じく、コマンドの行は実行中のコマンドを終えてから実行する
+            if (cmdData.StartsWith("C,"))
+            {
+                EndCurrentCommand();
+            }
             CurrentCommand = new BaseCommandExec().CreateCommad(this, cmdData, CurrentCommand);
         }
 
@@ -179,6 +189,11 @@ namespace Briveto.Madori.Framework
                 command.BaseEndCommand();
             }
             SetStatusBarMessage("");
+            // 終えたコマンドのボタンのチェックを外す(パレットのボタンは BasePanel が次のコマンドでチェックする)
+            foreach (BasePanel panel in basePanels.Values)
+            {
+                panel.AllButtonUnCheckedPanel();
+            }
         }
 
         /// <summary>
@@ -186,11 +201,10 @@ namespace Briveto.Madori.Framework
         /// </summary>
         private void ForwardToCommand(Action<BaseCommand> handler)
         {
-            if (currentCommand == null)
+            if (currentCommand != null && currentCommand.Status)
             {
-                return;
+                handler(currentCommand);
             }
-            handler(currentCommand);
             if (currentCommand != null && currentCommand.Status == false)
             {
                 EndCurrentCommand();
@@ -290,6 +304,41 @@ namespace Briveto.Madori.Framework
                 return;
             }
             EndCurrentCommand();
+            // 正常に終了するときは自動バックアップを残さない
+            autoBackupTimer.Stop();
+            new AutoBackup().AutoBackupFileClern();
+        }
+
+        /// <summary>
+        /// 前回正常に終了しなかったときの自動バックアップを開くか確かめ、自動バックアップを始める
+        /// </summary>
+        public void StartAutoBackup()
+        {
+            AutoBackup autoBackup = new AutoBackup();
+            if (autoBackup.EnableAutoBackupFile())
+            {
+                CalsarixMessageDialog dlg = new CalsarixMessageDialog("前回正常に終了しなかったときの自動バックアップがあります。\n開きますか？", MessageBoxButton.OKCancel, MessageBoxImage.Question, "はい,いいえ") { Owner = this };
+                dlg.ShowDialog();
+                if (dlg.GetDlgResult() == MessageBoxResult.OK)
+                {
+                    // バックアップのファイルには上書きしない(新規の図面として変更ありにする)
+                    FileOpen(autoBackup.GetAutoBackupFilePathName());
+                    SetCurrentFile("");
+                    App.enableChangeFile = true;
+                }
+                else
+                {
+                    autoBackup.AutoBackupFileClern();
+                }
+            }
+            autoBackupTimer.Tick += (sender, e) =>
+            {
+                if (App.enableChangeFile)
+                {
+                    new AutoBackup(this, MainDB).SaveAutoBackupFile();
+                }
+            };
+            autoBackupTimer.Start();
         }
 
         /// <summary>
@@ -327,7 +376,11 @@ namespace Briveto.Madori.Framework
             }
             if (ResetUnDisp)
             {
-                elemInkPresenter.Children.Clear();
+                // コマンドが入力中に置いたテキストボックスと選択リストは残す
+                foreach (UIElement child in elemInkPresenter.Children.OfType<UIElement>().Where(child => (child is TextBox || child is ListBox) == false).ToList())
+                {
+                    elemInkPresenter.Children.Remove(child);
+                }
             }
             if (ResetUnDisp || isMajor)
             {
@@ -1160,6 +1213,21 @@ namespace Briveto.Madori.Framework
             BaseCommandHelp((button != null ? button.Tag as string : null) ?? "");
         }
 
+        /// <summary>
+        /// 作図領域の表示範囲を画像にして、保存する画面を開く
+        /// </summary>
+        public void ClipAreaImageSave()
+        {
+            DrawingVisual visual = new DrawingVisual();
+            using (DrawingContext dc = visual.RenderOpen())
+            {
+                dc.DrawRectangle(new VisualBrush(elemInkPresenter), null, new Rect(0, 0, elemInkPresenter.ActualWidth, elemInkPresenter.ActualHeight));
+            }
+            RenderTargetBitmap bmp = new RenderTargetBitmap((int)elemInkPresenter.ActualWidth, (int)elemInkPresenter.ActualHeight, 96, 96, PixelFormats.Pbgra32);
+            bmp.Render(visual);
+            new ClipAreaImageViewer(bmp) { Owner = this }.ShowDialog();
+        }
+
         private void DevInfoDB_Click(object sender, RoutedEventArgs e)
         {
             new InfoDB(this) { Owner = this }.Show();
@@ -1175,6 +1243,31 @@ namespace Briveto.Madori.Framework
         #region パレット
 
         /// <summary>
+        /// パレットごとに、タブの見出しと同じ名前の Palette のセクションからボタンを作る。
+        /// コマンドがボタン位置(CmdNo)を設定するパレットは PaletteManager に入れる
+        /// </summary>
+        private void InitPalettes()
+        {
+            MakePalette(TabItemMain, DocPanelMain);
+            PaletteManager.LinePalette = MakePalette(TabItemLine, DocPanelLine);
+            PaletteManager.RoomPalette = MakePalette(TabItemRooms, DocPanelRooms);
+            PaletteManager.BackImagePalette = MakePalette(TabItemBackImage, DocPanelBackImage);
+            PaletteManager.TraceModePalette = MakePalette(TabItemTraceMode, DocPanelTraceMode);
+            MakePalette(TabItemParts, DocPanelParts);
+            MakePalette(TabItemFavorite, DocPanelFavorite);
+        }
+
+        private PaletteStruct MakePalette(C1TabItem tabItem, C1DockTabControl tabCtrl)
+        {
+            PaletteStruct palette = new PaletteStruct();
+            palette.SecName = tabItem.Header.ToString();
+            palette.C1TabItem = tabItem;
+            palette.C1TabCtrl = tabCtrl;
+            basePanels[palette.SecName] = new BasePanel(this, ref palette);
+            return palette;
+        }
+
+        /// <summary>
         /// パレット表示ボタン(Tag のパレットを表示・非表示にする)
         /// </summary>
         private void PanelShowButton_Click(object sender, RoutedEventArgs e)
@@ -1188,11 +1281,11 @@ namespace Briveto.Madori.Framework
         }
 
         /// <summary>
-        /// パレット表示ボタンのチェック状態を設定する
+        /// コマンド選択後に閉じるサブパレットの表示ボタン(表示名がセクション名)のチェック状態を設定する
         /// </summary>
         public void SetButtonMenuToggle(bool isChecked)
         {
-            foreach (ToggleButton button in PanelShowButtons.Children.OfType<ToggleButton>())
+            foreach (ToggleButton button in PanelShowButtons.Children.OfType<ToggleButton>().Where(toggle => IsSubPaletteAutoClose(toggle.Content.ToString())))
             {
                 button.IsChecked = isChecked;
             }

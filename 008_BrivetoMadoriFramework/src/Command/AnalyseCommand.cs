@@ -91,6 +91,12 @@ namespace Briveto.Madori.Framework.Command
                         case "AddFixStringEntrance":
                             mainPage.CurrentCommand = new BaseCommandDatAddFixStringEntrance(mainPage, commandParameterString[4], datFilePath, int.Parse(commandParameterString[8]), bool.Parse(commandParameterString[9]), bool.Parse(commandParameterString[10]), commandParameterString[11], commandParameterString[12], commandParameterString[13], bool.Parse(commandParameterString[14]), bool.Parse(commandParameterString[15]), MakeAddString(commandParameterString[16]), MakeAddStringLanguage(int.Parse(commandParameterString[18]), datFilePath), int.Parse(commandParameterString[17]), int.Parse(commandParameterString[21]));
                             break;
+                        case "AddFixStringEx":
+                            mainPage.CurrentCommand = new BaseCommandDatAddFixStringEx(mainPage, commandParameterString[4], datFilePath, int.Parse(commandParameterString[8]), bool.Parse(commandParameterString[9]), bool.Parse(commandParameterString[10]), commandParameterString[11], commandParameterString[12], commandParameterString[13], bool.Parse(commandParameterString[14]), bool.Parse(commandParameterString[15]), MakeAddString(commandParameterString[16]), int.Parse(commandParameterString[18]));
+                            break;
+                        case "AddFloring":
+                            mainPage.CurrentCommand = new BaseCommandDatAddFloring(mainPage, commandParameterString[4], datFilePath, int.Parse(commandParameterString[8]), bool.Parse(commandParameterString[9]), bool.Parse(commandParameterString[10]), commandParameterString[11], commandParameterString[12], commandParameterString[13], bool.Parse(commandParameterString[14]), bool.Parse(commandParameterString[15]), MakeAddString(commandParameterString[16]), int.Parse(commandParameterString[18]));
+                            break;
                         case "DatDirectionSign":
                             List<BaseElement> dirList = mainPage.MainDB.GetElemToDataKind(BaseDef.EL_HOUI, false, false, false);
                             // Only one direction sign is allowed. In this dialog the Cancel result

@@ -175,7 +175,7 @@ namespace Briveto.Madori.Framework.Command
          //座標系変更
          DispPoint p = new DispPoint(pos1.X, pos1.Y);
          DispPoint p2 = new DispPoint(pos3.X, pos3.Y);
-         // These four results are discarded, so p and p2 stay in the same units as pos1 and pos3.
+         // DispPoint already turns the display points into unit X/Y; these four results are unused.
          Coord.ConvToDisplayLength(p.X);
          Coord.ConvToDisplayLength(p.Y);
          Coord.ConvToDisplayLength(p2.X);

@@ -5,6 +5,7 @@ using System.Linq;
 using Briveto.Madori.Common;
 using Briveto.Madori.DB;
 using Briveto.Madori.Framework.Command;
+using Briveto.Madori.Framework.Dialog;
 using System.Reflection;
 
 namespace Briveto.Madori.Framework.Command
@@ -106,6 +107,29 @@ namespace Briveto.Madori.Framework.Command
                     case "SelectAllElemCommand":    page.SelectAllElemCommand(true);                                                                                                                 break;
                     case "DispLevelDownCommand":    page.DispLevelDownCommand();                                                                                                    break;
                     case "BaseCommandHelp":     page.BaseCommandHelp(cmds[7]);                                                                                              break;
+                    case "RoomColorSetting":        new SettingDialogRoomColor(page) { Owner = page }.ShowDialog();                                                                 break;
+                    case "infoVersionCommand":      new SettingDialogVersion(page) { Owner = page }.ShowDialog();                                                                   break;
+                    case "FillColorSetting":        new SettingDialogFillColor(page, PaletteManager.MainPalette_DefColor_Fill) { Owner = page }.ShowDialog();                       break;
+                    case "FloringSetting":          new SettingDialogFloring() { Owner = page }.ShowDialog();                                                                       break;
+                    case "StringPlaceTypeSetting":  new SettingDialogStringPlaceType(page) { Owner = page }.ShowDialog();                                                           break;
+                    case "TraceSetting":            new SettingDialogTrace(page) { Owner = page }.ShowDialog();                                                                     break;
+                    case "PrintSetting":            new SettingDialogPrint(page) { Owner = page }.ShowDialog();                                                                     break;
+                    case "OperationSetting":        new SettingDialogOperation(page) { Owner = page }.ShowDialog();                                                                 break;
+                    case "SystemValueSetting":      new SettingDialogSystemValue(page) { Owner = page }.ShowDialog();                                                               break;
+                    case "SystemPathSetting":       new SettingDialogSystemPath(page) { Owner = page }.ShowDialog();                                                                break;
+                    case "ShareSetting":            new SettingDialogShare(page) { Owner = page }.ShowDialog();                                                                     break;
+                    case "FavoriteSetting":         new SettingDialogFavorite(page) { Owner = page }.ShowDialog();                                                                  break;
+                    case "ClipAreaImageSave":       page.ClipAreaImageSave();                                                                                                       break;
+                    // 選択要素のプロパティ
+                    case "PropertyShape":           new PropertyShape(page, page.MainDB.SelectElem) { Owner = page }.ShowDialog();                                                  break;
+                    case "PropertyString":          new PropertyString(page, page.MainDB.SelectElem) { Owner = page }.ShowDialog();                                                 break;
+                    case "PropertyElementInfo":     new PropertyElementInfo(page, page.MainDB.SelectElem) { Owner = page }.ShowDialog();                                            break;
+                    case "PropertyWallColor":       new PropertyWallColor(page, page.MainDB.SelectElem) { Owner = page }.ShowDialog();                                              break;
+                    case "PropertyWallWidth":       new PropertyWallWidth(page, page.MainDB.SelectElem) { Owner = page }.ShowDialog();                                              break;
+                    case "PropertyPorchColor":      new PropertyPorchColor(page, page.MainDB.SelectElem) { Owner = page }.ShowDialog();                                             break;
+                    case "PropertyHachingColor":    new PropertyHachingColor(page, page.MainDB.SelectElem) { Owner = page }.ShowDialog();                                           break;
+                    case "PropertyHachingPattern":  new PropertyHachingPattern(page, page.MainDB.SelectElem) { Owner = page }.ShowDialog();                                         break;
+                    case "PropertyHachingPitch":    new PropertyHachingPitch(page, page.MainDB.SelectElem) { Owner = page }.ShowDialog();                                           break;
                     default:                    Debug.WriteLine("※未対応メニュー(" + cmds[0] + ":" + cmds[1] + ")");                                                       break;
                 }
             }else{
@@ -297,6 +321,38 @@ namespace Briveto.Madori.Framework.Command
                         break;
                     case "BaseCommandRoomTransform": created = new BaseCommandRoomTransform(page); break;
                     case "BaseCommandConcreteMark": created = new BaseCommandConcreteMark(page); break;
+                    case "BaseCommandLine": created = new BaseCommandLine(page, "BaseCommandLine"); break;
+                    case "BaseCommandLines": created = new BaseCommandLines(page, "BaseCommandLines"); break;
+                    case "BaseCommandLineArrow": created = new BaseCommandLineArrow(page, 2); break;
+                    case "BaseCommandLinesArrow": created = new BaseCommandLinesArrow(page, "BaseCommandLinesArrow", 2); break;
+                    case "BaseCommandCircle": created = new BaseCommandCircle(page); break;
+                    case "BaseCommandArc": created = new BaseCommandArc(page); break;
+                    case "BaseCommandArcExplode": created = new BaseCommandArcExplode(page); break;
+                    case "BaseCommandArea": created = new BaseCommandArea(page, "BaseCommandArea"); break;
+                    case "BaseCommandRectArea": created = new BaseCommandRectArea(page, "BaseCommandRectArea"); break;
+                    case "BaseCommandTrack": created = new BaseCommandTrack(page); break;
+                    case "BaseCommandCorner": created = new BaseCommandCorner(page); break;
+                    case "BaseCommandCrossJoin": created = new BaseCommandCrossJoin(page); break;
+                    case "BaseCommandCrossJoin2": created = new BaseCommandCrossJoin2(page); break;
+                    case "BaseCommandElemJoin": created = new BaseCommandElemJoin(page); break;
+                    case "BaseCommandElemJoin2": created = new BaseCommandElemJoin2(page); break;
+                    case "BaseCommandAutoTrace": created = new BaseCommandAutoTrace(page); break;
+                    case "BaseCommandGeo2DTest1": created = new BaseCommandGeo2DTest1(page); break;
+                    case "BaseCommandGeo2DTest2": created = new BaseCommandGeo2DTest2(page); break;
+                    case "BaseCommandGeometryClip": created = new BaseCommandGeometryClip(page); break;
+                    case "BaseCommandLoft1": created = new BaseCommandLoft1(page); break;
+                    case "BaseCommandRoomTransform2": created = new BaseCommandRoomTransform2(page); break;
+                    case "BaseCommandWallRectPsMb": created = new BaseCommandWallRectPsMb(page, CommandType.ID_WALLRECT_PS, (int)ToolMode.Normal); break;
+                    case "BaseCommandClipBordImagePaste": created = new BaseCommandClipBordImagePaste(page); break;
+                    case "BaseCommandBackgroundImageLoad": created = new BaseCommandBackgroundImageLoad(page); break;
+                    case "BaseCommandBackImageMove": created = new BaseCommandBackImageMove(page); break;
+                    case "BaseCommandBackGroundImageResize": created = new BaseCommandBackGroundImageResize(page, 2); break;
+                    case "BaseCommandBackGroundImageResize1": created = new BaseCommandBackGroundImageResize1(page); break;
+                    case "BaseCommandBackGroundImageResize2": created = new BaseCommandBackGroundImageResize2(page); break;
+                    case "BaseCommandRotateBackImage": created = new BaseCommandRotateBackImage(page); break;
+                    case "BaseCommandBaskgroundImageRelease": created = new BaseCommandBaskgroundImageRelease(page); break;
+                    case "BaseCommandTraceMove": created = new BaseCommandTraceMove(page); break;
+                    case "BaseCommandTraceResize": created = new BaseCommandTraceResize(page); break;
                     case "BaseCommandHelp":     page.BaseCommandHelp(cmds[7]);                                              break;
                     default: break;
                 }

@@ -122,8 +122,8 @@ namespace Briveto.Madori.Framework.Dialog
                     // Places the image 5 units in from the top-left corner of the page.
                     double LocX = 5;
                     double LocY = 5;
-                    double imgWidth = bmpSouce.PixelWidth * de_w;
-                    double imgHeight = bmpSouce.PixelHeight * de_h;
+                    double imgWidth = bmpSouce.PixelWidth / de_w;
+                    double imgHeight = bmpSouce.PixelHeight / de_h;
 
                     Rect bnds = new Rect(LocX, LocY, imgWidth, imgHeight);
                     WriteableBitmap wb = new WriteableBitmap(this.bmpSouce);

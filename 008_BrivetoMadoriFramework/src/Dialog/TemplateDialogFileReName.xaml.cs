@@ -51,8 +51,7 @@ namespace Briveto.Madori.Framework.Dialog
         /// <param name="name">変更対象名称。拡張子なし</param>
         public TemplateDialogFileReName(MainPage page, Boolean mode, String path, String name)
         {
-            // The format string expects two arguments but only one is passed.
-            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name);
+            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name, name);
 
             InitializeComponent();
             this._page = page;
@@ -69,7 +68,7 @@ namespace Briveto.Madori.Framework.Dialog
         /// </summary>
         public TemplateDialogFileReName(MainPage page, Boolean mode, String fullPath)
         {
-            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name);
+            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name, fullPath);
 
             InitializeComponent();
             this._page = page;
@@ -91,7 +90,7 @@ namespace Briveto.Madori.Framework.Dialog
         /// <param name="e">イベントハンドラ</param>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name);
+            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name, this._oldName);
 
             if (this._DlgMode)
             {
@@ -119,7 +118,7 @@ namespace Briveto.Madori.Framework.Dialog
         /// <param name="e">イベントハンドラ</param>
         private void Window_KeyDown(object sender, KeyEventArgs e)
         {
-            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name);
+            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name, this._oldName);
 
             if (e.Key == Key.Escape) this.Close();
         }
@@ -131,7 +130,7 @@ namespace Briveto.Madori.Framework.Dialog
         /// <param name="e">イベントハンドラ</param>
         private void btnNo_Click(object sender, RoutedEventArgs e)
         {
-            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name);
+            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name, this._oldName);
 
             this.Close();
         }
@@ -143,7 +142,7 @@ namespace Briveto.Madori.Framework.Dialog
         /// <param name="e">イベントハンドラ</param>
         private void btnYes_Click(object sender, RoutedEventArgs e)
         {
-            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name);
+            Log4net.DebugFormat("{0} _fileName:{1}", MethodBase.GetCurrentMethod().Name, this._oldName);
 
             ///変更後のファイル名にStringUnusableを含まないこと
             CommonFunction common = new CommonFunction();
