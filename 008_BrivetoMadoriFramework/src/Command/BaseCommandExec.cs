@@ -223,7 +223,14 @@ namespace Briveto.Madori.Framework.Command
                         created = new BaseCommandFillColorChange(page);
                         PaletteManager.MainPaletteCmdNo = (int)CommandPositionIndex.FillColorChange;
                         break;
-                    case "BaseCommandFixdFont":	 created = new BaseCommandFixdFont(page);										break;
+                    case "BaseCommandFixdFont":
+                    case "BaseCommandFixdFont2":
+                        // 定型文の行：文字列(cmds[6])と書式(cmds[3])を DragInfo で渡す。2 は数値入力の定型文
+                        DragInfo.GetInstance.DragString = cmds[6];
+                        DragInfo.GetInstance.FontTypeString = cmds[3];
+                        DragInfo.GetInstance.IsNumInput = cmds[1] == "BaseCommandFixdFont2";
+                        created = new BaseCommandFixdFont(page);
+                        break;
                     case "BaseCommandFreeFont":      created = new BaseCommandFreeFont(page);                                                              break;
                     case "BaseCommandDimension":
                         created = new BaseCommandDimension(page);
