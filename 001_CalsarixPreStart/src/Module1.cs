@@ -12,7 +12,7 @@ namespace CalsarixPreStart
     static class Module1
     {
         [STAThread]
-        public static void main()
+        public static void Main()
         {
             string mName = "CalsarixPreStart";
             Mutex mutex = new Mutex(false, mName);

@@ -1,0 +1,16 @@
+using System;
+using System.Windows.Forms;
+
+namespace CyneNo
+{
+    static class Module1
+    {
+        [STAThread]
+        public static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new frmStatus());
+        }
+    }
+}
