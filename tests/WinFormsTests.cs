@@ -31,8 +31,19 @@ namespace Calsarix.Tests
         {
             using (var form = ShowUserIdForm())
             {
+                // Focus moves only within an active window: wait for it, then for the move.
+                for (int i = 0; i < 500 && Form.ActiveForm != form; i++)
+                {
+                    form.Activate();
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
                 form.txtUserID1.Text = "abcd";
-                Application.DoEvents();
+                for (int i = 0; i < 500 && form.ActiveControl != form.txtUserID2; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
                 Assert.Same(form.txtUserID2, form.ActiveControl);
             }
         }
