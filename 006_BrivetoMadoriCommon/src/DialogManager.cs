@@ -7,11 +7,11 @@ namespace Briveto.Madori.Common
     public static class DialogManager
     {
         /// <summary>
-        /// 壁厚（図面単位 mm）：太・中・細
+        /// 壁厚（LineWidth、dotUnit 10 で 1 = 10mm）：太・中・細
         /// </summary>
-        public const int WallWidthDialog_WallThickLarge = 150;
-        public const int WallWidthDialog_WallThickMiddle = 120;
-        public const int WallWidthDialog_WallThickSmall = 90;
+        public const int WallWidthDialog_WallThickLarge = 15;
+        public const int WallWidthDialog_WallThickMiddle = 12;
+        public const int WallWidthDialog_WallThickSmall = 9;
 
         /// <summary>
         /// 回転角度ダイアログの角度（度）。キャンセルでは NaN

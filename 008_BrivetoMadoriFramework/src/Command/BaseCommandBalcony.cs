@@ -574,7 +574,7 @@ namespace Briveto.Madori.Framework.Command
             int kind = 1;  //FIXED
             // The line width adds 65536 to the wall thickness for the FIXED tab (kind 1).
             lines.LineWidth = 65536 + DialogManager.GetWallThickVal(kind);    //BASE線　FIXEDタブがある限りこの値を使うことにする
-            lines.DataKind = BaseDef.EL_VERANDA;
+            lines.DataKind = BaseDef.EL_KWALL;
             lines.DispLevel = 0;
             mainPageDB.AddElement(lines);
             //文字

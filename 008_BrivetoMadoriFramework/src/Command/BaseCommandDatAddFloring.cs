@@ -76,15 +76,12 @@ namespace Briveto.Madori.Framework.Command
     /// <param name="db">配置用記号図形要素を登録しているデータベースへのパス</param>
     protected override void AddFixStringElement(Point pos1, Point pos3, Point pos, ElemDB db)
     {
-      // The text is added first so the extents read next include it and the hatch covers the
-      // symbol and its label.
       base.AddFixStringElement(pos1, pos3, pos, db);
 
       //記号枠情報を取得する。
-      double minX, minY, maxX, maxY;
-      db.GetDispRectArea(out minX , out minY , out maxX , out maxY, true);
-      // The hatch direction runs from (0,0) to (100,0), a horizontal vector.
-      AddFloringElement(new Point(minX , minY) , new Point(maxX , maxY) , PaletteManager.RoomPalette_HatchPattern , new Point(0,0) , new Point(100,0) , db);
+      // The frame is pos1-pos3, the placed symbol's own extents (db is the whole plan). The hatch
+      // direction runs from (0,0) to (100,0), a horizontal vector.
+      AddFloringElement(pos1 , pos3 , PaletteManager.RoomPalette_HatchPattern , new Point(0,0) , new Point(100,0) , db);
       
     }
 

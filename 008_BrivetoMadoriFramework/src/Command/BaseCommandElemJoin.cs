@@ -26,6 +26,7 @@ namespace Briveto.Madori.Framework.Command
         // Non-line elements are removed from the selection list itself, so they are deselected as
         // a side effect.
         BaseCommand.mainPageDB.SelectElem.RemoveAll((Predicate<BaseElement>) (s => s.ElemID != 1));
+        BaseCommand.mainPage.AddUndoStack(BaseCommand.mainPageDB, true);
         List<BasePoint> posList = new List<BasePoint>();
         BaseGeo baseGeo = new BaseGeo();
         // Lines are paired in selection order: each one with the next, so the outline follows the
@@ -123,9 +124,6 @@ namespace Briveto.Madori.Framework.Command
         int mainPaletteDefColorFill = PaletteManager.MainPalette_DefColor_Fill;
         int[] array = new ColorConvert().Colorref2RGB(mainPaletteDefColorFill);
         area.FillColor = array;
-        // Unlike the join commands, undo is pushed here after the lines were already trimmed, so
-        // the snapshot holds the trimmed lines.
-        BaseCommand.mainPage.AddUndoStack(BaseCommand.mainPageDB, true);
         BaseCommand.mainPageDB.AddDB((BaseElement) area);
         BaseCommand.mainPage.ReDispCommand(true, false, true);
         this.Status = false;

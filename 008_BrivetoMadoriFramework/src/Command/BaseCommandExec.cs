@@ -321,9 +321,7 @@ namespace Briveto.Madori.Framework.Command
                         PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.SquareRect;
                         break;
                     case "BaseCommandWallArea5":
-                        // BaseCommandWallArea5 is built with BaseCommandWallRect, not
-                        // BaseCommandWallArea.
-                        created = new BaseCommandWallRect(page, CommandType.BaseCommandWallArea5, (int)ToolMode.Normal);
+                        created = new BaseCommandWallArea(page, CommandType.BaseCommandWallArea5, (int)ToolMode.Normal);
                         PaletteManager.RoomPalette.CmdNo = (int)CommandPositionIndex.SquareArea;
                         break;
                     case "BaseCommandRoomTransform": created = new BaseCommandRoomTransform(page); break;

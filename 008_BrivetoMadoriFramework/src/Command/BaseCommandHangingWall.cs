@@ -176,7 +176,7 @@ namespace Briveto.Madori.Framework.Command
                 line.LineWidth = beamList[nearBeamNo].LineWidth;
             }
 
-            line.DataKind = BaseDef.EL_DWALL;
+            line.DataKind = BaseDef.EL_SWALL;
 
             // レベルを設定
             int wall_level = -1;

@@ -91,6 +91,7 @@ namespace Briveto.Madori.Framework.Command
 			newElem.DispLevel = 0;
 			newElem.PosNum = newElem.PosList.Count;
 
+			mainPage.AddUndoStack(mainPageDB, true);
 			//結合元の壁を削除する
 			mainPageDB.DelElem(mainPageDB.AllElem[iSelEl2]);
 			mainPageDB.DelElem(mainPageDB.AllElem[iSelEl1]);
