@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows;
 using System.Windows.Media;
+using Briveto.Lib.XmlProfile;
 using Briveto.Madori.Common;
 
 namespace Briveto.Madori.Framework
@@ -97,10 +99,12 @@ namespace Briveto.Madori.Framework
 
             // 設定ファイルを読み込む
             XmlInstance.GetXmlConfig();
-            // 操作設定で「ユーザ設定情報を初期化」したときは、ユーザ設定ファイルを消して既定値に戻す
+            // 操作設定で「ユーザ設定情報を初期化」したときは、ユーザ設定ファイルを消して既定値に戻す。
+            // 設定ファイルは XmlProfile が常に共通アプリケーションデータの ConfigRoot に置く
             if ((int)XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "DataInit", 0) == 1)
             {
-                foreach (string file in Directory.GetFiles(new CalsarixSystemPath().GetSystemConfig(), "*.Config.xml"))
+                string configFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), XmlProfile.ConfigRoot);
+                foreach (string file in Directory.GetFiles(configFolder, "*.Config.xml"))
                 {
                     File.Delete(file);
                 }
@@ -139,8 +143,8 @@ namespace Briveto.Madori.Framework
                 page.BaseCommandHelp("");
             }
 
-            // 指定されたファイルを開く
-            if (GetCmdLineParam("/F").Length > 0)
+            // 指定されたファイルを開く。自動バックアップを開いたとき(変更ありになる)は、それを残して開かない
+            if (GetCmdLineParam("/F").Length > 0 && enableChangeFile == false)
             {
                 page.FileOpen(GetCmdLineParam("/F"));
             }
