@@ -1,7 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using Briveto.Madori.Common;
 
 namespace Briveto.Madori.DB
 {
@@ -174,10 +178,11 @@ namespace Briveto.Madori.DB
             MoveUnit(to.X - Coord.ConvSnap(from.X), to.Y - Coord.ConvSnap(from.Y));
         }
 
+        /// <summary>
+        /// 四隅だけを動かす。BaseX,BaseY は呼び出し側が動かすか、使うところで四隅から求め直す
+        /// </summary>
         private void MoveUnit(double dx, double dy)
         {
-            BaseX += dx;
-            BaseY += dy;
             foreach (BasePoint pos in PosList)
             {
                 pos.X += dx;
@@ -190,6 +195,7 @@ namespace Briveto.Madori.DB
         /// </summary>
         public override void Rotate(DispPoint pt, double ang)
         {
+            SetBaseFromPosList();
             BaseGeo geo = new BaseGeo();
             BasePoint topLeft = new BasePoint(BaseX, BaseY + Height);
             geo.GetRotePoint(ref topLeft, pt, ang);
@@ -197,6 +203,72 @@ namespace Briveto.Madori.DB
             BaseY = topLeft.Y - Height;
             RotateAngle += ang;
             MakePosList();
+        }
+
+        /// <summary>BaseX,BaseY を四隅の左上（PosList[1]）から求める</summary>
+        private void SetBaseFromPosList()
+        {
+            if (PosList.Count == 4)
+            {
+                BaseX = PosList[1].X;
+                BaseY = PosList[1].Y - Height;
+            }
+        }
+
+        /// <summary>
+        /// 位置・大きさ・角度・透明度の行と、画像（PNG の Base64）の行を書く
+        /// </summary>
+        public override bool SaveDetail(StreamWriter writer)
+        {
+            SetBaseFromPosList();
+            if (new FileSave().IsCommentWrite())
+            {
+                writer.WriteLine("#   画像:左下X,左下Y,幅,高さ,角度,透明度  次の行に画像(PNG の Base64)");
+            }
+            writer.WriteLine("{0},{1},{2},{3},{4},{5}", BaseX, BaseY, Width, Height, RotateAngle, Trans);
+            string data = "";
+            BitmapSource source = img.Source as BitmapSource;
+            if (source != null)
+            {
+                PngBitmapEncoder encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(source));
+                using (MemoryStream stream = new MemoryStream())
+                {
+                    encoder.Save(stream);
+                    data = Convert.ToBase64String(stream.ToArray());
+                }
+            }
+            writer.WriteLine(data);
+            return true;
+        }
+
+        /// <summary>
+        /// SaveDetail の2行と属性行を読み、四隅と画像を作り直す
+        /// </summary>
+        public override bool Load(ref StreamReader reader)
+        {
+            try
+            {
+                string[] buf = new FileReadLine().GetReadLine(reader, ',');
+                BaseX = double.Parse(buf[0]);
+                BaseY = double.Parse(buf[1]);
+                Width = double.Parse(buf[2]);
+                Height = double.Parse(buf[3]);
+                RotateAngle = double.Parse(buf[4]);
+                Trans = double.Parse(buf[5]);
+                MakePosList();
+                string data = reader.ReadLine();
+                if (string.IsNullOrEmpty(data) == false)
+                {
+                    img.Source = BitmapFrame.Create(new MemoryStream(Convert.FromBase64String(data)), BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+                }
+                return base.Load(ref reader);
+            }
+            catch (Exception ex)
+            {
+                Log4net.ErrorFormat("{0}:データ異常 {1}", System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message);
+            }
+            return false;
         }
     }
 }

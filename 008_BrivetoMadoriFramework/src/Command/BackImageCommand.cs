@@ -24,7 +24,7 @@ namespace Briveto.Madori.Framework.Command
       : base(page, "BackCommandBackgroundImageLoad")
     {
       // すでに画像が表示されている？
-      if (mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false).Count > 0)
+      if (mainPage.MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false).Count > 0)
       {
         CalsarixMessageDialog msgdlg = new CalsarixMessageDialog("下絵が既に反映されています。\n先に下絵を解除してください。", MessageBoxButton.OK, MessageBoxImage.Exclamation, "ＯＫ");
         msgdlg.Owner = mainPage;
@@ -157,7 +157,7 @@ namespace Briveto.Madori.Framework.Command
                                      "表示レベル", "下絵", -99);
       // This DataKind is what the load, resize, move and release commands search for. While one
       // such element exists, another load is refused.
-      elem.DataKind = BaseDef.FIG_BACKIMAGE;
+      elem.DataKind = BaseDef.EL_BACKIMAGE;
       mainPageDB.AddDB(elem);//			データベース格納
 
       page.FuncFit(false, false, true);
@@ -364,12 +364,13 @@ namespace Briveto.Madori.Framework.Command
 
       // With no background image, the constructor returns after the message and no point
       // collection starts.
-      if (mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false).Count == 0)
+      if (mainPage.MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false).Count == 0)
       {
         CalsarixMessageDialog msgdlg = new CalsarixMessageDialog("下絵が読込まれていません。", MessageBoxButton.OK, MessageBoxImage.Exclamation, "ＯＫ");
         msgdlg.Owner = mainPage;
         msgdlg.ShowDialog();
         PaletteManager.BackImagePalette.CmdNo = 0;
+        Status = false;
         return;
       }
 
@@ -590,7 +591,7 @@ namespace Briveto.Madori.Framework.Command
 
 
           // 下絵を指定したサイズに変更
-          BaseBackgroundImage tempelem = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false)[0];
+          BaseBackgroundImage tempelem = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false)[0];
 
           switch (_ButtonName)
           {
@@ -816,13 +817,13 @@ namespace Briveto.Madori.Framework.Command
       : base(page, "BaseCommandBackImageMove")
     {
       // 下絵を読込んでいない？
-      if (mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false).Count == 0)
+      if (mainPage.MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false).Count == 0)
       {
         CalsarixMessageDialog msgdlg = new CalsarixMessageDialog("下絵が読込まれていません。", MessageBoxButton.OK, MessageBoxImage.Exclamation, "ＯＫ");
         msgdlg.Owner = mainPage;
         msgdlg.ShowDialog();
         PaletteManager.BackImagePalette.CmdNo = 0;
-
+        Status = false;
         return;
       }
 
@@ -908,7 +909,7 @@ namespace Briveto.Madori.Framework.Command
             }
            
 
-            BaseBackgroundImage tempelem = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false)[0];
+            BaseBackgroundImage tempelem = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false)[0];
             // The snapshot is taken before the image moves, so undo puts it back.
             mainPage.AddUndoStack(mainPageDB, false);
 
@@ -1030,7 +1031,7 @@ namespace Briveto.Madori.Framework.Command
       : base(page, "BackCommandBaskgroundImageRelease")
     {
       // Only the first background image found is deleted.
-      List<BaseElement> elemList = mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false);
+      List<BaseElement> elemList = mainPage.MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false);
 
       if (elemList.Count == 0)
       {

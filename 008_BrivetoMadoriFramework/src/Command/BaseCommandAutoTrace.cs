@@ -48,21 +48,23 @@ namespace Briveto.Madori.Framework.Command
       while (flag)
       {
         bool element2FromFlag = false;
-        // Candidates are not removed once visited, so with several neighbours the first match in
-        // list order always wins and the walk can bounce between two lines until a stop condition
-        // holds.
+        // A matched line leaves the candidates, so the walk never turns back onto a line it has
+        // visited and ends when no unvisited line shares an endpoint. With several neighbours
+        // the first match in list order wins.
         foreach (BaseLine p_to in list)
         {
-          if (p_to.IsVertex(fromLine.X1, fromLine.Y1))
+          if (p_to.IsVertex(Coord.ConvToDisplayX(fromLine.X1), Coord.ConvToDisplayY(fromLine.Y1)))
           {
             element2FromFlag = true;
             this.traceLine.Add(p_to.CreateCopy());
+            list.Remove(p_to);
             break;
           }
-          if (p_to.IsVertex(fromLine.X2, fromLine.Y2))
+          if (p_to.IsVertex(Coord.ConvToDisplayX(fromLine.X2), Coord.ConvToDisplayY(fromLine.Y2)))
           {
             element2FromFlag = true;
             this.traceLine.Add(p_to.CreateCopy());
+            list.Remove(p_to);
             break;
           }
         }

@@ -26,6 +26,7 @@ namespace Briveto.Madori.Framework.Command
 			dialog.Owner = mainPage;
 			dialog.ShowDialog();
 			PaletteManager.BackImagePalette.CmdNo = 0;
+			Status = false;
 			return;
 		}
 		mainPage.FuncFit(false, false, true);

@@ -24,10 +24,11 @@ namespace Briveto.Madori.Framework.Command
         public BaseCommandBackGroundImageResize2(MainPage page)
             : base(page, "BaseCommandBackGroundImageResize2")
         {
-            if (mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false).Count == 0)
+            if (mainPage.MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false).Count == 0)
             {
                 new Dialog.CalsarixMessageDialog("下絵が読込まれていません。", MessageBoxButton.OK, MessageBoxImage.Exclamation, "ＯＫ") { Owner = mainPage }.ShowDialog();
                 PaletteManager.BackImagePalette.CmdNo = 0;
+                Status = false;
                 return;
             }
             // 全体に表示する
@@ -156,7 +157,7 @@ namespace Briveto.Madori.Framework.Command
                 }
 
                 //下絵を選択
-                BaseBackgroundImage backImage = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false)[0];
+                BaseBackgroundImage backImage = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false)[0];
 
                 double width = backImage.Width * magX;
                 double height = backImage.Height * magY;
@@ -208,7 +209,7 @@ namespace Briveto.Madori.Framework.Command
 
               
                 // 下絵を選択
-                BaseBackgroundImage backImage = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.FIG_BACKIMAGE, false, false, false)[0];
+                BaseBackgroundImage backImage = (BaseBackgroundImage)mainPage.MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false)[0];
 
                 // ヘルプをアップデートする前にコマンドを移動してないと  正確な値を取得できない為
                 mainPage.AddUndoStack(mainPageDB, false);

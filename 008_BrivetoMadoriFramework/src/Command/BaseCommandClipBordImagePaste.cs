@@ -138,7 +138,7 @@ namespace Briveto.Madori.Framework.Command
             // the corner to the cursor.
             if (CommandCounter == 0)
             {
-                MouseDownPos = new Point(basePoints.point1.X, basePoints.point1.Y);
+                MouseDownPos = new Point(Coord.ConvToDisplayX(basePoints.point1.X), Coord.ConvToDisplayY(basePoints.point1.Y));
                 CommandCounter++;
             }
             BasePoint beforePos = new BasePoint(MouseDownPos.X, MouseDownPos.Y);
