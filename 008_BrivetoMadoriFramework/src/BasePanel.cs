@@ -211,6 +211,7 @@ namespace Briveto.Madori.Framework{
             if (btnName != "ヘルプ")
             {
                 mainPage.EndCurrentCommand();
+                mainPage.SetTraceMode(secName == PaletteManager.TraceModePalette.SecName);
             }
 
             //ボタンのコマンドから解析

@@ -105,6 +105,7 @@ namespace Briveto.Madori.Framework
 
             InitPaletteUserCommandCopy();
             InitPalettes();
+            InitTraceMode();
             PaintDirectionButton(PaletteManager.MainPalette_DirectionAngle);
             SetWindowTitle(App.saveFileName);
         }
@@ -387,6 +388,7 @@ namespace Briveto.Madori.Framework
                 DispGrid();
             }
             MainDB.AllDisp(true);
+            DispTraceImage();
         }
 
         /// <summary>
@@ -403,11 +405,11 @@ namespace Briveto.Madori.Framework
             GridLineDB.gridShaku = GridLineDB.gridKen && (int)XmlInstance.XmlConfig.GetDatumDecimal("GRID", "SyakuGridDisp", 1) == 1;
             if (GridLineDB.gridShaku)
             {
-                AddGridLines(Coord.shakuUnit, (int)XmlInstance.XmlConfig.GetDatumDecimal("GRID", "GridSubColor", 14277081));
+                AddGridLines(Coord.shakuUnit, GetGridColor("GridSubColor", "TraceSubColor"));
             }
             if (GridLineDB.gridKen)
             {
-                AddGridLines(Coord.halfKenUnit, (int)XmlInstance.XmlConfig.GetDatumDecimal("GRID", "GridMainColor", 14277081));
+                AddGridLines(Coord.halfKenUnit, GetGridColor("GridMainColor", "TraceMainColor"));
             }
             if ((int)XmlInstance.XmlConfig.GetDatumDecimal("GRID", "CenterLineShow", 0) == 1)
             {
@@ -516,16 +518,16 @@ namespace Briveto.Madori.Framework
         /// <summary>
         /// 表示範囲を移動する
         /// </summary>
-        /// <param name="moveX">図面を右へ動かす表示上の長さ</param>
-        /// <param name="moveY">図面を上へ動かす表示上の長さ</param>
+        /// <param name="moveX">表示範囲を右へ動かす表示上の長さ</param>
+        /// <param name="moveY">表示範囲を上へ動かす表示上の長さ</param>
         /// <param name="stepX">表示範囲を右へ動かす半間の数</param>
         /// <param name="stepY">表示範囲を上へ動かす半間の数</param>
         public void SetCoordParameter(double moveX, double moveY, int stepX, int stepY)
         {
             BasePoint center = Coord.GetDisplayCenter();
             Coord.SetDisplayCenter(new BasePoint(
-                center.X - Coord.ConvToUnitLength(moveX) + stepX * Coord.halfKenUnit,
-                center.Y - Coord.ConvToUnitLength(moveY) + stepY * Coord.halfKenUnit));
+                center.X + Coord.ConvToUnitLength(moveX) + stepX * Coord.halfKenUnit,
+                center.Y + Coord.ConvToUnitLength(moveY) + stepY * Coord.halfKenUnit));
             UpdateCoord();
         }
 
@@ -656,6 +658,7 @@ namespace Briveto.Madori.Framework
         /// </summary>
         private void RestoreDB(ElemDB src)
         {
+            SetTraceMode(false);
             MainDB.AllElem = src.AllElem;
             MainDB.clsFileHeaderStr = src.clsFileHeaderStr;
             MainDB.SelectElem.Clear();
@@ -852,6 +855,105 @@ namespace Briveto.Madori.Framework
         public void SetColor_Set(int colorRef)
         {
             PaletteManager.MainPalette_DefColor_Fill = colorRef;
+        }
+
+        #endregion
+
+        #region トレースモード
+
+        /// <summary>トレースモードの間、画面に固定して表示する下絵と、その表示位置・大きさ</summary>
+        private BaseImage traceImage = null;
+        private Rect traceRect;
+
+        /// <summary>
+        /// トレースパレットを閉じたらトレースモードを終える
+        /// </summary>
+        private void InitTraceMode()
+        {
+            System.ComponentModel.DependencyPropertyDescriptor.FromProperty(C1DockTabControl.DockModeProperty, typeof(C1DockTabControl)).AddValueChanged(DocPanelTraceMode, (sender, e) =>
+            {
+                if (DocPanelTraceMode.DockMode == DockMode.Hidden)
+                {
+                    SetTraceMode(false);
+                }
+            });
+        }
+
+        /// <summary>
+        /// トレースモードに入る・出る。トレースパレットのコマンドで入り、ほかのパレットのコマンド、
+        /// パレットを閉じる、図面の入れ替えで出る。トレースモードの間、下絵は入ったときの画面上の
+        /// 位置に固定され、グリッドと図面だけが移動・拡大縮小する
+        /// </summary>
+        public void SetTraceMode(bool traceMode)
+        {
+            if (traceMode == PaletteManager.TraceModePalette_TraceMode)
+            {
+                return;
+            }
+            PlaceTraceImage();
+            traceImage = null;
+            if (traceMode)
+            {
+                traceImage = MainDB.GetElemToDataKind(BaseDef.EL_BACKIMAGE, false, false, false).OfType<BaseImage>().FirstOrDefault(image => image.PosList.Count == 4);
+                if (traceImage != null)
+                {
+                    BasePoint topLeft = Coord.ConvToDisplay(traceImage.PosList[1]);
+                    traceRect = new Rect(topLeft.X, topLeft.Y, Coord.ConvToDisplayLength(traceImage.Width), Coord.ConvToDisplayLength(traceImage.Height));
+                }
+            }
+            PaletteManager.TraceModePalette_TraceMode = traceMode;
+            CommonValue.m_bBackImageShowMode = traceMode;
+            ReDispCommand();
+        }
+
+        /// <summary>
+        /// 下絵の図面上の位置と大きさを、画面に固定した下絵が今重なっているグリッドの位置にする
+        /// </summary>
+        private void PlaceTraceImage()
+        {
+            if (traceImage == null || MainDB.AllElem.Contains(traceImage) == false)
+            {
+                traceImage = null;
+                return;
+            }
+            BasePoint topLeft = Coord.ConvToUnit(traceRect.X, traceRect.Y);
+            traceImage.Width = Coord.ConvToUnitLength(traceRect.Width);
+            traceImage.Height = Coord.ConvToUnitLength(traceRect.Height);
+            traceImage.BaseX = topLeft.X;
+            traceImage.BaseY = topLeft.Y - traceImage.Height;
+            traceImage.MakePosList();
+        }
+
+        /// <summary>
+        /// トレースモードの間、下絵を固定した位置にグリッドと図面の下に表示する
+        /// </summary>
+        private void DispTraceImage()
+        {
+            PlaceTraceImage();
+            if (traceImage == null)
+            {
+                return;
+            }
+            Image img = traceImage.img;
+            (img.Parent as Panel)?.Children.Remove(img);
+            img.Stretch = Stretch.Fill;
+            img.Width = traceRect.Width;
+            img.Height = traceRect.Height;
+            img.RenderTransform = new RotateTransform(traceImage.RotateAngle * -1.0);
+            img.Margin = new Thickness(traceRect.X, traceRect.Y, 0.0, 0.0);
+            img.Opacity = 1.0;
+            img.IsHitTestVisible = false;
+            elemInkPresenter.Children.Insert(0, img);
+        }
+
+        /// <summary>
+        /// グリッドの色。トレースモードの間はトレースの設定(SettingDialogTrace)の色
+        /// </summary>
+        private int GetGridColor(string gridKey, string traceKey)
+        {
+            return PaletteManager.TraceModePalette_TraceMode
+                ? (int)XmlInstance.XmlConfig.GetDatumDecimal("TRACE", traceKey, 14277081)
+                : (int)XmlInstance.XmlConfig.GetDatumDecimal("GRID", gridKey, 14277081);
         }
 
         #endregion
