@@ -84,9 +84,8 @@ namespace Briveto.Madori.Framework
             CopyDB.Ink = elemInkPresenter;
             GridLineDB.Ink = elemInkPresenter;
 
-            // 座標系(1尺 = UnitSyaku、半間 = 3尺、原点を中心に表示)
-            int unitSyaku = (int)XmlInstance.XmlConfig.GetDatumDecimal("MadoriData", "UnitSyaku", 360);
-            Coord.SetInitialParameter(unitSyaku * 3, DotUnit, GetDefaultScale(), 2);
+            // 座標系(半間 = グリッドの幅、原点を中心に表示)
+            Coord.SetInitialParameter(GetHalfKenUnit(), DotUnit, GetDefaultScale(), 2);
             Coord.SetDisplayCenter(new BasePoint(0, 0));
 
             ColorConvert colorConvert = new ColorConvert();
@@ -106,6 +105,8 @@ namespace Briveto.Madori.Framework
             InitPaletteUserCommandCopy();
             InitPalettes();
             InitTraceMode();
+            InitPaletteStates();
+            SetDirectionPosition();
             PaintDirectionButton(PaletteManager.MainPalette_DirectionAngle);
             SetWindowTitle(App.saveFileName);
         }
@@ -195,6 +196,8 @@ namespace Briveto.Madori.Framework
             {
                 panel.AllButtonUnCheckedPanel();
             }
+            // コマンドが残した作業用の表示を消して描き直す
+            ReDispCommand();
         }
 
         /// <summary>
@@ -217,14 +220,13 @@ namespace Briveto.Madori.Framework
             elemInkPresenter.Focus();
             if (currentCommand == null)
             {
-                // コマンドがないときはクリックした要素を選択する(Ctrl で追加)
+                // コマンドがないときはクリックした要素を選択する。選択要素の上で押したときは、
+                // ドラッグすれば移動し、ドラッグせずに離せば選択する
                 Point pos = e.GetPosition(elemInkPresenter);
-                if ((Keyboard.Modifiers & ModifierKeys.Control) == 0)
+                if (StartSelectDrag(pos) == false)
                 {
-                    MainDB.SelectElem.Clear();
+                    ClickSelect(pos);
                 }
-                MainDB.HitSelectOne(pos.X, pos.Y);
-                ReDispCommand(true, false, false);
                 return;
             }
             if (e.ClickCount == 2)
@@ -239,6 +241,10 @@ namespace Briveto.Madori.Framework
 
         private void elemInkPresenter_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+            if (EndSelectDrag(e.GetPosition(elemInkPresenter)))
+            {
+                return;
+            }
             ForwardToCommand(c => c.BaseMouseLeftButtonUp(sender, e));
         }
 
@@ -259,6 +265,11 @@ namespace Briveto.Madori.Framework
                 Point pos = e.GetPosition(elemInkPresenter);
                 BasePoint unit = Coord.ConvToUnit(pos.X, pos.Y);
                 coordTextBlock.Text = string.Format("X:{0:0} Y:{1:0} 倍率:{2}", unit.X, unit.Y, Coord.GetScale(2));
+            }
+            if (selectDragMode != SelectDrag.None)
+            {
+                MoveSelectDrag(e.GetPosition(elemInkPresenter));
+                return;
             }
             ForwardToCommand(c => c.BaseMouseMove(sender, e));
         }
@@ -305,6 +316,10 @@ namespace Briveto.Madori.Framework
                 return;
             }
             EndCurrentCommand();
+            // 設定ダイアログが変えたまま保存していない設定(部屋の色、家具の線・塗り、デバッグメニュー)を保存する
+            XmlInstance.XmlConfig.SaveSettings();
+            XmlInstance.XmlColor.SaveSettings();
+            XmlInstance.XmlPalette.SaveSettings();
             // 正常に終了するときは自動バックアップを残さない
             autoBackupTimer.Stop();
             new AutoBackup().AutoBackupFileClern();
@@ -508,6 +523,14 @@ namespace Briveto.Madori.Framework
         public void defaultScaleSet()
         {
             newSetScale(GetDefaultScale());
+        }
+
+        /// <summary>
+        /// 半間の長さ(図面の単位)。グリッドの幅 GRID/GridLength(既定 91)の DotUnit 倍
+        /// </summary>
+        private int GetHalfKenUnit()
+        {
+            return (int)(XmlInstance.XmlConfig.GetDatumDecimal("GRID", "GridLength", 91) * DotUnit);
         }
 
         private double GetDefaultScale()
@@ -859,6 +882,177 @@ namespace Briveto.Madori.Framework
 
         #endregion
 
+        #region 選択要素の移動
+
+        /// <summary>コマンドがないときの、選択要素のドラッグの種類</summary>
+        private enum SelectDrag { None, Move, Vertex, Side }
+
+        private SelectDrag selectDragMode = SelectDrag.None;
+        private bool selectDragging = false;
+        private Point selectDragStart;
+        private DispPoint selectDragLast;
+
+        /// <summary>
+        /// 選択要素の上で押したときはドラッグを始める。1 つだけ選択した要素の頂点なら頂点、辺なら辺を、
+        /// ほかの選択要素の上(選択範囲のつまみを含む)なら選択要素全体を動かす
+        /// </summary>
+        /// <returns>ドラッグを始めたか</returns>
+        private bool StartSelectDrag(Point pos)
+        {
+            List<BaseElement> select = MainDB.SelectElem;
+            if (select.Count == 1 && select[0].IsVertex(pos.X, pos.Y))
+            {
+                selectDragMode = SelectDrag.Vertex;
+            }
+            else if (select.Count == 1 && select[0].IsSidePoint(pos.X, pos.Y))
+            {
+                selectDragMode = SelectDrag.Side;
+            }
+            else if (select.Count > 0 && (MainDB.SelectAllPointCheck(pos.X, pos.Y) || select.Any(elem => elem.HitTest(pos.X, pos.Y))))
+            {
+                selectDragMode = SelectDrag.Move;
+            }
+            else
+            {
+                return false;
+            }
+            selectDragging = false;
+            selectDragStart = pos;
+            selectDragLast = new DispPoint(pos.X, pos.Y);
+            elemInkPresenter.CaptureMouse();
+            return true;
+        }
+
+        /// <summary>
+        /// ドラッグ中の移動。動き始めに元に戻す履歴を積み、スナップした位置へ動かす
+        /// </summary>
+        private void MoveSelectDrag(Point pos)
+        {
+            if (selectDragging == false)
+            {
+                if (Math.Abs(pos.X - selectDragStart.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(pos.Y - selectDragStart.Y) < SystemParameters.MinimumVerticalDragDistance)
+                {
+                    return;
+                }
+                AddUndoStack(MainDB);
+                selectDragging = true;
+            }
+            SnapPoint to = new SnapPoint(pos.X, pos.Y);
+            if (to.X == selectDragLast.X && to.Y == selectDragLast.Y)
+            {
+                return;
+            }
+            switch (selectDragMode)
+            {
+                case SelectDrag.Vertex:
+                    MainDB.SelectAllMoveVertex(selectDragLast, to);
+                    break;
+                case SelectDrag.Side:
+                    MainDB.SelectAllMoveSide(selectDragLast, to);
+                    break;
+                default:
+                    MainDB.SelectAllMove(selectDragLast, to);
+                    break;
+            }
+            selectDragLast = to;
+        }
+
+        /// <summary>
+        /// ドラッグを終える。動かしたときは描き直し、動かさなかったときはクリックとして選択する
+        /// </summary>
+        /// <returns>ドラッグ中だったか</returns>
+        private bool EndSelectDrag(Point pos)
+        {
+            if (selectDragMode == SelectDrag.None)
+            {
+                return false;
+            }
+            selectDragMode = SelectDrag.None;
+            elemInkPresenter.ReleaseMouseCapture();
+            if (selectDragging)
+            {
+                ReDispCommand();
+            }
+            else
+            {
+                ClickSelect(pos);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// クリックした要素を選択する(Ctrl で追加)
+        /// </summary>
+        private void ClickSelect(Point pos)
+        {
+            if ((Keyboard.Modifiers & ModifierKeys.Control) == 0)
+            {
+                MainDB.SelectElem.Clear();
+            }
+            MainDB.HitSelectOne(pos.X, pos.Y);
+            ReDispCommand(true, false, false);
+        }
+
+        #endregion
+
+        #region 線・塗り・表示の指定
+
+        /// <summary>
+        /// ツールバーの線幅・線種・塗りつぶし・壁線・グレースケール・ハッチングを PaletteManager の値に合わせる
+        /// </summary>
+        private void InitPaletteStates()
+        {
+            Tbar_Line_Cmd_Bold.SelectedIndex = PaletteManager.MainPalette_LineBold - LineBoldNo.GokuHoso;
+            Tbar_Line_Cmd_Type.SelectedIndex = PaletteManager.LinePalette_LineType;
+            Tbar_Line_Cmd_Fill.IsChecked = PaletteManager.LinePalette_FillMode == (int)BaseArea.AREAFILL.FILL;
+            Tbar_Line_Cmd_WLine.IsChecked = PaletteManager.LinePalette_WLineMode != (int)LINE_WLINE.TYOKURITU;
+            Tbar_Disp_Cmd_Grayscale.IsChecked = PaletteManager.MainPalette_Grayscale == CommonDef.GrayscaleOn;
+            Tbar_Hatch_Cmd_Pattern.SelectedIndex = PaletteManager.RoomPalette_HatchPattern - 1;
+            new PanelImageChangeInfo().Exec("black", new List<PanelImageChangeInfo>
+            {
+                new PanelImageChangeInfo(Tbar_Hatch_Image1, "Rooms", "フローリングパターン(縦縞).png"),
+                new PanelImageChangeInfo(Tbar_Hatch_Image2, "Rooms", "フローリングパターン(格子).png"),
+                new PanelImageChangeInfo(Tbar_Hatch_Image3, "Rooms", "フローリングパターン(板目地).png"),
+                new PanelImageChangeInfo(Tbar_Hatch_Image4, "Rooms", "フローリングパターン(木目).png"),
+            });
+        }
+
+        private void Tbar_Line_Cmd_Bold_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            PaletteManager.MainPalette_LineBold = LineBoldNo.GokuHoso + Tbar_Line_Cmd_Bold.SelectedIndex;
+        }
+
+        private void Tbar_Line_Cmd_Type_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            PaletteManager.LinePalette_LineType = Tbar_Line_Cmd_Type.SelectedIndex;
+        }
+
+        private void Tbar_Line_Cmd_Fill_Click(object sender, RoutedEventArgs e)
+        {
+            PaletteManager.LinePalette_FillMode = Tbar_Line_Cmd_Fill.IsChecked == true ? (int)BaseArea.AREAFILL.FILL : 0;
+        }
+
+        private void Tbar_Line_Cmd_WLine_Click(object sender, RoutedEventArgs e)
+        {
+            PaletteManager.LinePalette_WLineMode = Tbar_Line_Cmd_WLine.IsChecked == true ? 1 : (int)LINE_WLINE.TYOKURITU;
+        }
+
+        private void Tbar_Disp_Cmd_Grayscale_Click(object sender, RoutedEventArgs e)
+        {
+            PaletteManager.MainPalette_Grayscale = Tbar_Disp_Cmd_Grayscale.IsChecked == true ? CommonDef.GrayscaleOn : CommonDef.GrayscaleOff;
+            ReDispCommand();
+        }
+
+        /// <summary>
+        /// ハッチングのパターン(縦縞・格子・板目地・木目 → 1～4)
+        /// </summary>
+        private void Tbar_Hatch_Cmd_Pattern_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            PaletteManager.RoomPalette_HatchPattern = Tbar_Hatch_Cmd_Pattern.SelectedIndex + 1;
+        }
+
+        #endregion
+
         #region トレースモード
 
         /// <summary>トレースモードの間、画面に固定して表示する下絵と、その表示位置・大きさ</summary>
@@ -981,6 +1175,9 @@ namespace Briveto.Madori.Framework
             UndoDB.Clear();
             RedoDB.Clear();
             SetCurrentFile("");
+            PaletteManager.MainPalette_DirectionAngle = 0;
+            PaletteManager.MainPalette_DirectionSet = false;
+            PaintDirectionButton(PaletteManager.MainPalette_DirectionAngle);
             FuncFit(false, false, true);
         }
 
@@ -1267,7 +1464,13 @@ namespace Briveto.Madori.Framework
 
         public void GridSettingCommand()
         {
-            new SettingDialogGrid(this) { Owner = this }.ShowDialog();
+            if (new SettingDialogGrid(this) { Owner = this }.ShowDialog() == true)
+            {
+                // グリッドの幅を半間にする
+                Coord.SetInitialParameter(GetHalfKenUnit(), DotUnit, Coord.scale, nowSnapModeIndex);
+                UpdateCoord();
+                ReDispCommand();
+            }
         }
 
         public void WallWidthSetting()
@@ -1296,6 +1499,7 @@ namespace Briveto.Madori.Framework
         private void DirectionButton_Click(object sender, RoutedEventArgs e)
         {
             new SettingDialogDirection(this) { Owner = this }.ShowDialog();
+            SetDirectionPosition();
         }
 
         /// <summary>
@@ -1463,6 +1667,16 @@ namespace Briveto.Madori.Framework
             }
             XmlInstance.XmlPalette.SetDatumDecimal(standard, "Start", 1);
             XmlInstance.XmlPalette.SaveSettings();
+        }
+
+        /// <summary>
+        /// 方位マークを、方位の設定(DIRECTION/Type)の作図領域の隅に置く
+        /// </summary>
+        public void SetDirectionPosition()
+        {
+            FwConstantValueDefinition.DirectionTypes type = (FwConstantValueDefinition.DirectionTypes)(int)XmlInstance.XmlConfig.GetDatumDecimal("DIRECTION", "Type", 0);
+            DirectionButton.HorizontalAlignment = type == FwConstantValueDefinition.DirectionTypes.RightDown || type == FwConstantValueDefinition.DirectionTypes.RightUp ? HorizontalAlignment.Right : HorizontalAlignment.Left;
+            DirectionButton.VerticalAlignment = type == FwConstantValueDefinition.DirectionTypes.LeftDown || type == FwConstantValueDefinition.DirectionTypes.RightDown ? VerticalAlignment.Bottom : VerticalAlignment.Top;
         }
 
         /// <summary>

@@ -86,8 +86,8 @@ namespace Briveto.Madori.ImageConverter
             // MainPage.FuncFit と同じく、図面全体に 1 尺の余白を足した範囲が収まる倍率と中心にする
             double x1, y1, x2, y2;
             db.GetDispRectArea(out x1, out y1, out x2, out y2, false);
-            int unitSyaku = (int)XmlInstance.XmlConfig.GetDatumDecimal("MadoriData", "UnitSyaku", 360);
-            Coord.SetInitialParameter(unitSyaku * 3, DotUnit, 1, 2);
+            // 半間はグリッドの幅 GRID/GridLength の DotUnit 倍(MainPage と同じ)
+            Coord.SetInitialParameter((int)(XmlInstance.XmlConfig.GetDatumDecimal("GRID", "GridLength", 91) * DotUnit), DotUnit, 1, 2);
             Coord.SetDisplaySize(width, height);
             Coord.scale = Math.Max((x2 - x1 + Coord.shakuUnit) / width, (y2 - y1 + Coord.shakuUnit) / height) / DotUnit;
             Coord.SetDisplayCenter(Coord.GetFitCenter(new BasePoint(x1, y1), new BasePoint(x2, y2)));

@@ -118,8 +118,10 @@ namespace Briveto.Madori.Framework.Command
 
             double width = 0;
             double height = 0;
-            this.GetStringArea(this.tmpBox.Text, CommonDef.StringYoko, ref width, ref height);
-            BaseString str = this.SetStringElement(pos, this.tmpBox.Text, CommonDef.StringYoko, width, height);
+            // 文字の設定(STRING/Orientation)：0 は横書き、それ以外は縦書き
+            int direction = XmlInstance.XmlConfig.GetDatumDecimal("STRING", "Orientation", 0) == 0 ? CommonDef.StringYoko : CommonDef.StringTate;
+            this.GetStringArea(this.tmpBox.Text, direction, ref width, ref height);
+            BaseString str = this.SetStringElement(pos, this.tmpBox.Text, direction, width, height);
             str.KindInfo = AppConst.KIND_INFO_FREE;
 
             mainPage.AddUndoStack(mainPageDB, true);
