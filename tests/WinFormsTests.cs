@@ -11,8 +11,10 @@ namespace Calsarix.Tests
     [Collection("X display")]
     public class WinFormsTests
     {
-        // Mono loads a PictureBox's ImageLocation at once, one load per box at a time, and the
-        // form's Load sets it again: as in the program's own start, the designer's loads end first.
+        // Mono loads a PictureBox's ImageLocation on the box's own WebClient, which takes one load
+        // at a time and is free only a while after the picture shows; the form's Load sets the
+        // location again, and a load that finds it busy throws and ends every open form. So the
+        // designer's loads end first, as in the program's own start, and Load's run at once.
         static frmUserID ShowUserIdForm()
         {
             var form = new frmUserID();
@@ -21,6 +23,8 @@ namespace Calsarix.Tests
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
+            form.PictureBox5.WaitOnLoad = true;
+            form.PictureBox2.WaitOnLoad = true;
             form.Show();
             Application.DoEvents();
             return form;
@@ -31,10 +35,9 @@ namespace Calsarix.Tests
         {
             using (var form = ShowUserIdForm())
             {
-                // Focus moves only within an active window: wait for it, then for the move.
-                for (int i = 0; i < 500 && Form.ActiveForm != form; i++)
+                // Wait for the shown form to put the focus in its first box, then for the move.
+                for (int i = 0; i < 500 && form.ActiveControl != form.txtUserID1; i++)
                 {
-                    form.Activate();
                     Application.DoEvents();
                     Thread.Sleep(10);
                 }
