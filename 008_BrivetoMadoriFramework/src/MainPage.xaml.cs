@@ -196,8 +196,11 @@ namespace Briveto.Madori.Framework
             {
                 panel.AllButtonUnCheckedPanel();
             }
-            // コマンドが残した作業用の表示を消して描き直す
-            ReDispCommand();
+            // コマンドが残した作業用の表示を消して描き直す(コマンドがなかったときは消すものがない)
+            if (command != null)
+            {
+                ReDispCommand();
+            }
         }
 
         /// <summary>
