@@ -70,7 +70,7 @@ namespace Briveto.Madori.DB
             SetImageData((BaseImage)srcElem);
         }
 
-        /// <summary>The Image is shared, the corner list is copied.</summary>
+        /// <summary>The copy gets its own Image with the same picture (an Image sits on one canvas only); the corner list is copied.</summary>
         private void SetImageData(BaseImage src)
         {
             BaseX = src.BaseX;
@@ -78,7 +78,7 @@ namespace Briveto.Madori.DB
             Width = src.Width;
             Height = src.Height;
             Trans = src.Trans;
-            img = src.img;
+            img = new Image() { Source = src.img.Source };
             PosList = new List<BasePoint>();
             foreach (BasePoint pos in src.PosList)
             {

@@ -127,8 +127,10 @@ namespace Briveto.Madori.Framework
             SetColorResource("SystemTabHeaderBackColor", 4210752);
             SetColorResource("SystemTabHeaderForeColor", 15263462);
 
-            // ログはシステムフォルダの Log に出す(デバッグ用の設定・ログ保存がこのフォルダをまとめる)
+            // ログはシステムフォルダの Log に出す(デバッグ用の設定・ログ保存がこのフォルダをまとめる)。
+            // 書くときだけ開き、実行中も設定・ログ保存が読めるようにする
             log4net.Appender.FileAppender appender = new log4net.Appender.FileAppender();
+            appender.LockingModel = new log4net.Appender.FileAppender.MinimalLock();
             appender.File = Path.Combine(new CalsarixSystemPath().GetSystemLog(), "calsarix.log");
             appender.Layout = new log4net.Layout.PatternLayout("%date [%thread] %-5level %logger - %message%newline");
             appender.ActivateOptions();

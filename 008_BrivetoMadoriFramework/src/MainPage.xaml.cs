@@ -508,13 +508,13 @@ namespace Briveto.Madori.Framework
         }
 
         /// <summary>
-        /// 倍率を変える(center を指定したときは、その表示位置を画面の中心にする)
+        /// 倍率を変える(center を指定したときは、その図面上の点(図面の単位)を画面の中心にする)
         /// </summary>
         public void newSetScale(double scale, BasePoint center = null)
         {
             if (center != null)
             {
-                Coord.SetDisplayCenter(Coord.ConvToUnit(center));
+                Coord.SetDisplayCenter(center);
             }
             Coord.scale = scale;
             UpdateCoord();
@@ -896,8 +896,8 @@ namespace Briveto.Madori.Framework
         private DispPoint selectDragLast;
 
         /// <summary>
-        /// 選択要素の上で押したときはドラッグを始める。1 つだけ選択した要素の頂点なら頂点、辺なら辺を、
-        /// ほかの選択要素の上(選択範囲のつまみを含む)なら選択要素全体を動かす
+        /// 選択要素の上で押したときはドラッグを始める。1 つだけ選択した要素の頂点なら頂点、外接矩形の辺なら辺を
+        /// (線分・壁は辺を動かさない)、ほかの選択要素の上(選択範囲のつまみを含む)なら選択要素全体を動かす
         /// </summary>
         /// <returns>ドラッグを始めたか</returns>
         private bool StartSelectDrag(Point pos)
@@ -907,7 +907,7 @@ namespace Briveto.Madori.Framework
             {
                 selectDragMode = SelectDrag.Vertex;
             }
-            else if (select.Count == 1 && select[0].IsSidePoint(pos.X, pos.Y))
+            else if (select.Count == 1 && (select[0] is BaseLine) == false && select[0].IsSidePoint(pos.X, pos.Y))
             {
                 selectDragMode = SelectDrag.Side;
             }
@@ -931,16 +931,22 @@ namespace Briveto.Madori.Framework
         /// </summary>
         private void MoveSelectDrag(Point pos)
         {
+            SnapPoint to = new SnapPoint(pos.X, pos.Y);
             if (selectDragging == false)
             {
                 if (Math.Abs(pos.X - selectDragStart.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(pos.Y - selectDragStart.Y) < SystemParameters.MinimumVerticalDragDistance)
                 {
                     return;
                 }
+                double vectX = 0, vectY = 0;
+                if (selectDragMode == SelectDrag.Side && MainDB.SelectElem[0].GetSideType(selectDragLast, to, ref vectX, ref vectY) < 0)
+                {
+                    // 外接矩形の辺を押していない(辺は動かない)ときは全体を動かす
+                    selectDragMode = SelectDrag.Move;
+                }
                 AddUndoStack(MainDB);
                 selectDragging = true;
             }
-            SnapPoint to = new SnapPoint(pos.X, pos.Y);
             if (to.X == selectDragLast.X && to.Y == selectDragLast.Y)
             {
                 return;
