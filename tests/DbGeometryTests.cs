@@ -154,6 +154,22 @@ namespace Calsarix.Tests
             Assert.Equal(-1, geo.CheckIntSec(new BaseLine { X1 = 0, Y1 = 0, X2 = 100, Y2 = 100 }, falling, ref cross));
         }
 
+        [Fact]
+        public void LineMeetsAnArcOnBothSegmentAndArcOnlyWithinTheArcsAngles()
+        {
+            View.Reset();
+            var geo = new BaseGeo();
+            var arc = new BaseEllipse { CenterX = 0, CenterY = 0, RadiusX = 1000, RadiusY = 1000, AngleStart = Math.PI / 4, AngleEnd = Math.PI * 3 / 4 };
+            var types = new int[2];
+            var points = new[] { new BasePoint(), new BasePoint() };
+            Assert.Equal(2, geo.GetArcIntersLine(new BaseLine { X1 = 0, Y1 = 900, X2 = 2000, Y2 = 900 }, arc, types, ref points));
+            Assert.Equal(new[] { -435.9, 900, 435.9, 900 }, new[] { Math.Round(points[0].X, 1), points[0].Y, Math.Round(points[1].X, 1), points[1].Y });
+            Assert.Equal(new[] { 1, 4 }, types);
+            Assert.Equal(2, geo.GetArcIntersLine(new BaseLine { X1 = -2000, Y1 = 0, X2 = 2000, Y2 = 0 }, arc, types, ref points));
+            Assert.Equal(new[] { 2, 2 }, types);
+            Assert.Equal(0, geo.GetArcIntersLine(new BaseLine { X1 = -2000, Y1 = 1500, X2 = 2000, Y2 = 1500 }, arc, types, ref points));
+        }
+
         static List<double[]> Hatch(int mode, double[] direction, double pitch)
         {
             double[,] area = { { 0, 0 }, { 0, 1000 }, { 1000, 1000 }, { 1000, 0 } };

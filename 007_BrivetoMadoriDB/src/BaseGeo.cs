@@ -3964,6 +3964,8 @@ namespace Briveto.Madori.DB
 
             BasePoint[] pln = new BasePoint[2];
             BasePoint stPnt = new BasePoint();
+            pln[0] = new BasePoint();
+            pln[1] = new BasePoint();
             pln[0].X = pLine.X1;
             pln[0].Y = pLine.Y1;
             pln[1].X = pLine.X2;
@@ -4046,6 +4048,10 @@ namespace Briveto.Madori.DB
             BaseEllipse stArea = new BaseEllipse();
             BasePoint stPnt = new BasePoint();
             BasePoint[] ptArc = new BasePoint[2];
+            ptCir[0] = new BasePoint();
+            ptCir[1] = new BasePoint();
+            ptArc[0] = new BasePoint();
+            ptArc[1] = new BasePoint();
 
             stPnt.X = pCircle.CenterX;
             stPnt.Y = pCircle.CenterY;
