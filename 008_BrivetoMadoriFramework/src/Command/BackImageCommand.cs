@@ -1039,6 +1039,7 @@ namespace Briveto.Madori.Framework.Command
         msgdlg.Owner = mainPage;
         msgdlg.ShowDialog();
         PaletteManager.BackImagePalette.CmdNo = 0;
+        Status = false;
 
         return;
       }	
@@ -1049,6 +1050,7 @@ namespace Briveto.Madori.Framework.Command
     	if(msgResult.GetDlgResult()==MessageBoxResult.Cancel)
     	{
     	PaletteManager.BackImagePalette.CmdNo = 0;
+    	Status = false;
           return;
       }  	  
 

@@ -40,17 +40,18 @@ namespace Briveto.Madori.Framework.Command
             // those kinds.
             mainPageDB.SelectElem.RemoveAll(s => s.ElemID != 2 && s.ElemID != 5 && s.ElemID != 6);
 
-            for (int i = 0; i < mainPageDB.SelectElem.Count; i++)
+            foreach (BaseElement selected in mainPageDB.SelectElem.ToArray())
             {
                 // Works on a copy; the selected original stays in the DB until the user chooses to
                 // delete it.
-                BaseElement elem = mainPageDB.SelectElem[i].CreateCopy();
+                BaseElement elem = selected.CreateCopy();
                 switch (elem.ElemID)
                 {
-                    // CircleExplode may remove an element from SelectElem inside this loop, so the
-                    // next element moves into slot i and is skipped.
                     case 2:         //円扇の分解
-                        CircleExplode(elem);
+                        if (CircleExplode(elem) == false)
+                        {
+                            mainPageDB.SelectElem.Remove(selected);
+                        }
                         break;
                     case 5:         //領域要素
                         AreaExplode(elem);
@@ -70,10 +71,10 @@ namespace Briveto.Madori.Framework.Command
             // Cancel is the second button, labelled as delete; it removes the originals.
             if (dlg.GetDlgResult() == MessageBoxResult.Cancel)
             {
-                for (int i = 0; i < mainPageDB.SelectElem.Count; i++)
+                foreach (BaseElement selected in mainPageDB.SelectElem.ToArray())
                 {
-                    mainPageDB.SelectElem[i].UnDisp();
-                    mainPageDB.DelElem(mainPageDB.SelectElem[i]);
+                    selected.UnDisp();
+                    mainPageDB.DelElem(selected);
                 }
             }
             mainPage.ReDispCommand(true, false, true);
@@ -85,15 +86,15 @@ namespace Briveto.Madori.Framework.Command
         /// 円要素の分解
         /// </summary>
         /// <param name="elem"></param>
-        public void CircleExplode(BaseElement elem)
+        /// <returns>分解したか</returns>
+        public bool CircleExplode(BaseElement elem)
         {
             BaseEllipse ellipse = (BaseEllipse)elem;
-            // Only fans and arcs are broken up; other ellipses are taken out of the selection so
-            // they are not deleted.
+            // Only fans and arcs are broken up; for other ellipses it returns false, and the caller
+            // takes the original out of the selection so it is not deleted.
             if (ellipse.Type != EllipseType.ARC_FAN && ellipse.Type != EllipseType.ARC_LINE)        //円か円弧以外は処理しない
             {
-                mainPageDB.SelectElem.Remove(elem);
-                return;
+                return false;
             }
             BaseGeo baseGeo = new BaseGeo();
             List<BasePoint> ptList = new List<BasePoint>();
@@ -158,7 +159,7 @@ namespace Briveto.Madori.Framework.Command
                     mainPageDB.AddDB(newLine);
                 }
             }
-
+            return true;
         }
 
         /// <summary>

@@ -80,6 +80,7 @@ namespace Briveto.Madori.Framework.Command
         else
         {
           this.SetStatusMessage(-2);
+          this.Status = false;
           flag = false;
         }
         // Stops once the walk lands on a line whose endpoints equal the start line's in the same

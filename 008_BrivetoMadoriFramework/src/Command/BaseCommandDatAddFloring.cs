@@ -103,11 +103,13 @@ namespace Briveto.Madori.Framework.Command
       }
       //床材装飾要素の追加を行う。
       BaseHatching firring = new BaseHatching();
-      //基点を追加
-      double minX = posMin.X;
-      double minY = posMin.Y;
-      double maxX = posMax.X;
-      double maxY = posMax.Y;
+      //基点を追加(対角位置は表示座標なので、図面の単位に直す)
+      BasePoint unitMin = new DispPoint(posMin.X, posMin.Y);
+      BasePoint unitMax = new DispPoint(posMax.X, posMax.Y);
+      double minX = unitMin.X;
+      double minY = unitMin.Y;
+      double maxX = unitMax.X;
+      double maxY = unitMax.Y;
       // The corners go in order around the rectangle: min/min, max/min, max/max, min/max.
       firring.PosList.Add(new BasePoint(minX, minY));
       firring.PosList.Add(new BasePoint(maxX, minY));

@@ -61,6 +61,12 @@ namespace Briveto.Madori.Framework.Command
 			}
 
 			tmpLine = null;
+
+			// 確定せずに終わったときの寸法値入力ボックスを消す
+			if (tmpBox != null)
+			{
+				mainPage.elemInkPresenter.Children.Remove(tmpBox);
+			}
 			PaletteManager.MainPaletteCmdNo = 0;
 		}
 

@@ -164,7 +164,9 @@ namespace Briveto.Madori.Framework.Command
                         if(cmds.Count() < 8){
                             created = new BaseCommandDoor3(page, "BaseCommandDoor3", "バ・玄", "カラー", "玄関", "玄/Ent.", "玄関6(フリー)");
                         }else{
-                            created = new BaseCommandDoor3(page, "BaseCommandDoor3", cmds[3], cmds[4], cmds[5], AnalyseCommand.MakeAddString(cmds[6]), cmds[7]);
+                            // Slot 7 holds the row's availability (palette field 21), not a name, so
+                            // the element names are those of the short rows.
+                            created = new BaseCommandDoor3(page, "BaseCommandDoor3", cmds[3], cmds[4], cmds[5], AnalyseCommand.MakeAddString(cmds[6]), "玄関6(フリー)");
                         }
                         break;
                     case "BaseCommandUpDownSymbol1":
@@ -196,7 +198,7 @@ namespace Briveto.Madori.Framework.Command
                         if(cmds.Count() < 8){
                             created = new BaseCommandBalcony(page, "BaseCommandBalcony", "収納１", "カラー", "ベランダ", "バルコニー");
                         }else{
-                            created = new BaseCommandBalcony(page, "BaseCommandBalcony", cmds[3], cmds[4], cmds[5], AnalyseCommand.MakeSelectString(cmds[6]), cmds[7]);
+                            created = new BaseCommandBalcony(page, "BaseCommandBalcony", cmds[3], cmds[4], cmds[5], AnalyseCommand.MakeSelectString(cmds[6]), "バルコニー");
                         }
                         break;
                     case "BaseCommandTerrace":
@@ -206,7 +208,7 @@ namespace Briveto.Madori.Framework.Command
                             // name string.
                             created = new BaseCommandTerrace(page, "収納１", "カラー", "ベランダ", "テラス", "テラス");
                         }else{
-                            created = new BaseCommandTerrace(page, "BaseCommandTerrace", cmds[3], cmds[4], cmds[5], AnalyseCommand.MakeSelectString(cmds[6]), cmds[7]);
+                            created = new BaseCommandTerrace(page, "BaseCommandTerrace", cmds[3], cmds[4], cmds[5], AnalyseCommand.MakeSelectString(cmds[6]), "テラス");
                         }
                         break;
                     case "BaseCommandZoomIn":

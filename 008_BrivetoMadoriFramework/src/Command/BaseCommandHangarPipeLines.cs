@@ -200,7 +200,7 @@ namespace Briveto.Madori.Framework.Command
       mainPage.AddUndoStack(mainPageDB, true);
 
       //追加
-      mainPageDB.AddDB(line);
+      mainPageDB.AddDB(pipeLine);
 
       //再表示
       mainPage.ReDispCommand(true, false, true);
