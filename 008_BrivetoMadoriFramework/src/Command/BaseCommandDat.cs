@@ -4520,11 +4520,11 @@ namespace Briveto.Madori.Framework.Command
         }
 
         /// <summary>
-        /// p0 を p1 について点対称に移した点（p1 を中心に 180 度回転）
+        /// p1 を p0 を中心に 90 度回転した点（p0 で直線 p0-p1 に直交する線上の点）
         /// </summary>
         protected Point GetRotatePoint(Point p0, Point p1)
         {
-            return GetRotatePoint(p1, p0, 180);
+            return GetRotatePoint(p0, p1, 90);
         }
 
         /// <summary>

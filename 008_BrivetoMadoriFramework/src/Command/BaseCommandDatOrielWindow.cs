@@ -206,9 +206,9 @@ namespace Briveto.Madori.Framework.Command {
           switch (symInfo.iActionMode) {
             case 2:  // ハンドルタイプを扱わない場合  2013.10.22
               if (SamePointCheck(sub1Pos, pos) == true) { return true; } //センターと次点の入力で、同じ場所を指示した場合もコマンド中断
-              // This mirrors sub1Pos through originPos to get a second point on the base line. The
-              // depth point is then dropped perpendicular from the cursor onto the line through
-              // sub1Pos.
+              // This turns originPos 90 degrees about sub1Pos to get a second point on the line
+              // square to the base line at sub1Pos. The depth point is then dropped perpendicular
+              // from the cursor onto that line.
               Point subsub1Pos = GetRotatePoint(sub1Pos, originPos);  // wallSnapを考慮したoriginPos, sub1Posを使っているので、corner.rotateAngleは作図で使えない
               sub2Pos = GetVirticalPoint(sub1Pos, subsub1Pos, pos);  // 第2の座標指示は始点側に行われるので、始点側に直交する座標となる
               // Grid snapping of the depth point is skipped only on a wall-snapped diagonal base

@@ -212,6 +212,8 @@ namespace Briveto.Madori.Framework.Dialog
             string slider = "1";
             // Dataを取得する
             this.GetDialogData(out outPath, out height, out width, out fileFormat, out backColor, out pngTrans, out grayScaleGradation);
+            // The accepted choices are saved, so LoadXml opens the dialog with them next time.
+            this.SaveXml();
             
             ImageConvertDialog dlg = new ImageConvertDialog(this._page, this._lstFileName, outPath, height, width, fileFormat, backColor, pngTrans, grayScaleGradation, slider);
             dlg.ShowDialog();

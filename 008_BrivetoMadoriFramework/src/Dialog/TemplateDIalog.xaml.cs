@@ -249,6 +249,9 @@ namespace Briveto.Madori.Framework.Dialog
                 ListView ViewCtrl = GetViewCtrl();
                 foreach (TemplateDialogModelFile file in TDM.Files)
                 {
+                    // While the search window's criteria are set, files that do not match them are
+                    // left out.
+                    if (!IsSearchMatch(file)) continue;
                     Log4net.DebugFormat("{0} file:{1}", MethodBase.GetCurrentMethod().Name , file.m_FilePath);
                     ViewCtrl.Items.Add(file);
                     // The count label is updated after every file, so the number on screen is the
@@ -261,6 +264,29 @@ namespace Briveto.Madori.Framework.Dialog
 
             }
             Log4net.DebugFormat("{0} end", MethodBase.GetCurrentMethod().Name);
+        }
+
+        /// <summary>
+        /// Whether the file meets the search window's criteria (_Search): its name contains 図面名,
+        /// its creator and updater equal 作成者 and 更新者, and its dates lie within the given
+        /// ranges. An empty criterion, or no _Search at all, matches every file.
+        /// </summary>
+        private bool IsSearchMatch(TemplateDialogModelFile file)
+        {
+            return _Search == null
+                || (string.IsNullOrEmpty(_Search._zumenName) || file.m_FileNameNoExt.IndexOf(_Search._zumenName) >= 0)
+                && (string.IsNullOrEmpty(_Search._createUser) || file.m_CreateUser == _Search._createUser)
+                && (string.IsNullOrEmpty(_Search._updateUser) || file.m_UpdateUser == _Search._updateUser)
+                && IsDateInRange(file.m_CreateDate, _Search._createDateS, _Search._createDateE)
+                && IsDateInRange(file.m_UpdateDate, _Search._updateDateS, _Search._updateDateE);
+        }
+
+        private bool IsDateInRange(string date, string start, string end)
+        {
+            DateTime d, s, e;
+            bool hasDate = DateTime.TryParse(date, out d);
+            return (!DateTime.TryParse(start, out s) || hasDate && d.Date >= s.Date)
+                && (!DateTime.TryParse(end, out e) || hasDate && d.Date <= e.Date);
         }
 
         /// <summary>
@@ -748,7 +774,7 @@ namespace Briveto.Madori.Framework.Dialog
         /// Reselects the last folder for the current tree. The sample tree and the user tree keep
         /// separate keys.
         /// </summary>
-        private void SelectTreeViewItemMain()
+        public void SelectTreeViewItemMain()
         {
             Log4net.DebugFormat("{0}", MethodBase.GetCurrentMethod().Name);
             string selectPath = XmlInstance.XmlConfig.GetDatumString("TemplateDialog", "LastLibraryName");

@@ -42,6 +42,8 @@ namespace Briveto.Madori.Framework.Dialog
             _dlg._load = false;
             _dlg.Init();
             _dlg._load = true;
+            // Reselecting the last folder refills the file list with the new criteria.
+            _dlg.SelectTreeViewItemMain();
         }
 
 
