@@ -28,14 +28,32 @@ namespace CalsarixPreStart
                     // Staged ".ex" files overwrite the real executables before anything is
                     // started. The copy comes before the delete so a failed copy leaves the staged
                     // file in place for the next run.
-                    File.Copy(arg + @"\mzlabo\mizdor\CalsarixStart.ex", arg + @"\mzlabo\mizdor\CalsarixStart.exe", true);
-                    File.Delete(arg + @"\mzlabo\mizdor\CalsarixStart.ex");
+                    try
+                    {
+                        File.Copy(arg + @"\mzlabo\mizdor\CalsarixStart.ex", arg + @"\mzlabo\mizdor\CalsarixStart.exe", true);
+                        File.Delete(arg + @"\mzlabo\mizdor\CalsarixStart.ex");
+                    }
+                    catch (IOException)
+                    {
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
                     Thread.Sleep(1000);
                 }
                 if (File.Exists(arg + @"\mzlabo\mizdor\CalsarixUpdateProcess.ex"))
                 {
-                    File.Copy(arg + @"\mzlabo\mizdor\CalsarixUpdateProcess.ex", arg + @"\mzlabo\mizdor\CalsarixUpdateProcess.exe", true);
-                    File.Delete(arg + @"\mzlabo\mizdor\CalsarixUpdateProcess.ex");
+                    try
+                    {
+                        File.Copy(arg + @"\mzlabo\mizdor\CalsarixUpdateProcess.ex", arg + @"\mzlabo\mizdor\CalsarixUpdateProcess.exe", true);
+                        File.Delete(arg + @"\mzlabo\mizdor\CalsarixUpdateProcess.ex");
+                    }
+                    catch (IOException)
+                    {
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
                     Thread.Sleep(1000);
                 }
                 // This is a relative name, resolved against the working directory, not the
