@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace Briveto.Lib.DxfConverter
@@ -106,7 +107,7 @@ namespace Briveto.Lib.DxfConverter
 
             while (cReader.Peek() >= 0)
             {
-                buf1 = cReader.ReadLine();  // グループコード
+                buf1 = cReader.ReadLine().Trim().PadLeft(3);  // グループコード
                 buf2 = cReader.ReadLine();  // データ
 
                 // グループコードが「0」は、これまでのデータの切り替え
@@ -176,37 +177,37 @@ namespace Briveto.Lib.DxfConverter
                     if (s_Entity_kind.CompareTo("LINE") == 0)
                     {
                         // 始点ｘ
-                        if (buf1.CompareTo(" 10") == 0) { d_LINE_sX = Double.Parse(buf2); }
+                        if (buf1.CompareTo(" 10") == 0) { d_LINE_sX = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                         // 始点ｙ
-                        else if (buf1.CompareTo(" 20") == 0) { d_LINE_sY = Double.Parse(buf2); }
+                        else if (buf1.CompareTo(" 20") == 0) { d_LINE_sY = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                         // 終点ｘ
-                        else if (buf1.CompareTo(" 11") == 0) { d_LINE_eX = Double.Parse(buf2); }
+                        else if (buf1.CompareTo(" 11") == 0) { d_LINE_eX = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                         // 終点ｙ
-                        else if (buf1.CompareTo(" 21") == 0) { d_LINE_eY = Double.Parse(buf2); }
+                        else if (buf1.CompareTo(" 21") == 0) { d_LINE_eY = Double.Parse(buf2, CultureInfo.InvariantCulture); }
 
                     }
                     // 円弧の情報、ここから
                     else if (s_Entity_kind.CompareTo("ARC") == 0)
                     {
                         // 中心位置ｘ
-                        if (buf1.CompareTo(" 10") == 0) { d_ARC_cX = Double.Parse(buf2); }
+                        if (buf1.CompareTo(" 10") == 0) { d_ARC_cX = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                         // 中心位置ｙ
-                        else if (buf1.CompareTo(" 20") == 0) { d_ARC_cY = Double.Parse(buf2); }
+                        else if (buf1.CompareTo(" 20") == 0) { d_ARC_cY = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                         // 半径
-                        else if (buf1.CompareTo(" 40") == 0) { d_ARC_R = Double.Parse(buf2); }
+                        else if (buf1.CompareTo(" 40") == 0) { d_ARC_R = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                         // 開始角度
-                        else if (buf1.CompareTo(" 50") == 0) { d_ARC_sAng = Double.Parse(buf2); }
+                        else if (buf1.CompareTo(" 50") == 0) { d_ARC_sAng = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                         // 終了角度
-                        else if (buf1.CompareTo(" 51") == 0) { d_ARC_eAng = Double.Parse(buf2); }
+                        else if (buf1.CompareTo(" 51") == 0) { d_ARC_eAng = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                     }
                     else if (s_Entity_kind.CompareTo("CIRCLE") == 0)
                     {
                         // 中心位置ｘ
-                        if (buf1.CompareTo(" 10") == 0) { d_ARC_cX = Double.Parse(buf2); }
+                        if (buf1.CompareTo(" 10") == 0) { d_ARC_cX = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                         // 中心位置ｙ
-                        else if (buf1.CompareTo(" 20") == 0) { d_ARC_cY = Double.Parse(buf2); }
+                        else if (buf1.CompareTo(" 20") == 0) { d_ARC_cY = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                         // 半径
-                        else if (buf1.CompareTo(" 40") == 0) { d_ARC_R = Double.Parse(buf2); }
+                        else if (buf1.CompareTo(" 40") == 0) { d_ARC_R = Double.Parse(buf2, CultureInfo.InvariantCulture); }
                     }
                     ///////////////////////////////////////////////////////////////
                     // ここまで為のエンティティ情報処理
