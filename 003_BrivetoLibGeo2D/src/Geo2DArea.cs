@@ -143,10 +143,11 @@ namespace Briveto.Lib.Geo2D {
                             for (int k = i + 1; k < vecOffsetPnt.Count; k++){
                                 vecOffsetPnt[n++] = vecOffsetPnt[k];
                             }
-                            vecOffsetPnt.RemoveRange(n, vecOffsetPnt.Count);
-                            outputArea.SetVertexes(vecOffsetPnt);
+                            vecOffsetPnt.RemoveRange(n, vecOffsetPnt.Count - n);
+                            outputArea.SetVertexes(new List<Geo2DPoint>(vecOffsetPnt));
                             outputArea.FixArea();
                             vecArea.Add(outputArea);
+                            outputArea = new Geo2DArea(this);
                             outputArea.SetVertexes(vecTmpPnt);
                             outputArea.FixArea();
                             vecArea.Add(outputArea);
@@ -163,7 +164,7 @@ namespace Briveto.Lib.Geo2D {
                                 }
                                 iIndex++;
                             }
-                            vecOffsetPnt.RemoveRange(iIndex, vecOffsetPnt.Count);
+                            vecOffsetPnt.RemoveRange(iIndex, vecOffsetPnt.Count - iIndex);
                             bDivided = true;
                             bRetry = true;
                             break;
@@ -1080,8 +1081,8 @@ namespace Briveto.Lib.Geo2D {
                 Geo2DArea wArea1, wArea2;
 
                 // 向きをそろえる
-                wArea1 = this;
-                wArea2 = partnerArea;
+                wArea1 = new Geo2DArea(this);
+                wArea2 = new Geo2DArea(partnerArea);
                 int iArea1DirFlg = wArea1.CheckArea();
                 if (iArea1DirFlg == 1){
                     wArea1.ReverseArea();
@@ -1267,14 +1268,22 @@ namespace Briveto.Lib.Geo2D {
         /// <param name="chkArea2">area</param>
         /// <returns>Compare result</returns>
         public static bool operator ==(Geo2DArea chkArea1, Geo2DArea chkArea2) {
+            if ((object)chkArea1 == null || (object)chkArea2 == null){
+                return (object)chkArea1 == (object)chkArea2;
+            }
             if (!chkArea1.GetValidity() || !chkArea2.GetValidity()){
                 return false;
             }
-            if (chkArea1.m_vecVertexes == chkArea2.m_vecVertexes){
-                return true;
+            if (chkArea1.m_vecVertexes.Count != chkArea2.m_vecVertexes.Count){
+                return false;
+            }
+            for (int i = 0; i < chkArea1.m_vecVertexes.Count; i++){
+                if (chkArea1.m_vecVertexes[i] != chkArea2.m_vecVertexes[i]){
+                    return false;
+                }
             }
 
-            return false;
+            return true;
         }
         /// <summary>
         /// != operator
@@ -1337,8 +1346,8 @@ namespace Briveto.Lib.Geo2D {
                 double dLinDistTmp = 0, dPntDistTmp = 0;
 
                 // 向きをそろえる
-                Geo2DArea wArea1 = this;
-                Geo2DArea wArea2 = partnerArea;
+                Geo2DArea wArea1 = new Geo2DArea(this);
+                Geo2DArea wArea2 = new Geo2DArea(partnerArea);
                 if (wArea1.CheckArea() == 1){
                     wArea1.ReverseArea();
                 }
@@ -1458,6 +1467,7 @@ namespace Briveto.Lib.Geo2D {
                                     iChkCan = 0;
                                 }
                                 iLastPntNo = iPosCur;
+                                tmpNewArea = new Geo2DArea();
                                 tmpNewArea.SetVertexes(vecNewArea);
                                 tmpNewArea.FixArea();
                                 if (tmpNewArea.m_vecVertexes.Count >= 3){
@@ -1466,6 +1476,7 @@ namespace Briveto.Lib.Geo2D {
                                         iAreaCheck++;
                                     }
                                 }
+                                vecNewArea = new List<Geo2DPoint>();
                                 iPntCnt = 0;
                                 break;
                             }
@@ -1521,6 +1532,8 @@ namespace Briveto.Lib.Geo2D {
                 }
 
                 if (iPntCnt > 0){
+                    tmpNewArea = new Geo2DArea();
+                    tmpNewArea.SetVertexes(vecNewArea);
                     tmpNewArea.FixArea();
                     if (tmpNewArea.m_vecVertexes.Count >= 3){
                         if (tmpNewArea.CheckArea() == 0){
@@ -1558,8 +1571,8 @@ namespace Briveto.Lib.Geo2D {
                 double dLinDistTmp = 0, dPntDistTmp = 0;
 
                 // 向きをそろえる
-                Geo2DArea wArea1 = this;
-                Geo2DArea wArea2 = partnerArea;
+                Geo2DArea wArea1 = new Geo2DArea(this);
+                Geo2DArea wArea2 = new Geo2DArea(partnerArea);
                 int iArea1DirFlg = wArea1.CheckArea();
                 if (iArea1DirFlg == 1){
                     wArea1.ReverseArea();
@@ -1948,7 +1961,7 @@ namespace Briveto.Lib.Geo2D {
             vecResultArea.Clear();
             List<PointInfo> vecPnt = new List<PointInfo>();
             try{
-                Geo2DArea myArea = this;
+                Geo2DArea myArea = new Geo2DArea(this);
                 int iAreaFlg = myArea.CheckArea();
                 if (iAreaFlg == -1){
                     return -1;
