@@ -509,21 +509,17 @@ namespace Briveto.Lib.Geo2D
         {
             // Values between -precision and 0 are treated as zero and returned unchanged, so a
             // result may be slightly negative; the same tolerance near 360 lets angles just under
-            // 360 wrap toward 0.
-            if (dAngle < -GetAnglePrecision())
+            // 360 wrap toward 0. Results lie in [-precision, 360 - precision].
+            if (dAngle < -GetAnglePrecision() || dAngle > 360.0 - GetAnglePrecision())
             {
-                // IEEERemainder rounds the quotient to the nearest integer, so its result lies in
-                // [-180, 180], not [0, 360). Example: -30 gives -30 + 360 = 330, but -200 gives
-                // 160 + 360 = 520, which is still above 360.
-                return (System.Math.IEEERemainder(dAngle, 360.0) + 360.0);
-            }
-
-            if (dAngle > 360.0 - GetAnglePrecision())
-            {
-                // Same rounding rule: 400 gives 40, but 540 gives -180 and 361 gives 1. A value
-                // within precision below 360, such as 359.9995, also lands here and comes back as
-                // about -0.0005.
-                return (System.Math.IEEERemainder(dAngle, 360.0));
+                // IEEERemainder gives [-180, 180]; a result below -precision is shifted up by 360.
+                // Example: -30 gives 330, -200 gives 160, 540 gives 180, 361 gives 1, and
+                // 359.9995 gives about -0.0005.
+                dAngle = System.Math.IEEERemainder(dAngle, 360.0);
+                if (dAngle < -GetAnglePrecision())
+                {
+                    dAngle += 360.0;
+                }
             }
 
             return dAngle;
@@ -538,17 +534,15 @@ namespace Briveto.Lib.Geo2D
         {
             // The tolerance is the angle precision converted to radians: 0.001 degrees is about
             // 1.745e-5 rad.
-            if (dRadian < -GetRadianPrecision())
+            if (dRadian < -GetRadianPrecision() || dRadian > 2.0 * PI - GetRadianPrecision())
             {
-                // Radian version of the same rule: the remainder lies in [-π, π], so adding 2π
-                // gives a value in [π, 3π], not a guaranteed 0 to 2π range. Example: -4.0 gives
-                // 2.283 + 6.283 = 8.566.
-                return (System.Math.IEEERemainder(dRadian, 2.0 * PI) + 2.0 * PI);
-            }
-            if (dRadian > 2.0 * PI - GetRadianPrecision())
-            {
-                // Example: 7.0 gives 0.717, while 3π gives -π, so the result can be negative.
-                return (System.Math.IEEERemainder(dRadian, 2.0 * PI));
+                // Radian version of the same rule. Example: -4.0 gives 2.283, 7.0 gives 0.717,
+                // and 3π gives π.
+                dRadian = System.Math.IEEERemainder(dRadian, 2.0 * PI);
+                if (dRadian < -GetRadianPrecision())
+                {
+                    dRadian += 2.0 * PI;
+                }
             }
 
             return dRadian;
@@ -607,11 +601,10 @@ namespace Briveto.Lib.Geo2D
         // val : list of points
         public Geo2DPoint min_element(List<Geo2DPoint> val)
         {
-            Geo2DPoint ret = new Geo2DPoint(0.0, 0.0);
+            Geo2DPoint ret = val.Count > 0 ? val[0] : new Geo2DPoint(0.0, 0.0);
 
-            // The seed point is (0,0) rather than the first element, so an empty list returns
-            // (0,0) and a list whose items all compare above the origin also returns (0,0) instead
-            // of a list member; ordering comes from Geo2DPoint's > operator.
+            // The seed point is the first element, and an empty list returns (0,0); ordering
+            // comes from Geo2DPoint's > operator.
             foreach (Geo2DPoint vale in val)
             {
                 if (ret > vale)
