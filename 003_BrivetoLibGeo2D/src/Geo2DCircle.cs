@@ -58,7 +58,7 @@ namespace Briveto.Lib.Geo2D
         public Geo2DCircle(Geo2DCircle circle)
         {
             m_iCircleType = circle.m_iCircleType;
-            m_centerPoint = circle.m_centerPoint;
+            m_centerPoint = new Geo2DPoint(circle.m_centerPoint);
             m_dRadius = circle.m_dRadius;
             m_dSemimajor = circle.m_dSemimajor;
             m_dSemiminor = circle.m_dSemiminor;
@@ -643,7 +643,7 @@ namespace Briveto.Lib.Geo2D
 								// to the radius there. Comparing which side of it the neighbouring
 								// edges lie on tells whether the curve passes through the vertex
 								// or only touches it.
-								angVector = m_centerPoint;
+								angVector = new Geo2DPoint(m_centerPoint);
 								angVector.Rotate(vecCrossLPnt[0], 90);
 								chkLine = new Geo2DLine(vecCrossLPnt[0], angVector);
 								int dirStatus = line.CheckDirRelation(chkLine);
@@ -1018,6 +1018,9 @@ namespace Briveto.Lib.Geo2D
 					m_dSemimajor = dDist1;
 					m_dSemiminor = dDist2;
 					m_centerPoint.Get2PointAngle(p1, ref m_dMajorAxisBevel);
+					m_bdefinedMaj = true;
+					m_bdefinedMin = true;
+					m_bdefinedAxi = true;
 				}
 				else if (isFlip < 0)
 				{
@@ -1025,11 +1028,15 @@ namespace Briveto.Lib.Geo2D
 					m_dSemimajor = dDist2;
 					m_dSemiminor = dDist1;
 					m_centerPoint.Get2PointAngle(p2, ref m_dMajorAxisBevel);
+					m_bdefinedMaj = true;
+					m_bdefinedMin = true;
+					m_bdefinedAxi = true;
 				}
 				else
 				{
 					iRetEqualType = (int)enm_CIRCLE_TYPE.CIRCLE_TYPE_CIRCLE;
 					m_dRadius = dDist1;
+					m_bdefinedRad = true;
 					m_dMajorAxisBevel = 0;
 				}
 				if ((int)enm_CIRCLE_TYPE.CIRCLE_TYPE_ARC == m_iCircleType || (int)enm_CIRCLE_TYPE.CIRCLE_TYPE_ARC_ELLIPSE == m_iCircleType)
@@ -1060,6 +1067,11 @@ namespace Briveto.Lib.Geo2D
 					// is a circle.
 					m_dStartAngle = NormalAngle(t1 - m_dMajorAxisBevel);
 					m_dEndAngle = NormalAngle(t2 - m_dMajorAxisBevel);
+					if ((int)enm_CIRCLE_TYPE.CIRCLE_TYPE_ARC_ELLIPSE == iRetEqualType)
+					{
+						m_dStartAngle = CalcAngleConvert(m_dStartAngle, m_dSemimajor / m_dSemiminor);
+						m_dEndAngle = CalcAngleConvert(m_dEndAngle, m_dSemimajor / m_dSemiminor);
+					}
 				}
 				m_iCircleType = iRetEqualType;
 				if ((int)enm_RET.ERR_FAIL == CheckCorRange())
@@ -1339,10 +1351,10 @@ namespace Briveto.Lib.Geo2D
 					splitCircle.SetCircleType((int)enm_CIRCLE_TYPE.CIRCLE_TYPE_ARC_ELLIPSE);
 					m_centerPoint.Get2PointAngle(vecCrossPnt[0], ref circleAngle);
 					// Ellipse angles are stored relative to the major axis.
-					circleAngle = NormalAngle(circleAngle - m_dMajorAxisBevel);
+					circleAngle = GetEccentricAng(NormalAngle(circleAngle - m_dMajorAxisBevel));
 					splitCircle.SetStartAngle(circleAngle);
 					m_centerPoint.Get2PointAngle(vecCrossPnt[1], ref circleAngle2);
-					circleAngle2 = NormalAngle(circleAngle2 - m_dMajorAxisBevel);
+					circleAngle2 = GetEccentricAng(NormalAngle(circleAngle2 - m_dMajorAxisBevel));
 					splitCircle.SetEndAngle(circleAngle2);
 					vecCutCircles.Add(new Geo2DCircle(splitCircle));
 					splitCircle.SetStartAngle(circleAngle2);
@@ -1754,12 +1766,12 @@ namespace Briveto.Lib.Geo2D
 						if (dPolarStartAngle > 180)
 						{
 							dArea1 = dS * 2;
-							tmp = AngleToRadian(dPolarStartAngle - 180);
+							tmp = AngleToRadian(m_dStartAngle - 180);
 						}
 						else
 						{
 							dArea1 = 0;
-							tmp = AngleToRadian(dPolarStartAngle);
+							tmp = AngleToRadian(m_dStartAngle);
 						}
 						// Acos(cos t) returns t for t in 0..π, so this term is a·b/2 times the
 						// angle in radians. Half the ellipse, two quarters, is added first for
@@ -1790,12 +1802,12 @@ namespace Briveto.Lib.Geo2D
 						if (dPolarEndAngle > 180)
 						{
 							dArea2 = dS * 2;
-							tmp = AngleToRadian(dPolarEndAngle - 180);
+							tmp = AngleToRadian(m_dEndAngle - 180);
 						}
 						else
 						{
 							dArea2 = 0;
-							tmp = AngleToRadian(dPolarEndAngle);
+							tmp = AngleToRadian(m_dEndAngle);
 						}
 						double dbs = m_dSemimajor * Math.Cos(tmp);
 						dArea2 += m_dSemimajor * m_dSemiminor / 2 * Math.Acos(dbs / m_dSemimajor);
