@@ -1518,7 +1518,7 @@ namespace Briveto.Lib.Geo2D
         /// </summary>
         public int GetDistant(Geo2DLine line, ref double dDist)
         {
-            Geo2DPoint p = this;
+            Geo2DPoint p = new Geo2DPoint(this);
 
             try
             {
@@ -1907,7 +1907,7 @@ namespace Briveto.Lib.Geo2D
             // ３次方程式の判別式
             if (h <= 0.0)
             {
-                if (C < GetCoordinatePrecision()) th = Math.PI * 0.5;
+                if (Math.Abs(C) < GetCoordinatePrecision()) th = Math.PI * 0.5;
                 else
                 {
                     h = Math.Sqrt(-h) / C;
