@@ -88,6 +88,10 @@ namespace Briveto.Lib.CustomContorl
 
         private int YOHAKU = 7;
 
+        //拡大前のフォントサイズと拡大後のフォントサイズ
+        private double baseFontSize = double.NaN;
+        private double scaledFontSize = double.NaN;
+
         public TextBoxEx()
         {
             InitializeComponent();
@@ -117,7 +121,12 @@ namespace Briveto.Lib.CustomContorl
             textBox1.Text = this.Text;
 
             //テキストを標準サイズでひとまず描画しておいて...
-            this.FontSize = this.FontSize * 1.33;
+            if (this.FontSize != scaledFontSize)
+            {
+                baseFontSize = this.FontSize;
+            }
+            scaledFontSize = baseFontSize * 1.33;
+            this.FontSize = scaledFontSize;
             if (IsVertical == true)
             {
                 Console.WriteLine(this.ActualWidth); //width
@@ -194,10 +203,10 @@ namespace Briveto.Lib.CustomContorl
             canvas1.Children.Clear();
 
             int l_Gyo = 1;
-            // This is the number of font-sized columns that fit across the width. The first column
-            // starts at (numOfsuuji - 1) columns from the left edge. Example: width 300, FontSize
-            // 20 gives 15, so column 1 has its left edge near 14 * 20 * (1 + KerningRow).
-            double numOfsuuji = width / this.FontSize;
+            // This is the number of columns, each FontSize * (1 + KerningRow) wide, that fit across
+            // the width. The first column starts at (numOfsuuji - 1) columns from the left edge.
+            // Example: width 300, FontSize 20, KerningRow 0 gives 15, so column 1 has its left edge near 14 * 20.
+            double numOfsuuji = width / (this.FontSize * (1 + KerningRow));
             string sentence;
             int cntDouble = 0;
             // Each input line becomes one column; after a line is read l_Gyo is incremented, so
