@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -1393,10 +1394,15 @@ namespace Briveto.Lib.XmlProfile
                             {// デフォルトに有る場合は違いがあるものだけを登録する
 
 
-                                // Keys found in both places never save their items, so item
-                                // changes to a default key are lost on save. Only scalar
-                                // differences are written.
+                                // Keys found in both places save the items beyond the default's
+                                // items, because loading appends them to the default items.
                                 List<string> tmpNothing =  new List<string>();
+                                List<string> curItems = Sections[key].Keys[sub].Items;
+                                List<string> defItems = defaultProfile.Sections[key].Keys[sub].Items;
+                                if ((defItems.Count <= curItems.Count) && curItems.Take(defItems.Count).SequenceEqual(defItems))
+                                {
+                                    tmpNothing = curItems.GetRange(defItems.Count, curItems.Count - defItems.Count);
+                                }
                                 string subRegistered = null;
                                 // A field cleared to "" that is non-empty in the default gives ""
                                 // here. IsNullOrEmpty then treats it as unchanged, so the clear is
@@ -1430,7 +1436,7 @@ namespace Briveto.Lib.XmlProfile
                                 {
                                     subDescription = Sections[key].Keys[sub].Description;
                                 }
-                                if ((false == string.IsNullOrEmpty(subRegistered)) || (false == string.IsNullOrEmpty(subPath)) || (false == string.IsNullOrEmpty(subTimestamp)) || (false == string.IsNullOrEmpty(subAttribute)) || (false == string.IsNullOrEmpty(subDatum)) || (false ==string.IsNullOrEmpty(subDescription)))
+                                if ((false == string.IsNullOrEmpty(subRegistered)) || (false == string.IsNullOrEmpty(subPath)) || (false == string.IsNullOrEmpty(subTimestamp)) || (false == string.IsNullOrEmpty(subAttribute)) || (false == string.IsNullOrEmpty(subDatum)) || (false ==string.IsNullOrEmpty(subDescription)) || (0 < tmpNothing.Count))
                                 {
                                     if (false == saveFlag)
                                     {
