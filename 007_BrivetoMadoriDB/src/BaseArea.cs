@@ -71,7 +71,7 @@ namespace Briveto.Madori.DB
         {
             BaseArea area = (BaseArea)base.CreateCopy();
             area.FillFlag = FillFlag;
-            area.FillColor = FillColor;
+            area.FillColor = (int[])FillColor.Clone();
             area.PosNum = PosList.Count;
             area.FilPercentMode = FilPercentMode;
             area.FillPercentValue = FillPercentValue;
@@ -99,11 +99,22 @@ namespace Briveto.Madori.DB
             //ベースオブジェクト行頂点情報
             BaseArea src = (BaseArea)srcElem;
             FillFlag = src.FillFlag;
-            FillColor = src.FillColor;
+            FillColor = (int[])src.FillColor.Clone();
             PosNum = src.PosList.Count;
+            if (PosList.Count > src.PosList.Count)
+            {
+                PosList.RemoveRange(src.PosList.Count, PosList.Count - src.PosList.Count);
+            }
             for (Int32 i = 0; i < src.PosList.Count; i++)
             {
-                PosList[i].SetData(src.PosList[i],true);
+                if (i < PosList.Count)
+                {
+                    PosList[i].SetData(src.PosList[i],true);
+                }
+                else
+                {
+                    PosList.Add((BasePoint)src.PosList[i].CreateCopy());
+                }
             }
         }
 
@@ -155,8 +166,8 @@ namespace Briveto.Madori.DB
             // the colour string.
             writer.WriteAttributeString("fill", "#" + FillColor[0].ToString("x2") + FillColor[1].ToString("x2") + FillColor[2].ToString("x2"));
 
-            // LineColor is written as six hex digits in the order it is stored in the int.
-            writer.WriteAttributeString("stroke", "#" + LineColor.ToString("x6"));
+            // LineColor is a COLORREF, so its channels are written in red, green, blue order.
+            writer.WriteAttributeString("stroke", "#" + (LineColor & 0xFF).ToString("x2") + ((LineColor >> 8) & 0xFF).ToString("x2") + ((LineColor >> 16) & 0xFF).ToString("x2"));
             if (this.TransParentMode == true)
             {
                 writer.WriteAttributeString("stroke-opacity", "0");
@@ -1198,7 +1209,7 @@ namespace Briveto.Madori.DB
 
             if (unDispName != "")
             {
-                Polygon uePath = GetInkP().FindName(undispstr.ToString()) as Polygon;
+                Polygon uePath = LogicalTreeHelper.FindLogicalNode(GetInkP(), undispstr.ToString()) as Polygon;
                 if (uePath != null)
                 {
                     GetInkP().Children.Remove(uePath);
