@@ -274,6 +274,10 @@ namespace Briveto.Madori.DB
                             // 0, end π/2 gives 270, so it is an arc. A gap under 0.01 degrees
                             // counts as closed.
                             var arcAngle = 360.0 - (arc2 - arc1);
+                            if (System.Math.Abs(arc2 - arc1) < 0.00001)
+                            {
+                                arcAngle = 0.0;
+                            }
                             // Circle versus ellipse is decided by exact equality of the loaded
                             // radii. The radii were written with F0, so they are whole numbers
                             // here.
@@ -1288,7 +1292,7 @@ namespace Briveto.Madori.DB
             }
             if (!unDispName.Equals(""))
             {
-                Polygon elmPath = this.GetInkP().FindName(strWork.ToString()) as Polygon;
+                System.Windows.Shapes.Path elmPath = System.Windows.LogicalTreeHelper.FindLogicalNode(this.GetInkP(), strWork.ToString()) as System.Windows.Shapes.Path;
                 if (elmPath != null)
                 {
                     this.GetInkP().Children.Remove(elmPath);
