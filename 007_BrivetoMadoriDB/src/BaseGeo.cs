@@ -944,7 +944,7 @@ namespace Briveto.Madori.DB
                     }
                     if (xlstPnt.Count == 2)
                     {
-                        stPnt.X = (pPos[0].X + pPos[2].X) / 2.0;
+                        stPnt.X = (pPos[0].X + pPos[1].X) / 2.0;
                         stPnt.Y = (pPos[0].Y + pPos[1].Y) / 2.0;
                         return 0; //交差あり
                     }
@@ -1797,8 +1797,8 @@ namespace Briveto.Madori.DB
                 // s1 and dcrs are cross-product parameters scaled by the segment lengths. They are
                 // compared against 0 and 1 to see whether the crossing falls within both segments,
                 // and the 0.001 tolerance marks endpoint hits.
-                s1 = vvvv[0] * vv[1] - vvvv[1] * vv[0];
-                dcrs = vvv[0] * vv[1] - vvv[1] * vv[0];
+                s1 = (vvvv[0] * vv[1] - vvvv[1] * vv[0]) / s2;
+                dcrs = (vvv[0] * vv[1] - vvv[1] * vv[0]) / s2;
                 s = s1 * w1;
                 dd = dcrs * w2;
                 dd1 = (s1 - 1) * w1;
@@ -2260,7 +2260,7 @@ namespace Briveto.Madori.DB
                         { //クロス有無をチェック
                             this.BaseGeoscn(xysdp[i1], xysdp[j], xysdp[j2], xysdp[l], ref istrv);
                             if (istrv == 0)
-                                break; //交差なし（接点のみ）
+                                continue; //交差なし（接点のみ）
                         }
                         istat = 1; //交差するとき
                         return;
@@ -3722,6 +3722,8 @@ namespace Briveto.Madori.DB
             // mark a full circle.
             if (pCircle.AngleStart != pCircle.AngleEnd) stArc = pCircle;
             else stArc = pCircle2;
+            tmpPos.X = stArc.CenterX;
+            tmpPos.Y = stArc.CenterY;
 
             nCnt = this.GetCirIntersCir(pCircle, pCircle2, iIType, ref stIPt);
 
@@ -4561,14 +4563,12 @@ namespace Briveto.Madori.DB
                 {
                     kpnt2[i] = new float[2];
                 }
-                List<BasePoint> newarea = new List<BasePoint>();
-                List<BasePoint> newarea2 = new List<BasePoint>();
+                List<BasePoint> newarea = new List<BasePoint>(pArea);
+                List<BasePoint> newarea2 = new List<BasePoint>(pArea2);
 
                 if (this.GetPolWise(pArea) == 1) newarea.Reverse();
-                else newarea.Sort();
 
                 if (this.GetPolWise(pArea2) == 1) newarea2.Reverse();
-                else newarea2.Sort();
 
 
                 for (i = 0; i < newarea.Count; i++)
