@@ -1031,8 +1031,8 @@ namespace Briveto.Madori.DB {
             double x2 = X2;
             double y2 = Y2;
             // This normalises the box so that x1≤x2 and y1≤y2. Corner codes 2–5 from
-            // Coord.GetVertexType follow the rectPos order. The offset is measured from the stored
-            // end point coordinate that matches that corner.
+            // Coord.GetVertexType follow the rectPos order. The offset is measured from that
+            // normalised corner.
             Coord.CorrectRectangle(ref x1, ref y1, ref x2, ref y2);
 
             List<BasePoint> rectPos = new List<BasePoint>() {
@@ -1045,20 +1045,20 @@ namespace Briveto.Madori.DB {
 
             switch (vertexType) {
             case 2:
-                vectX = pos2.X - X1;
-                vectY = pos2.Y - Y1;
+                vectX = pos2.X - x1;
+                vectY = pos2.Y - y1;
                 break;
             case 3:
-                vectX = pos2.X - X1;
-                vectY = pos2.Y - Y2;
+                vectX = pos2.X - x1;
+                vectY = pos2.Y - y2;
                 break;
             case 4:
-                vectX = pos2.X - X2;
-                vectY = pos2.Y - Y2;
+                vectX = pos2.X - x2;
+                vectY = pos2.Y - y2;
                 break;
             case 5:
-                vectX = pos2.X - X2;
-                vectY = pos2.Y - Y1;
+                vectX = pos2.X - x2;
+                vectY = pos2.Y - y1;
                 break;
             }
             return vertexType;
@@ -1217,14 +1217,14 @@ namespace Briveto.Madori.DB {
             //床
             ElemName = unDispName + "Outline";
             if (!unDispName.Equals("")) {
-                Polygon line = GetInkP().FindName(ElemName.ToString()) as Polygon;
+                Polygon line = LogicalTreeHelper.FindLogicalNode(GetInkP(), ElemName.ToString()) as Polygon;
                 if (line != null) {
                     GetInkP().Children.Remove(line);
                 }
             }
             ElemName = unDispName + "Fill";
             if (!unDispName.Equals("")) {
-                Polygon line = GetInkP().FindName(ElemName.ToString()) as Polygon;
+                Polygon line = LogicalTreeHelper.FindLogicalNode(GetInkP(), ElemName.ToString()) as Polygon;
                 if (line != null) {
                     GetInkP().Children.Remove(line);
                 }
@@ -1244,7 +1244,7 @@ namespace Briveto.Madori.DB {
                 ElemName = unDispName + "Outline";
             }
             if (!unDispName.Equals("")) {
-                Polygon wall = GetInkP().FindName(ElemName.ToString()) as Polygon;
+                Polygon wall = LogicalTreeHelper.FindLogicalNode(GetInkP(), ElemName.ToString()) as Polygon;
                 if (wall != null) {
                     GetInkP().Children.Remove(wall);
                 }
