@@ -1204,7 +1204,7 @@ namespace Briveto.Madori.DB
             wStr = unDispName + "Outline";
             if (unDispName.Equals("") == false)
             {
-                Polygon wPolygon = this.GetInkP().FindName(wStr) as Polygon;
+                Polygon wPolygon = LogicalTreeHelper.FindLogicalNode(this.GetInkP(), wStr) as Polygon;
                 if (wPolygon != null)
                 {
                     this.GetInkP().Children.Remove(wPolygon);
@@ -1214,7 +1214,7 @@ namespace Briveto.Madori.DB
             wStr = unDispName + "Fill";
             if (unDispName.Equals("") == false)
             {
-                Polygon wPolygon = this.GetInkP().FindName(wStr) as Polygon;
+                Polygon wPolygon = LogicalTreeHelper.FindLogicalNode(this.GetInkP(), wStr) as Polygon;
                 if (wPolygon != null)
                 {
                     this.GetInkP().Children.Remove(wPolygon);
@@ -1236,7 +1236,7 @@ namespace Briveto.Madori.DB
 
             if (unDispName.Equals("") == false)
             {
-                Polygon wPolygon = this.GetInkP().FindName(wStr) as Polygon;
+                Polygon wPolygon = LogicalTreeHelper.FindLogicalNode(this.GetInkP(), wStr) as Polygon;
                 if (wPolygon != null)
                 {
                     this.GetInkP().Children.Remove(wPolygon);
@@ -1896,11 +1896,11 @@ namespace Briveto.Madori.DB
                         y3 = y2;
                         x4 = x1;
                         y4 = y1;
-                        // Only kind 21 packs the outline width into the high 16 bits of LineWidth,
-                        // so only kind 21 masks it. Example: LineWidth 0x00020096 gives a wall
+                        // Lines of kinds 21 and 520 (not 22) pack the outline width into the high 16 bits of
+                        // LineWidth, so those kinds mask it. Example: LineWidth 0x00020096 gives a wall
                         // width of 150 × scale. In fill mode the outline width is taken off so the
                         // joint matches the thinner fill band.
-                        if (PickElem[i].DataKind == 21)
+                        if ((PickElem[i].DataKind == 21) || (PickElem[i].DataKind == 520))
                         {
                             dWallWidth = Math.Round((((BaseLine)PickElem[i]).LineWidth & 0xFFFF) * Coord.GetScale());
                             if (this.WallMode == true)
@@ -1954,7 +1954,7 @@ namespace Briveto.Madori.DB
                         x4 = ((BaseLines)PickElem[i]).PosList[((BaseLines)PickElem[i]).PosList.Count - 2].X;
                         y4 = ((BaseLines)PickElem[i]).PosList[((BaseLines)PickElem[i]).PosList.Count - 2].Y;
 
-                        if (PickElem[i].DataKind == 21)
+                        if ((PickElem[i].DataKind == 21) || (PickElem[i].DataKind == 22) || (PickElem[i].DataKind == 520))
                         {
                             dWallWidth = Math.Round((((BaseLines)PickElem[i]).LineWidth & 0xFFFF) * Coord.GetScale());
                             if (this.WallMode == true)
@@ -2640,7 +2640,7 @@ namespace Briveto.Madori.DB
             x4 = this.PosList[this.PosList.Count - 2].X;
             y4 = this.PosList[this.PosList.Count - 2].Y;
 
-            if (this.DataKind == 21)
+            if ((this.DataKind == 21) || (this.DataKind == 22) || (this.DataKind == 520))
             {
                 dWallWidth = Math.Round((this.LineWidth & 0xFFFF) * Coord.GetScale());
                 if (this.WallMode == true)
