@@ -499,10 +499,14 @@ namespace Briveto.Madori.DB
                     case 0:
 
                         break;
-                    // Filled arrows use the angle computed above from the last segment even for
-                    // the start-side head; only the open arrows use the first segment's angle.
+                    // Filled arrows use the first segment's angle for the start-side head and the
+                    // last segment's angle, computed above, for the end-side head.
                     case 1:
                         // 始点側
+                        this.RotateAngle = Coord.ConvToDegree(geo.GetLineAngle(
+                                new BasePoint(PosList[0].X, PosList[0].Y),
+                                new BasePoint(PosList[1].X, PosList[1].Y))
+                            );
                         DispArrowSolid(1, p1, p2);
                         break;
                     case 2:
@@ -511,7 +515,15 @@ namespace Briveto.Madori.DB
                         break;
                     case 3:
                         // 両側
+                        this.RotateAngle = Coord.ConvToDegree(geo.GetLineAngle(
+                                new BasePoint(PosList[0].X, PosList[0].Y),
+                                new BasePoint(PosList[1].X, PosList[1].Y))
+                            );
                         DispArrowSolid(1, p1, p2);
+                        this.RotateAngle = Coord.ConvToDegree(geo.GetLineAngle(
+                                new BasePoint(PosList[PosList.Count - 2].X, PosList[PosList.Count - 2].Y),
+                                new BasePoint(PosList[PosList.Count - 1].X, PosList[PosList.Count - 1].Y))
+                            );
                         DispArrowSolid(2, p1, p2);
                         break;
                     default:
