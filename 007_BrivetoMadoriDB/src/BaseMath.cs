@@ -1211,10 +1211,10 @@ namespace Briveto.Madori.DB
             ya = pos[1] - center[1];
             cosa = Math.Cos(rad);
             sina = Math.Sin(rad);
-            // ROUND does not truncate, so rotated coordinates come out shifted half a unit away
-            // from zero.
-            opos[0] = ROUND(center[0] + xa * cosa - ya * sina);
-            opos[1] = ROUND(center[1] + xa * sina + ya * cosa);
+            // ROUND moves half a unit away from zero and the cast truncates, so rotated
+            // coordinates are rounded to the nearest whole number.
+            opos[0] = (int)ROUND(center[0] + xa * cosa - ya * sina);
+            opos[1] = (int)ROUND(center[1] + xa * sina + ya * cosa);
             return 0;
         }
 
@@ -1647,12 +1647,12 @@ namespace Briveto.Madori.DB
         }
 
         /// <summary>
-        /// The on-segment check runs only when MfLineCrossD returns 0, which happens for parallel
-        /// lines, and then cpos keeps its earlier value.
+        /// The on-segment check runs only when MfLineCrossD finds a crossing, and tests that
+        /// crossing truncated to integers.
         /// </summary>
         public int MfLineCrossOnD(double[] pos1, double[] pos2, double[] pos3, double[] pos4, ref double[] cpos)
         {
-            if ((MfLineCrossD(pos1, pos2, pos3, pos4, ref cpos)) == 0)
+            if ((MfLineCrossD(pos1, pos2, pos3, pos4, ref cpos)) == 1)
             {
                 double[] pos = new double[2];
                 pos[0] = (double)((int)cpos[0]);
@@ -1769,7 +1769,7 @@ namespace Briveto.Madori.DB
             MfVerticalLen2(line5[0], line5[1], line5[2], line5[3], pos, ref vpos, ref len);
 
             /* ‰¼‘zÀ•W‚ªŒy“xŒë·“à‚¾‚ç§‚¾‚ï */
-            if (len > gosa) return -1;
+            if (Math.Abs(len) > gosa) return -1;
 
             /* ‚Å^‚ñ’†‚É‚¢‚é‚Ì‚ÅŠO‚É—£‚·‚æ‚¤‚É–ß‚· */
             if (vpos[0] < minX - Sgosa)
@@ -2188,8 +2188,8 @@ namespace Briveto.Madori.DB
                                 }
                                 else
                                 {
-                                    addline[(nextcnt - 1 - 1) * 4 + 2] = line2[2];
-                                    addline[(nextcnt - 1 - 1) * 4 + 3] = line2[3];
+                                    addline[(nextcnt - 1) * 4 + 2] = line2[2];
+                                    addline[(nextcnt - 1) * 4 + 3] = line2[3];
                                 }
                             }
                             else
