@@ -119,13 +119,13 @@ namespace Briveto.Madori.DB
                 Rectangle rect = new Rectangle();
                 RotateTransform rotTr = new RotateTransform();
                 // Width and height use absolute differences, so the size is correct whichever
-                // corner is which; the top-left margin, however, is taken from the base corner
-                // only.
+                // corner is which; the top-left margin likewise takes the smaller of each
+                // coordinate.
                 double length = Math.Abs(u2.Y - u1.Y);
                 double width = Math.Abs(u2.X - u1.X);
                 rect.Height = length;
                 rect.Width = width;
-                rect.Margin = new Thickness(u1.X, u1.Y, 0, 0);
+                rect.Margin = new Thickness(Math.Min(u1.X, u2.X), Math.Min(u1.Y, u2.Y), 0, 0);
 
                 // Rotation is applied around the rectangle's own top-left, since RotateTransform
                 // defaults to centre 0,0.
@@ -201,7 +201,7 @@ namespace Briveto.Madori.DB
                 double width = Math.Abs(u2.X - u1.X);
                 rect.Height = length;
                 rect.Width = width;
-                rect.Margin = new Thickness(u1.X, u1.Y, 0, 0);
+                rect.Margin = new Thickness(Math.Min(u1.X, u2.X), Math.Min(u1.Y, u2.Y), 0, 0);
 
                 int dragLineColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "DragLineColor", 0);
                 if (PaletteManager.TraceModePalette_TraceMode)
@@ -431,9 +431,8 @@ namespace Briveto.Madori.DB
         /// <returns></returns>
         public override int GetSideType(DispPoint pos1, SnapPoint pos2, ref double vectX, ref double vectY)
         {
-            // Sides are found on the normalized min/max box, but the delta is applied to the raw
-            // base or corner field, so the two agree only when base is the min corner in X and
-            // corner is the max corner in Y for the cases used.
+            // Sides are found on the normalized min/max box and the delta is measured from that
+            // box's edge; MoveSide applies it to whichever raw field holds that edge.
             BasePoints rect = GetRectArea();
             double minX = rect.point1.X;
             double minY = rect.point1.Y;
@@ -449,20 +448,20 @@ namespace Briveto.Madori.DB
             switch (type)
             {
                 case 10:
-                    vectX = pos2.X - this.BasePointX;
+                    vectX = pos2.X - minX;
                     vectY = 0;
                     break;
                 case 11:
-                    vectX = pos2.X - this.CornerPointX;
+                    vectX = pos2.X - maxX;
                     vectY = 0;
                     break;
                 case 12:
                     vectX = 0;
-                    vectY = pos2.Y - this.CornerPointY;
+                    vectY = pos2.Y - maxY;
                     break;
                 case 13:
                     vectX = 0;
-                    vectY = pos2.Y - this.BasePointY;
+                    vectY = pos2.Y - minY;
                     break;
             }
             return type;
@@ -481,16 +480,16 @@ namespace Briveto.Madori.DB
             switch (GetSideType(pos1, pos2, ref vectX, ref vectY))
             {
                 case 10:
-                    this.BasePointX += vectX;
+                    if (this.BasePointX <= this.CornerPointX) { this.BasePointX += vectX; } else { this.CornerPointX += vectX; }
                     break;
                 case 11:
-                    this.CornerPointX += vectX;
+                    if (this.CornerPointX >= this.BasePointX) { this.CornerPointX += vectX; } else { this.BasePointX += vectX; }
                     break;
                 case 12:
-                    this.CornerPointY += vectY;
+                    if (this.CornerPointY >= this.BasePointY) { this.CornerPointY += vectY; } else { this.BasePointY += vectY; }
                     break;
                 case 13:
-                    this.BasePointY += vectY;
+                    if (this.BasePointY <= this.CornerPointY) { this.BasePointY += vectY; } else { this.CornerPointY += vectY; }
                     break;
             }
         }
