@@ -383,7 +383,7 @@ namespace Briveto.Madori.DB
             KindInfo = kindInfo;
             LineColor = color;
             DirectInfo = direct;
-            RotateAngle = angle;
+            RotateAngle = 0;
             TextAlignmentPoint_ = alignmentPoint;
 
             // 引数で入力された幅、高さを初期化
@@ -702,9 +702,9 @@ namespace Briveto.Madori.DB
             Height = int.Parse(aryList[3]);
             CenterX = int.Parse(aryList[4]);
             CenterY = int.Parse(aryList[5]);
-            RotateAngle = double.Parse(aryList[6]);
+            RotateAngle = Coord.ConvToDegree(double.Parse(aryList[6]));
             FontName = aryList[7];
-            FontSize = int.Parse(aryList[8]);
+            FontSize = double.Parse(aryList[8]);
             BackTransPerent = int.Parse(aryList[9]);
             KindInfo = int.Parse(aryList[10]);
             DirectInfo = int.Parse(aryList[11]);
@@ -826,6 +826,11 @@ namespace Briveto.Madori.DB
                     {
                         // エスケープシーケンスを変換する
                         tmpAry[i] = "\\";
+                    }
+                    else if (i < tmpAry.Length - 1)
+                    {
+                        // 「||」の組は2文字目を飛ばす
+                        i++;
                     }
                 }
             }
