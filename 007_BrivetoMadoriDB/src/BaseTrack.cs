@@ -835,10 +835,10 @@ namespace Briveto.Madori.DB
             {
                 radius = temp / 2;
 
-                tmpList.Add(new BasePoint(this.PosList[1].X + radius * Math.Sin(angle), this.PosList[1].Y - radius * Math.Cos(angle)));
-                tmpList.Add(new BasePoint(this.PosList[2].X + radius * Math.Sin(angle), this.PosList[2].Y - radius * Math.Cos(angle)));
-                tmpList.Add(new BasePoint(this.PosList[3].X - radius * Math.Sin(angle), this.PosList[3].Y + radius * Math.Cos(angle)));
-                tmpList.Add(new BasePoint(this.PosList[0].X - radius * Math.Sin(angle), this.PosList[0].Y + radius * Math.Cos(angle)));
+                tmpList.Add(new BasePoint(this.PosList[1].X - radius * Math.Cos(angle), this.PosList[1].Y - radius * Math.Sin(angle)));
+                tmpList.Add(new BasePoint(this.PosList[2].X - radius * Math.Cos(angle), this.PosList[2].Y - radius * Math.Sin(angle)));
+                tmpList.Add(new BasePoint(this.PosList[3].X + radius * Math.Cos(angle), this.PosList[3].Y + radius * Math.Sin(angle)));
+                tmpList.Add(new BasePoint(this.PosList[0].X + radius * Math.Cos(angle), this.PosList[0].Y + radius * Math.Sin(angle)));
             }
 
             for (int i = 0; i < tmpList.Count; i++)
