@@ -44,13 +44,27 @@ namespace Briveto.Madori.Framework.Command
       // ダイアログを表示する
       if (ofd.ShowDialog() == true)
       {
-        // ファイルを開く
-        System.IO.FileStream fs = new System.IO.FileStream(
-          ofd.FileName, System.IO.FileMode.Open);
-        // サイズをbyteで取得する
-        int i = (int)fs.Length;
-        // ファイルを閉じる
-        fs.Close();
+        int i;
+        try
+        {
+          // ファイルを開く
+          System.IO.FileStream fs = new System.IO.FileStream(
+            ofd.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+          // サイズをbyteで取得する
+          i = (int)fs.Length;
+          // ファイルを閉じる
+          fs.Close();
+        }
+        catch
+        {
+          CalsarixMessageDialog msgdlg = new CalsarixMessageDialog("このファイルは開くことができません。確認してください。", MessageBoxButton.OK,
+              MessageBoxImage.Error, "ＯＫ");
+          msgdlg.Owner = mainPage;
+          msgdlg.ShowDialog();
+          BaseEndCommand();
+          PaletteManager.BackImagePalette.CmdNo = 0;
+          return;
+        }
 
         // 制限サイズより大きい画像は読込めないようにする(単位：バイト)
         int limitSize = (int)((XmlProfile)XmlInstance.XmlConfig).GetDatumDecimal("BackgroundImage", "下絵ファイルサイズ", 1048576);  //初期値：1048576byte(=1MByte)
