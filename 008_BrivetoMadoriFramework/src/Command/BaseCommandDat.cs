@@ -2063,12 +2063,14 @@ namespace Briveto.Madori.Framework.Command
                                             {
                                                 case 3:
                                                 {
-                                                    // The sub lengths are saved and restored around the
-                                                    // preview. The flips below negate them only for
-                                                    // display, and the click result recomputes them
+                                                    // The sub and base lengths are saved and restored
+                                                    // around the preview. The flips below negate them only
+                                                    // for display, and the click result recomputes them
                                                     // itself.
                                                     double num2 = this.subLineLen;
                                                     double num3 = this.subLineLenMinus;
+                                                    double baseLenSave = this.baseLineLen;
+                                                    double baseLenMinusSave = this.baseLineLenMinus;
                                                     if (this.changeLonger)
                                                     {
                                                         this.SetLonger(this.WorkDB);
@@ -2137,6 +2139,8 @@ namespace Briveto.Madori.Framework.Command
                                                     }
                                                     this.subLineLen = num2;
                                                     this.subLineLenMinus = num3;
+                                                    this.baseLineLen = baseLenSave;
+                                                    this.baseLineLenMinus = baseLenMinusSave;
                                                     break;
                                                 }
                                                 case 7:
@@ -2211,6 +2215,8 @@ namespace Briveto.Madori.Framework.Command
                                                 {
                                                     double num19 = this.subLineLen;
                                                     double num20 = this.subLineLenMinus;
+                                                    double baseLenSave11 = this.baseLineLen;
+                                                    double baseLenMinusSave11 = this.baseLineLenMinus;
                                                     if (this.changeLonger)
                                                     {
                                                         this.SetLonger(this.WorkDB);
@@ -2271,6 +2277,8 @@ namespace Briveto.Madori.Framework.Command
                                                     }
                                                     this.subLineLen = num19;
                                                     this.subLineLenMinus = num20;
+                                                    this.baseLineLen = baseLenSave11;
+                                                    this.baseLineLenMinus = baseLenMinusSave11;
                                                     break;
                                                 }
                                                 case 15:
@@ -2929,7 +2937,7 @@ namespace Briveto.Madori.Framework.Command
                                     // follows the base scale.
                                     this.subLineLen = Math.Sign(sub2Pos.Y - sub1Pos.Y)
                                                   * this.GetLength(sub1Pos, orgPos);
-                                    this.subLineLenMinus = this.subLineLenOrg != 0.0
+                                    this.subLineLenMinus = this.baseLineLenOrg != 0.0
                                         ? this.subLineLenMinusOrg
                                           * (this.baseLineLen / this.baseLineLenOrg) : 0.0;
                                     break;
@@ -4196,7 +4204,7 @@ namespace Briveto.Madori.Framework.Command
                 if (array3[0].IndexOf(array2[k]) >= 0)
                 {
                     flag = true;
-                    if (array2[k] == "キッチン" && array3[1].IndexOf("カウンター") >= 0)
+                    if (array2[k] == "キッチン" && array3.Length > 1 && array3[1].IndexOf("カウンター") >= 0)
                     {
                         flag2 = true;
                     }
