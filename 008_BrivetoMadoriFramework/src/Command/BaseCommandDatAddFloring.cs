@@ -147,11 +147,8 @@ namespace Briveto.Madori.Framework.Command
       int nPitch = (int)XmlInstance.XmlConfig.GetDatumDecimal("FLORING", "PatternPitch", 200);
       firring.Pitch = nPitch;
 
-      // UNDOスタックに終了処理する前の情報を格納しておく
-      mainPage.AddUndoStack(mainPageDB, true);
-
       //DBに要素を追加する。
-      mainPageDB.AddDB(firring);
+      db.AddDB(firring);
     }
   }
 }
