@@ -480,12 +480,12 @@ namespace Briveto.Madori.Framework.Command
                 case 1:
                     double wLen = GetLength(new Point(left,0),new Point(right,0));
 
-                    if (wLen >= unitPitch)
+                    if (wLen > 0)
                     {
                         // Round the pitch so a whole number of intervals spans the width. Example:
                         // width 1000 with pitch 300 gives 3 intervals, so the pitch becomes 333.3.
-                        // Below one pitch of width the configured pitch is kept as is.
-                        unitPitch = wLen/((int) (wLen/unitPitch));
+                        // Below one pitch of width a single interval spans the whole width.
+                        unitPitch = wLen/Math.Max(1, (int) (wLen/unitPitch));
                         unitMargin = unitPitch/4;
                     }
                     
