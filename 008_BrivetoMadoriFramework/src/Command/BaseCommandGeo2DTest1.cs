@@ -4,6 +4,7 @@ using Briveto.Madori.Framework.Dialog;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
@@ -116,9 +117,9 @@ namespace Briveto.Madori.Framework.Command
 
         public void SetOrgData(List<BaseElement> elemList,ref BaseArea bArea)
         {
-            // Every selected element is cast to BaseArea here, so a selection holding anything
-            // else throws; if several share the name, the last one wins.
-            foreach (BaseArea area in elemList)
+            // Only selected elements that are BaseArea are considered; if several share the name,
+            // the last one wins.
+            foreach (BaseArea area in elemList.OfType<BaseArea>())
             {
                 if (area.DispName.CompareTo(bArea.DispName)==0)
                 {
