@@ -99,13 +99,16 @@ namespace Briveto.Madori.Framework.Command
         }
 
         /// <summary>
-        /// Y is negated on the way back, while ConvertGeoLine does not negate it, so a round trip
-        /// flips the line vertically.
+        /// The Geo2D points are plan units, as ConvertGeoLine took them, so they are set on the
+        /// line as they are (the four-number BaseLine constructor takes display coordinates).
         /// </summary>
         public BaseLine ConvertBaseLine(Geo2DLine line)
         {
-            BaseLine newLine = new BaseLine(line.GetStartPoint().GetX(), line.GetStartPoint().GetY() * -1,
-            line.GetEndPoint().GetX(), line.GetEndPoint().GetY() * -1);
+            BaseLine newLine = new BaseLine();
+            newLine.X1 = line.GetStartPoint().GetX();
+            newLine.Y1 = line.GetStartPoint().GetY();
+            newLine.X2 = line.GetEndPoint().GetX();
+            newLine.Y2 = line.GetEndPoint().GetY();
             newLine.LineColor = 255;
             return newLine;
         }
