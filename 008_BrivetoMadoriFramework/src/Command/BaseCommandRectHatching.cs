@@ -16,6 +16,7 @@ namespace Briveto.Madori.Framework.Command
     {
         private BaseLine tmpLine;
         private BaseRect tmpRect;
+        private Point areaStartPos;
 
         public BaseCommandRectHatching(MainPage page)
             : base(page, "BaseCommandRectHatching")
@@ -110,6 +111,7 @@ namespace Briveto.Madori.Framework.Command
                 case 0:
                     //ハッチ：ハッチする領域の始点を指示してください
                     this.MouseDownPos = mousePoint;
+                    this.areaStartPos = mousePoint;
                     SnapPoint mouseSnap = new SnapPoint(mousePoint.X, mousePoint.Y);
                     BaseRect mouseRect = new BaseRect(mouseSnap, mouseSnap);
                     this.tmpRect = mouseRect;
@@ -288,6 +290,7 @@ namespace Briveto.Madori.Framework.Command
                 case 2:
                     {
                         this.tmpRect.UnDisp();
+                        this.MouseDownPos = this.areaStartPos;
                         break;
                     }
                 case 3:
