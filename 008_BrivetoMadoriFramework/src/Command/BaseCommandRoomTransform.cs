@@ -272,6 +272,7 @@ namespace Briveto.Madori.Framework.Command
                 {
                     Geo2DArea nextArea = new Geo2DArea(geoPointList);
                     List<Geo2DArea> geoAreaRet = new List<Geo2DArea>();
+                    List<BaseElement> hitElemList = new List<BaseElement>();
 
                     foreach (var i in this.newElemList3)
                     {
@@ -279,8 +280,8 @@ namespace Briveto.Madori.Framework.Command
                         Geo2DArea res = nextArea;
                         // A CheckRelation result of 6 means the boundaries cross, and the union
                         // (GetAreaOrArea) extends the room. Other results except 3 and 0 clip the
-                        // room by the rectangle instead. For 3 or 0 the room produces no result,
-                        // which breaks the count alignment below.
+                        // room by the rectangle instead. For 3 or 0 the room produces no result
+                        // and is left out of hitElemList.
                         if (elemarea.CheckRelation(res) == 6)
                         {//交点あり
                             List<Geo2DArea> pRetData = new List<Geo2DArea>();
@@ -290,6 +291,7 @@ namespace Briveto.Madori.Framework.Command
                                 // matched back to its room.
                                 pRetData[0].SetElemName(elemarea.GetElemName().ToString());
                                 geoAreaRet.Add(pRetData[0]);
+                                hitElemList.Add(i);
                             }
                         }
                         else if (elemarea.CheckRelation(res) != 3 && elemarea.CheckRelation(res) != 0)
@@ -302,6 +304,7 @@ namespace Briveto.Madori.Framework.Command
                             {
                                 pRetData[0].SetElemName(elemarea.GetElemName().ToString());
                                 geoAreaRet.Add(pRetData[0]);
+                                hitElemList.Add(i);
                             }
                         }
                     }
@@ -321,11 +324,11 @@ namespace Briveto.Madori.Framework.Command
                     }
                     else
                     {
-                        // count indexes geoAreaRet in step with newElemList3, so the two lists
-                        // must keep the same order and length. A room skipped when building
-                        // geoAreaRet shifts every later room onto the wrong result area.
+                        // count indexes geoAreaRet in step with hitElemList, so the two lists
+                        // must keep the same order and length. Only rooms that produced a
+                        // result area are listed in hitElemList.
                         int count = 0;
-                        foreach (var item in newElemList3)
+                        foreach (var item in hitElemList)
                         {
                             var srcElem = BaseCommand.mainPageDB.GetParentElem(item);
                             if (srcElem == null)
@@ -681,7 +684,8 @@ namespace Briveto.Madori.Framework.Command
                     List<Point> points = new List<Point>();
                     points.Clear();
                     // The preview supports only a vertical or horizontal picked edge, compared
-                    // exactly after snapping. A diagonal edge shows a dialog on every mouse move.
+                    // exactly after snapping. A diagonal edge shows a dialog once and returns to
+                    // the second-point step.
                     if (this.firstPt.X == this.secondPt.X)
                     {
                         points.Add(this.firstPt);
@@ -704,6 +708,10 @@ namespace Briveto.Madori.Framework.Command
                         MessageBoxImage.Warning);
                         dialog.Owner = mainPage;
                         Nullable<bool> result = dialog.ShowDialog();
+                        this.CommandCounter = 1;
+                        mainPage.ReDispCommand(true, false, true);
+                        this.MarkPointDisp(this.firstPt);
+                        this.SetStatusMessage(this.CommandCounter);
                         return;
                     }
                     //tmpline
