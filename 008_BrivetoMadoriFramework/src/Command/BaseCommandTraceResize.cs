@@ -26,6 +26,10 @@ namespace Briveto.Madori.Framework.Command
         /// </summary>
         private List<BaseGroup> lstCrossMarkElem = new List<BaseGroup>();
         public double crossLength = Coord.ConvToUnitLength((double)7);
+        /// <summary>
+        /// The scale in force before step 4 changed it, restored when stepping back to step 3.
+        /// </summary>
+        private double scaleBeforeResize = 1;
         public BaseCommandTraceResize(MainPage page): base(page, "BaseCommandTraceResize") { SetStatusMessage(CommandCounter);}
         public override void SetStatusMessage(int cnt)
         {
@@ -162,6 +166,7 @@ namespace Briveto.Madori.Framework.Command
 						setScale = (double)Coord.scale / ikisakiBairitu;
 					}
 				}
+				scaleBeforeResize = Coord.scale;
 				mainPage.newSetScale(setScale);
 				mainPage.ReDispCommand(true, false, true);
 			}
@@ -213,11 +218,11 @@ namespace Briveto.Madori.Framework.Command
 			lstCrossMarkElem[CommandCounter].UnDisp();
 			lstCrossMarkElem.RemoveAt(CommandCounter);
 			lstMouseDownPoint.RemoveAt(CommandCounter);
-			// When stepping back from the scaled stage, the scale returns to 1 and the marks
-			// hidden at step 4 are shown again.
-			if (CommandCounter == 1)
+			// When stepping back from the scaled stage, the scale returns to its value before
+			// step 4 and the marks hidden at step 4 are shown again.
+			if (CommandCounter == 3)
 			{
-				mainPage.newSetScale((double)1);
+				mainPage.newSetScale(scaleBeforeResize);
 				mainPage.ReDispCommand(true, false, true);
 				foreach (BaseGroup elem in lstCrossMarkElem)
 					elem.Disp();
