@@ -229,7 +229,7 @@ namespace Briveto.Madori.Framework.Command
                 // Resets to step 0 so the command stays active for the next wall instead of
                 // ending.
                 CommandCounter = 0;
-                Status = false;
+                Status = true;
             }
             SetStatusMessage(CommandCounter);
         }
