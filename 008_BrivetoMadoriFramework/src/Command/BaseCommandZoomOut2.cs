@@ -186,13 +186,13 @@ namespace Briveto.Madori.Framework.Command
             if (diagonalLength1 < diagonalLength2)
             {
                 //横は画面に収まる
-                tmpScale = Math.Round(height / diagonalLength2, 2, MidpointRounding.AwayFromZero);
+                tmpScale = Math.Round(width / diagonalLength2, 2, MidpointRounding.AwayFromZero);
                 setScale = Coord.scale * tmpScale;
             }
             else
             {
                 //縦は画面に収まる
-                tmpScale = Math.Round(width / diagonalLength1, 2, MidpointRounding.AwayFromZero);
+                tmpScale = Math.Round(height / diagonalLength1, 2, MidpointRounding.AwayFromZero);
                 setScale = Coord.scale * tmpScale;
             }
             //ここから、描写位置
