@@ -107,7 +107,7 @@ namespace Briveto.Madori.Framework.Command
                                 CalsarixMessageDialog icmDlg = new CalsarixMessageDialog("既に方位記号が存在します。\n削除して再入力しますか？", MessageBoxButton.OKCancel, MessageBoxImage.Question, "作図画面に戻る,ＯＫ") { Owner = mainPage };
                                 icmDlg.ShowDialog();
 
-                                if (icmDlg.GetDlgResult() == MessageBoxResult.Cancel)
+                                if (icmDlg.DialogResult == true && icmDlg.GetDlgResult() == MessageBoxResult.Cancel)
                                 {
                                     List<BaseElement> DelList = new List<BaseElement>();
 

@@ -69,7 +69,7 @@ namespace Briveto.Madori.Framework.Command
             dlg.Owner = mainPage;
             dlg.ShowDialog();
             // Cancel is the second button, labelled as delete; it removes the originals.
-            if (dlg.GetDlgResult() == MessageBoxResult.Cancel)
+            if (dlg.DialogResult == true && dlg.GetDlgResult() == MessageBoxResult.Cancel)
             {
                 foreach (BaseElement selected in mainPageDB.SelectElem.ToArray())
                 {

@@ -251,7 +251,7 @@ namespace Briveto.Madori.Framework.Command
             dlg.ShowDialog();
             // The dialog's button labels map Cancel to 削除する, so Cancel deletes the picked source
             // lines.
-            if (dlg.GetDlgResult() == MessageBoxResult.Cancel)
+            if (dlg.DialogResult == true && dlg.GetDlgResult() == MessageBoxResult.Cancel)
             {
                 for (int i = 0; i < MasterLineList.Count; i++)
                 {

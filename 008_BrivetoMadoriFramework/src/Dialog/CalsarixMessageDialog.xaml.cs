@@ -45,8 +45,8 @@ namespace Briveto.Madori.Framework.Dialog
             InitializeComponent();
             message = msg;
             // Esc and the title-bar close leave this value untouched, so closing without a button
-            // reports OK.
-            dlgResult = MessageBoxResult.OK;
+            // reports Cancel.
+            dlgResult = MessageBoxResult.Cancel;
         }
         public CalsarixMessageDialog(string msg, MessageBoxButton btn, MessageBoxImage img, string btnMsg = "")
         {
@@ -55,7 +55,7 @@ namespace Briveto.Madori.Framework.Dialog
             messageButton = btn;
             messageImage = img;
             messageButtonText = btnMsg;
-            dlgResult = MessageBoxResult.OK;
+            dlgResult = btn == MessageBoxButton.OK ? MessageBoxResult.OK : (btn == MessageBoxButton.YesNo ? MessageBoxResult.No : MessageBoxResult.Cancel);
         }
 
         /// <summary>
@@ -84,6 +84,8 @@ namespace Briveto.Madori.Framework.Dialog
             {
                 dlgResult = MessageBoxResult.OK;
             }
+            // DialogResult true marks a button press; Esc and the title-bar close leave it unset.
+            this.DialogResult = true;
             this.Close();
         }
 
@@ -105,6 +107,7 @@ namespace Briveto.Madori.Framework.Dialog
                 // it is reached anyway.
                 dlgResult = MessageBoxResult.None;
             }
+            this.DialogResult = true;
             this.Close();
         }
 
@@ -125,6 +128,7 @@ namespace Briveto.Madori.Framework.Dialog
             {
                 dlgResult = MessageBoxResult.Cancel;
             }
+            this.DialogResult = true;
             this.Close();
         }
         private void Window_KeyDown(object sender, KeyEventArgs e)
@@ -174,6 +178,7 @@ namespace Briveto.Madori.Framework.Dialog
 
             #region アイコンの表示
             //アイコンの表示
+            showico = (Icon)showico.Clone();
             imgIcon.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHIcon(showico.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 
             #endregion

@@ -130,7 +130,7 @@ namespace Briveto.Madori.Framework.Dialog
             // The restart branch runs only when GetDlgResult returns Cancel. Any other result
             // leaves the application running with the favourites panel hidden until a later
             // restart.
-            if (result1 == MessageBoxResult.Cancel)
+            if (d.DialogResult == true && result1 == MessageBoxResult.Cancel)
             {
                 CancelEventArgs e1;
                 e1 = new CancelEventArgs(false);

@@ -240,7 +240,7 @@ namespace Briveto.Madori.Framework.Dialog
                 win.ShowDialog();
                 // The restart path runs on the Cancel result, which is the second button label,
                 // "ＯＫ".
-                if (win.GetDlgResult() == MessageBoxResult.Cancel)
+                if (win.DialogResult == true && win.GetDlgResult() == MessageBoxResult.Cancel)
                 {
                     var e2 = new CancelEventArgs();
                     if (e2.Cancel == false)

@@ -99,7 +99,7 @@ namespace Briveto.Madori.Framework.Dialog
 				calsarixMessageDialog.ShowDialog();
 				// The second button label is ＯＫ and it maps to Cancel here, so Cancel means
 				// restart now.
-				if (calsarixMessageDialog.GetDlgResult() == MessageBoxResult.Cancel)
+				if (calsarixMessageDialog.DialogResult == true && calsarixMessageDialog.GetDlgResult() == MessageBoxResult.Cancel)
 				{
 					CancelEventArgs cancelEventArgs = new CancelEventArgs();
 					cancelEventArgs.Cancel = false;

@@ -134,7 +134,7 @@ namespace Briveto.Madori.Framework.Dialog
                 dlg.ShowDialog();
                 // The labels are passed as "作図画面に戻る,ＯＫ", so Cancel is tied to the second label,
                 // ＯＫ, and that is the branch that restarts.
-                if (dlg.GetDlgResult() == MessageBoxResult.Cancel)
+                if (dlg.DialogResult == true && dlg.GetDlgResult() == MessageBoxResult.Cancel)
                 {   //再起動
                     // The new args is never given to any handler and Cancel is set to false just
                     // above, so the block below always runs once this branch is reached.
