@@ -183,6 +183,7 @@ namespace Briveto.Madori.Framework.Dialog.Command.Template.ViewModel
 					foreach( var f in Directory.GetFiles( FullPath ).Select( name => new FileNodeViewModel { Name = Path.GetFileName( name ) , Size = new FileInfo( name ).Length } ) )
 					{
 						_childFiles.Add( f );
+						f.Parent = this;
 					}
 				}
 				return _childFiles;
