@@ -44,12 +44,15 @@ namespace Briveto.Madori.Framework.Dialog
 
             string strMsg = "";
             strMsg = "表示中の間取り図がある場合は破棄されます。よろしいですか？";
-            // The save button stays hidden, so in this mode only 1 (OK) or 2 (return) can be
-            // returned.
-            this.BtnSaveExit.Visibility = Visibility.Collapsed;
+            // Unless the save flag is set, the save button stays hidden, so only 1 (OK) or
+            // 2 (return) can be returned.
+            this.BtnSaveExit.Visibility = _saveFlag ? Visibility.Visible : Visibility.Collapsed;
             this.BtnNoSaveExit.Visibility = Visibility.Visible;
             this.BtnReturn.Visibility = Visibility.Visible;
-            this.BtnNoSaveExit.Content = "ＯＫ";
+            if (!_saveFlag)
+            {
+                this.BtnNoSaveExit.Content = "ＯＫ";
+            }
             #endregion
             lblMsg.Text = strMsg;
 
