@@ -145,7 +145,7 @@ namespace Briveto.Madori.Framework.Dialog
             // 1024 and height 768. A part that fails to parse falls back to 800.
             if (this.chkSize1.IsChecked == true)
             {
-                string[] tmpSize = this.cboImgSize1.Text.Split('x');
+                string[] tmpSize = (this.cboImgSize1.Text + "x").Split('x');
                 tmpSize[0] = tmpSize[0].Trim();
                 tmpSize[1] = tmpSize[1].Trim();
                 if (!int.TryParse(tmpSize[0], out saveWidth))
@@ -263,7 +263,7 @@ namespace Briveto.Madori.Framework.Dialog
             int saveHeight = 800;
             if (this.chkSize1.IsChecked == true)
             {
-                string[] tmpSize = this.cboImgSize1.Text.Split('x');
+                string[] tmpSize = (this.cboImgSize1.Text + "x").Split('x');
                 tmpSize[0] = tmpSize[0].Trim();
                 tmpSize[1] = tmpSize[1].Trim();
                 if (!int.TryParse(tmpSize[0], out saveWidth))
