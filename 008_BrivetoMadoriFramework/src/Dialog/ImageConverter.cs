@@ -26,7 +26,7 @@ namespace Briveto.Madori.Framework.Dialog
             string imagepath = (string)value;
 			if (File.Exists(imagepath))
 			{
-				using (var fs = new FileStream(imagepath, FileMode.Open))
+				using (var fs = new FileStream(imagepath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 				{
 					var decoder = BitmapDecoder.Create(fs, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
 					WriteableBitmap wb = new WriteableBitmap(decoder.Frames[0]);
