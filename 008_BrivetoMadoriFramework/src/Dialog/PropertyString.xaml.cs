@@ -171,8 +171,12 @@ namespace Briveto.Madori.Framework.Dialog
                 {
                     BaseString targetString = (BaseString)elem;
                     targetString.FontName = this.cmbFont.Text;
-                    // This throws if the size text is empty or not a number.
-                    targetString.FontSize = Double.Parse(this.cmbSize.Text);
+                    // An empty or non-numeric size text keeps the element's current size.
+                    double newFontSize;
+                    if (Double.TryParse(this.cmbSize.Text, out newFontSize))
+                    {
+                        targetString.FontSize = newFontSize;
+                    }
                     targetString.LineColor = new ColorConvert().Brush2ColorRef(this.fontColor.Fill.ToString());
 
                     // The flag is true only when the chosen direction differs from the element's
