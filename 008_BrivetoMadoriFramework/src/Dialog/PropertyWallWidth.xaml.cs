@@ -25,7 +25,7 @@ namespace Briveto.Madori.Framework.Dialog
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // Only the first wall element sets the initial radio, while OK writes the width to
-            // every element in the list.
+            // every wall element in the list.
             BaseElement targetElem = null;
             foreach (BaseElement elem in this._targetList)
             {
@@ -94,10 +94,13 @@ namespace Briveto.Madori.Framework.Dialog
             }
 
 
-            // Every element in the list gets the new width, wall or not.
+            // Every wall element in the list gets the new width.
             foreach (BaseElement elem in this._targetList)
             {
-                elem.LineWidth = h;
+                if (elem.IsWallElement3())
+                {
+                    elem.LineWidth = h;
+                }
             }
             this._page.ReDispCommand(true, false, true);
             this.DialogResult = true;
