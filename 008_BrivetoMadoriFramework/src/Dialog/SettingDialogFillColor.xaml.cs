@@ -441,6 +441,7 @@ namespace Briveto.Madori.Framework.Dialog
             // The saved name may belong to a preset or a user swatch. An empty or unknown name
             // matches nothing and leaves the constructor's color in place.
             String sLastClickBtn = Common.XmlInstance.XmlColor.GetDatumString("RoomColorTabItem", "LastSelectBtn", "");
+            this.sLastSelectBtn = sLastClickBtn;
 
             int itemCntH =Common.XmlInstance.XmlColor.GetItemsCount("RoomColorTabItem", "TabItemSectionName");
 
