@@ -279,7 +279,7 @@ namespace Briveto.Madori.Framework.Dialog
             string sec = GetSectionName(selectedCmdNo);
             Label label = comboFontName.SelectedItem as Label;
             ((XmlProfile)new XmlFixdFontLangSelectPalette().GetLang()).SetDatumString(sec, "FontFace", label.Content.ToString(), "");
-            ((XmlProfile)new XmlFixdFontLangSelectPalette().GetLang()).SetDatumString(sec, "FontSize", comboFontSize.SelectedItem.ToString(), "");
+            ((XmlProfile)new XmlFixdFontLangSelectPalette().GetLang()).SetDatumString(sec, "FontSize", comboFontSize.SelectedItem != null ? comboFontSize.SelectedItem.ToString() : comboFontSize.Text, "");
         }
 
         /// <summary>
@@ -597,14 +597,13 @@ namespace Briveto.Madori.Framework.Dialog
             //コンボボックスの選択アイテムをプロファイルに反映。
             this.textText.Text = this.textText.Text.Replace("／＃", "/#");
             string str_TeikeiItem = this.textText.Text;
-            // ShowStr is updated in memory before the comma check. A rejected text still shows in
-            // the rebuilt list until the next Read_Config.
-            this.Teikei_SettingValue[tgt].ShowStr = str_TeikeiItem;
+            // ShowStr is updated in memory only after the comma check passes.
             // カンマは使わせない
             if (str_TeikeiItem.IndexOf(',') != -1)
             {
                 return;
             }
+            this.Teikei_SettingValue[tgt].ShowStr = str_TeikeiItem;
             str_TeikeiItem = str_TeikeiItem + "," + this.Teikei_SettingValue[tgt].MagazineFlg;
             str_TeikeiItem += ",1";
             // HV and line are forced to 1 and written as ",1,1" whatever the old values were.
@@ -892,7 +891,8 @@ namespace Briveto.Madori.Framework.Dialog
         private void comboFontSize_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             string sec = GetSectionName(selectedCmdNo);
-            ((XmlProfile)new XmlFixdFontLangSelectPalette().GetLang()).SetDatumString(sec, "FontSize", comboFontSize.SelectedItem.ToString(), "");
+            string size = comboFontSize.SelectedItem != null ? comboFontSize.SelectedItem.ToString() : comboFontSize.Text;
+            ((XmlProfile)new XmlFixdFontLangSelectPalette().GetLang()).SetDatumString(sec, "FontSize", size, "");
             new XmlFixdFontLangSelectPalette().GetLang().SaveSettings("");
 
         }
