@@ -168,7 +168,6 @@ namespace Briveto.Madori.Framework.Dialog
             {
                 intBackColor = (int)XmlInstance.XmlConfig.Default.GetDatumDecimal("FrameWork", "BackGraundColor", 16777215);
             }
-            intBackColor = (int)XmlInstance.XmlConfig.Default.GetDatumDecimal("FrameWork", "BackGraundColor", 16777215);
 
             bdrBackColor.Background = new SolidColorBrush(new ColorConvert().Colorref2Color(intBackColor));
 
