@@ -200,7 +200,7 @@ namespace Briveto.Madori.Framework.Dialog
             this.SaveXml();
 
             // 起動時操作画面を表示
-            if ((bool)chkLoginGuiShow.IsChecked)
+            if ((bool)chkLoginGuiShow.IsChecked && System.IO.File.Exists(System.IO.Path.Combine(new CalsarixSystemPath().GetSystemRoot(), CALSARIXSTART_MODULE)))
             {
                 // The start file is rewritten with only its first line set to "ON" and the other
                 // lines kept in order.
