@@ -1098,7 +1098,8 @@ namespace Briveto.Madori.Framework.Dialog
                     // files. For example, plan.mzl also removes plan.png. A failed delete is
                     // reported, and the loop moves on to the next file.
                     fil += ".*";
-                    string[] delFileWul = System.IO.Directory.GetFiles(pth, fil);
+                    string[] delFileWul = Array.FindAll(System.IO.Directory.GetFiles(pth, fil),
+                        f => String.Equals(System.IO.Path.GetFileNameWithoutExtension(f), System.IO.Path.GetFileNameWithoutExtension(fi), StringComparison.OrdinalIgnoreCase));
                     foreach (var fil1 in delFileWul)
                     {
                         try

@@ -252,7 +252,8 @@ namespace Briveto.Madori.Framework.Dialog
                 String bakfilename = TemplateName + ".*";
                 // Collects the plan file and its companion files that share the same base name,
                 // for example plan.mzl and plan.png, so they all travel together.
-                String[] strExtendFiles = Directory.GetFiles(oldPath, bakfilename);
+                String[] strExtendFiles = Array.FindAll(Directory.GetFiles(oldPath, bakfilename),
+                    f => String.Equals(Path.GetFileNameWithoutExtension(f), TemplateName, StringComparison.OrdinalIgnoreCase));
 
                 var bRslt = true;
                 foreach (String srcfilepath in strExtendFiles)

@@ -202,8 +202,8 @@ namespace Briveto.Madori.Framework.Dialog
             {
                 ///ファイルが同名でないこと
                 var srcfullpath = Path.Combine(this._path, this.txtNewName.Text) + ".mzl";
-                // Only the .mzl file is checked for a name clash, so a clashing companion file
-                // makes its own File.Move throw.
+                // The .mzl file is checked for a name clash here; companion files are checked
+                // after they are listed.
                 if (File.Exists(srcfullpath))
                 {
                     //同名がある場合
@@ -217,9 +217,22 @@ namespace Briveto.Madori.Framework.Dialog
                 String bakfilename = this._oldName + ".*";
                 // Renames every file with the old base name, whatever its extension, so the plan
                 // keeps its companion files.
-                String[] strExtendFiles = Directory.GetFiles(this._path, bakfilename);
+                String[] strExtendFiles = Array.FindAll(Directory.GetFiles(this._path, bakfilename),
+                    f => String.Equals(Path.GetFileNameWithoutExtension(f), this._oldName, StringComparison.OrdinalIgnoreCase));
+
+                foreach (String checkpath in strExtendFiles)
+                {
+                    if (File.Exists(Path.Combine(Path.GetDirectoryName(checkpath), this.txtNewName.Text + Path.GetExtension(checkpath))))
+                    {
+                        CalsarixMessageDialog messageDialog = new CalsarixMessageDialog("同じ名前が存在しています", MessageBoxButton.OK, MessageBoxImage.Exclamation, "ＯＫ");
+                        messageDialog.Owner = this;
+                        messageDialog.ShowDialog();
+                        return;
+                    }
+                }
 
                 Boolean isSucceed = true;
+                int movedCount = 0;
                 foreach (String srcfilepath in strExtendFiles)
                 {
                     string dir = Path.GetDirectoryName(srcfilepath);
@@ -233,11 +246,25 @@ namespace Briveto.Madori.Framework.Dialog
                         Log4net.DebugFormat("{0} 変更後:{1}", MethodBase.GetCurrentMethod().Name, path);
 
                         File.Move(srcfilepath, path);
+                        movedCount++;
                     }
                     catch (Exception ex)
                     {
                         isSucceed = false;
                         Log4net.FatalFormat("{0} ファイル名変更失敗:{1}", MethodBase.GetCurrentMethod().Name, ex.ToString());
+                        for (int i = 0; i < movedCount; i++)
+                        {
+                            string movedpath = Path.Combine(Path.GetDirectoryName(strExtendFiles[i]), this.txtNewName.Text + Path.GetExtension(strExtendFiles[i]));
+                            try
+                            {
+                                File.Move(movedpath, strExtendFiles[i]);
+                            }
+                            catch (Exception rex)
+                            {
+                                Log4net.FatalFormat("{0} ファイル名変更失敗:{1}", MethodBase.GetCurrentMethod().Name, rex.ToString());
+                            }
+                        }
+                        break;
                     }
                 }
                 if (isSucceed)
