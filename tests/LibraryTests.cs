@@ -31,6 +31,23 @@ namespace Calsarix.Tests
             Assert.Equal(new[] { 10.0, 10.0, 5.0, 0.0, 90.0 }, new[] { list[1].cX, list[1].cY, list[1].R, list[1].sAng, list[1].eAng });
             Assert.Equal(new[] { 1.0, 2.0, 3.0 }, new[] { list[2].cX, list[2].cY, list[2].R });
             Assert.Equal(new[] { "LINE", "ARC", "CIRCLE" }, new[] { list[0].kind, list[1].kind, list[2].kind });
+
+            // Group codes written without their padding, and decimal points read the same on a
+            // machine whose culture writes a decimal comma.
+            text = Dxf("0", "SECTION", "2", "ENTITIES", "0", "LINE", "10", "0.5", "20", "1.25", "11", "100", "21", "50", "0", "ENDSEC", "0", "EOF");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using (var reader = new StreamReader(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(text))))
+                    list = new DxfConv().ReadDxfFile(reader);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Single(list);
+            Assert.Equal(new[] { 0.5, 1.25, 100.0, 50.0 }, new[] { list[0].sX, list[0].sY, list[0].eX, list[0].eY });
         }
     }
 
@@ -60,10 +77,24 @@ namespace Calsarix.Tests
                 Assert.Equal(910m, loaded.GetDatumDecimal("Grid", "Pitch"));
                 Assert.Equal(2, loaded.GetItemsCount("Palette", "Rows"));
                 Assert.Equal("0,Area", loaded.GetItemString("Palette", "Rows", 1));
+
+                // An item added to a key of the default file is saved, and loads back after the
+                // default's items.
+                string user = "user" + file;
+                var settings = new XmlSettings(user, new[] { file });
+                settings.LoadDefault();
+                settings.LoadSettings();
+                settings.SetItemString("Palette", "Rows", -1, "0,Wall");
+                Assert.True(settings.SaveSettings());
+                var reloaded = new XmlSettings(user, new[] { file });
+                Assert.True(reloaded.LoadSettings());
+                Assert.Equal(3, reloaded.GetItemsCount("Palette", "Rows"));
+                Assert.Equal("0,Wall", reloaded.GetItemString("Palette", "Rows", 2));
             }
             finally
             {
                 File.Delete(Path.Combine(folder, file));
+                File.Delete(Path.Combine(folder, "user" + file));
             }
         }
 
