@@ -152,6 +152,15 @@ namespace Calsarix.Tests
             Assert.Equal(new[] { 500.0, 500.0 }, new[] { cross.X, cross.Y });
             Assert.Equal(1, geo.CheckIntSec(new BaseLine { X1 = 0, Y1 = 0, X2 = 500, Y2 = 500 }, falling, ref cross));
             Assert.Equal(-1, geo.CheckIntSec(new BaseLine { X1 = 0, Y1 = 0, X2 = 100, Y2 = 100 }, falling, ref cross));
+
+            // Lines lying on each other cross at their midpoint; two segments crossing in an X meet.
+            Assert.Equal(0, geo.GetCrossLine(new BaseLine { X1 = 0, Y1 = 0, X2 = 1000, Y2 = 0 }, new BaseLine { X1 = 0, Y1 = 0, X2 = 1000, Y2 = 0 }, ref cross));
+            Assert.Equal(new[] { 500.0, 0.0 }, new[] { cross.X, cross.Y });
+            var p = new float[2];
+            int ist = -1;
+            geo.BaseaGeocs(new float[] { 0, 0 }, new float[] { 1000, 0 }, new float[] { 500, -500 }, new float[] { 500, 500 }, ref p, ref ist);
+            Assert.Equal(0, ist);
+            Assert.Equal(new[] { 500f, 0f }, p);
         }
 
         [Fact]
@@ -206,6 +215,18 @@ namespace Calsarix.Tests
             {
                 Assert.InRange(Math.Abs((line[3] - line[1]) - (line[2] - line[0])), 0, 2);
             }
+
+            // A row that leaves the area and enters it again keeps both runs: a U whose right arm
+            // has a notch touching the row at (2500, 500).
+            double[,] u =
+            {
+                { 0, 0 }, { 2400, 0 }, { 2500, 500 }, { 2600, 0 }, { 3000, 0 }, { 3000, 1000 },
+                { 2000, 1000 }, { 2000, 300 }, { 1000, 300 }, { 1000, 1000 }, { 0, 1000 },
+            };
+            double[] row = { -100, 500, 3100, 500 };
+            double[] runs = new double[64];
+            Assert.Equal(1, new BaseMath().MfCutLineByArea2(0, ref row, 11, u, ref runs, 1));
+            Assert.Equal(new[] { 0.0, 500, 1000, 500, 2000, 500, 3000, 500 }, new[] { runs[0], runs[1], runs[2], runs[3], runs[4], runs[5], runs[6], runs[7] });
         }
     }
 
@@ -274,6 +295,12 @@ namespace Calsarix.Tests
             // In a group the box corner is dragged and the line stretches with the box.
             line.MoveVertexGroup(500, 0, VertexType.RightTop, 0, 0, 1000, 500);
             Assert.Equal(new[] { 0.0, 0.0, 1500.0, 500.0 }, new[] { line.X1, line.Y1, line.X2, line.Y2 });
+
+            // The group's drag vector runs from the grabbed corner of the line's box.
+            var falling = new BaseLine { X1 = 1000, Y1 = 0, X2 = 0, Y2 = 1000 };
+            double vx = 0, vy = 0;
+            Assert.Equal(VertexType.LeftBottom, falling.GetVertexType(View.D(0, 0), View.S(-100, 0), ref vx, ref vy));
+            Assert.Equal(new[] { -100.0, 0.0 }, new[] { vx, vy });
         }
 
         [Fact]
@@ -300,6 +327,30 @@ namespace Calsarix.Tests
     [Collection("Coord")]
     public class ShapeElementTests
     {
+        [Fact]
+        public void TrackVerticesAreWhereItsLongSidesMeetTheArcs()
+        {
+            View.Reset();
+            var track = new BaseTrack();
+            track.PosList.AddRange(new[] { View.P(0, 0), View.P(3000, 0), View.P(3000, -1000), View.P(0, -1000) });
+            track.PosNum = 4;
+            Assert.True(track.IsVertex(View.D(500, 0)));
+            Assert.True(track.IsVertex(View.D(2500, -1000)));
+            Assert.False(track.IsVertex(View.D(3000, -500)));
+        }
+
+        [Fact]
+        public void AreaSvgStrokeIsWrittenRedGreenBlue()
+        {
+            View.Reset();
+            var area = View.Square(0, 0, 1000, 1000);
+            area.LineColor = 0x0000FF;   // COLORREF red
+            var text = new StringWriter();
+            using (var writer = System.Xml.XmlWriter.Create(text, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true, ConformanceLevel = System.Xml.ConformanceLevel.Fragment }))
+                Assert.True(area.SaveSvgElement(writer));
+            Assert.Contains("stroke=\"#ff0000\"", text.ToString());
+        }
+
         static BaseLines Polyline(params double[] xy)
         {
             var lines = new BaseLines();
@@ -398,6 +449,12 @@ namespace Calsarix.Tests
             Assert.Equal(-100, rect.BasePointX);
             rect.Mirror(1, 0);
             Assert.Equal(new[] { -1600.0, 100.0 }, new[] { rect.BasePointX, rect.CornerPointX });
+
+            // The grabbed side moves whichever corner holds it.
+            rect = new BaseRect { BasePointX = 1000, BasePointY = 0, CornerPointX = 0, CornerPointY = 500 };
+            rect.MoveSide(View.D(0, 250), View.S(-500, 250));
+            BasePoints box = rect.GetRectArea();
+            Assert.Equal(new[] { -500.0, 1000.0 }, new[] { box.point1.X, box.point2.X });
         }
 
         [Fact]
@@ -419,6 +476,10 @@ namespace Calsarix.Tests
             Assert.Equal(EllipseType.Circle, loaded.Type);
             Assert.Equal(new[] { 100.0, 0.0, 1000.0, 1000.0 }, new[] { loaded.CenterX, loaded.CenterY, loaded.RadiusX, loaded.RadiusY });
             Assert.Equal(2, loaded.DispLevel);
+
+            // Equal start and end angles make a whole ellipse.
+            var ellipse = new BaseEllipse { CenterX = 0, CenterY = 0, RadiusX = 1000, RadiusY = 500 };
+            Assert.Equal(EllipseType.Ellipse, View.RoundTrip(ellipse, out header).Type);
         }
 
         [Fact]
@@ -433,6 +494,20 @@ namespace Calsarix.Tests
             Assert.Equal(new object[] { 21, 0x20096, 4, 2 }, new object[] { copy.DataKind, copy.LineWidth, copy.DispLevel, copy.PosList.Count });
             copy.Move(10, 0);
             Assert.Equal(0, lines.PosList[0].X);
+
+            // An area's copy, and an area given another's data, keep their own fill colour, and
+            // the data brings its number of vertices.
+            var area = View.Square(0, 0, 1000, 1000);
+            area.FillColor = new[] { 10, 20, 30 };
+            var areaCopy = (BaseArea)area.CreateCopy();
+            var target = new BaseArea();
+            target.PosList.AddRange(new[] { View.P(0, 0), View.P(0, 1000), View.P(500, 1500), View.P(1000, 1000), View.P(1000, 0) });
+            target.SetData(area);
+            string[] record = { "4", "1", "9", "9", "9", "0", "0", "0", "1000", "1000", "1000", "1000", "0" };
+            areaCopy.LoadLogTraceData(record);
+            target.LoadLogTraceData(record);
+            Assert.Equal(new[] { 10, 20, 30 }, area.FillColor);
+            Assert.Equal(4, target.PosList.Count);
         }
 
         [Fact]
