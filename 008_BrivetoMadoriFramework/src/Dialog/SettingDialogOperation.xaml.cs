@@ -200,7 +200,7 @@ namespace Briveto.Madori.Framework.Dialog
             this.SaveXml();
 
             // 起動時操作画面を表示
-            if ((bool)chkLoginGuiShow.IsChecked)
+            if ((bool)chkLoginGuiShow.IsChecked && System.IO.File.Exists(System.IO.Path.Combine(new CalsarixSystemPath().GetSystemRoot(), CALSARIXSTART_MODULE)))
             {
                 // The start file is rewritten with only its first line set to "ON" and the other
                 // lines kept in order.
@@ -240,7 +240,7 @@ namespace Briveto.Madori.Framework.Dialog
                 win.ShowDialog();
                 // The restart path runs on the Cancel result, which is the second button label,
                 // "ＯＫ".
-                if (win.GetDlgResult() == MessageBoxResult.Cancel)
+                if (win.DialogResult == true && win.GetDlgResult() == MessageBoxResult.Cancel)
                 {
                     var e2 = new CancelEventArgs();
                     if (e2.Cancel == false)
