@@ -1085,7 +1085,7 @@ namespace Briveto.Madori.DB
         /// Adds or subtracts 0.5 away from zero but does not truncate; callers that need a whole
         /// number must cast.
         /// </summary>
-        public double ROUND(double a) { return ((a > 0) ? a + ((double)0.5) : a - ((double)0.5)); }
+        public double ROUND(double a) { return ((a > 0) ? a + 0.5 : a - 0.5); }
 
         public void swap(ref double[] p1, ref double[] p2)
         {

@@ -332,7 +332,7 @@ namespace Briveto.Madori.DB
 							{
 								((BaseArea)clsElemI).TransParentMode = true;
 								((BaseArea)clsElemI).FilPercentMode = true;
-								((BaseArea)clsElemI).FillPercentValue = (double)50.0;	//50%
+								((BaseArea)clsElemI).FillPercentValue = 50.0;	//50%
 							}
 						}
 					}

@@ -14,7 +14,7 @@ namespace Briveto.Madori.Framework.Command
     /// </summary>
     public class BaseCommandBackGroundImageResize1 : BaseCommand
     {
-        public double crossLength = Coord.ConvToUnitLength((double)7);
+        public double crossLength = Coord.ConvToUnitLength(7);
 
         private List<Point> lstMouseDownPoint = new List<Point>();
         private List<BaseGroup> lstCrossMarkElem = new List<BaseGroup>();

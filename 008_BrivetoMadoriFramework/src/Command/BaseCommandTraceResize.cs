@@ -25,7 +25,7 @@ namespace Briveto.Madori.Framework.Command
         /// index, so both lists are always removed from together.
         /// </summary>
         private List<BaseGroup> lstCrossMarkElem = new List<BaseGroup>();
-        public double crossLength = Coord.ConvToUnitLength((double)7);
+        public double crossLength = Coord.ConvToUnitLength(7);
         /// <summary>
         /// The scale in force before step 4 changed it, restored when stepping back to step 3.
         /// </summary>
@@ -122,17 +122,17 @@ namespace Briveto.Madori.Framework.Command
 				// Only the second assignment of each of these four points is used.
 				BasePoint oldX1Y1 = Coord.ConvToUnit(new BasePoint(0, 0), false, 1);
 				oldX1Y1 = Coord.ConvToUnit(new BasePoint(lstMouseDownPoint[2].X, lstMouseDownPoint[2].Y), false, 0);
-				BasePoint oldX2Y1 = Coord.ConvToUnit(new BasePoint((double)360, 0), false, 1);
+				BasePoint oldX2Y1 = Coord.ConvToUnit(new BasePoint(360, 0), false, 1);
 				oldX2Y1 = Coord.ConvToUnit(new BasePoint(lstMouseDownPoint[3].X, lstMouseDownPoint[3].Y), false, 0);
 				BasePoint newX1Y1 = Coord.ConvToUnit(new BasePoint(0, 0), false, 0);
 				newX1Y1 = Coord.ConvToUnit(new BasePoint(lstMouseDownPoint[0].X, lstMouseDownPoint[0].Y), false, 0);
-				BasePoint newX2Y1 = Coord.ConvToUnit(new BasePoint((double)360, 0), false, 0);
+				BasePoint newX2Y1 = Coord.ConvToUnit(new BasePoint(360, 0), false, 0);
 				newX2Y1 = Coord.ConvToUnit(new BasePoint(lstMouseDownPoint[1].X, lstMouseDownPoint[1].Y), false, 0);
 			
-				double oldUnitLength = (double)1;
-				double newUnitLength = (double)1;
-				double oldUnitLengthH = (double)1;
-				double newUnitLengthH = (double)1;
+				double oldUnitLength = 1;
+				double newUnitLength = 1;
+				double oldUnitLengthH = 1;
+				double newUnitLengthH = 1;
 				// Only one axis feeds the ratio; the other axis keeps its default of 1.
 				if (mouseDown_DispDistX1 >= mouseDown_DispDistY1)
 				{
@@ -150,7 +150,7 @@ namespace Briveto.Madori.Framework.Command
 				{
 					// Both spans must be positive, so the division never sees zero; otherwise the
 					// current scale is kept.
-					if (oldUnitLength > (double)0 & oldUnitLengthH > (double)0)
+					if (oldUnitLength > 0 & oldUnitLengthH > 0)
 					{
 						// The ratio is rounded to two places, so for example spans of 300 and 150
 						// give 2.00 and a scale of 100 becomes 50.
@@ -160,7 +160,7 @@ namespace Briveto.Madori.Framework.Command
 				}
 				else
 				{
-					if (newUnitLength > (double)0 & newUnitLengthH > (double)0)
+					if (newUnitLength > 0 & newUnitLengthH > 0)
 					{
 						double ikisakiBairitu = System.Math.Round(newUnitLengthH / newUnitLength, 2, MidpointRounding.AwayFromZero);
 						setScale = (double)Coord.scale / ikisakiBairitu;
@@ -183,7 +183,7 @@ namespace Briveto.Madori.Framework.Command
 				Coord.ConvToDisplayLength(ditX);
 				Coord.ConvToDisplayLength(ditY);
 				// X is negated and Y is not, so the two axes move the view in opposite senses.
-				mainPage.SetCoordParameter(ditX * -(double)1, ditY, 0, 0);
+				mainPage.SetCoordParameter(ditX * -1, ditY, 0, 0);
 				mainPage.ReDispCommand(true, false, true);
 				BaseEndCommand();
 			}
