@@ -155,7 +155,7 @@ namespace Briveto.Madori.Framework.Command
 						// The ratio is rounded to two places, so for example spans of 300 and 150
 						// give 2.00 and a scale of 100 becomes 50.
 						double ikisakiBairitu = System.Math.Round(oldUnitLengthH / oldUnitLength, 2, MidpointRounding.AwayFromZero);
-						setScale = (double)Coord.scale / ikisakiBairitu;
+						setScale = Coord.scale / ikisakiBairitu;
 					}
 				}
 				else
@@ -163,7 +163,7 @@ namespace Briveto.Madori.Framework.Command
 					if (newUnitLength > 0 & newUnitLengthH > 0)
 					{
 						double ikisakiBairitu = System.Math.Round(newUnitLengthH / newUnitLength, 2, MidpointRounding.AwayFromZero);
-						setScale = (double)Coord.scale / ikisakiBairitu;
+						setScale = Coord.scale / ikisakiBairitu;
 					}
 				}
 				scaleBeforeResize = Coord.scale;
