@@ -46,7 +46,7 @@ namespace Briveto.Madori.DB
         /// </summary>
         public BaseArea()
         {
-            ElemID = 5;
+            ElemID = BaseDef.FIG_AREA;
             DataKind = 5;
             ElemName = "AREA";
             DispName = "";

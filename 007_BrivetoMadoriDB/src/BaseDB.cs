@@ -95,7 +95,7 @@ namespace Briveto.Madori.DB
             UniqID = startNo;
             foreach (BaseElement be in AllElem)
             {
-                if (be.ElemID == 101)
+                if (be.ElemID == BaseDef.FIG_GROUP)
                 {
                     int tmpNo = UniqID;
                     RectructureUniqNoSub(ref tmpNo, (BaseGroup)be);
@@ -113,7 +113,7 @@ namespace Briveto.Madori.DB
         {
             foreach (BaseElement be in group.primList)
             {
-                if (be.ElemID == 101)
+                if (be.ElemID == BaseDef.FIG_GROUP)
                 {
                     RectructureUniqNoSub(ref uniqno, (BaseGroup)be);
                 }

@@ -87,7 +87,7 @@ namespace Briveto.Madori.DB
 
         public BaseEllipse() : base()
         {
-            this.ElemID = 2;
+            this.ElemID = BaseDef.FIG_ELLIPSE;
             this.DataKind = 2;
             this.ElemName = "ELLIPSE";
             this.DispName = "";
@@ -106,7 +106,7 @@ namespace Briveto.Madori.DB
 
         public BaseEllipse(DispPoint pt, double rad)
         {
-            this.ElemID = 2;
+            this.ElemID = BaseDef.FIG_ELLIPSE;
             this.DataKind = 2;
             this.ElemName = "ELLIPSE";
             this.DispName = "";
@@ -124,7 +124,7 @@ namespace Briveto.Madori.DB
 
         public BaseEllipse(DispPoint pt, double rad, double angStart, double angEnd)
         {
-            this.ElemID = 2;
+            this.ElemID = BaseDef.FIG_ELLIPSE;
             this.DataKind = 2;
             this.ElemName = "ELLIPSE";
             this.DispName = "";
@@ -140,7 +140,7 @@ namespace Briveto.Madori.DB
 
         public BaseEllipse(DispPoint pt, double rx, double ry, double angStart, double angEnd)
         {
-            this.ElemID = 2;
+            this.ElemID = BaseDef.FIG_ELLIPSE;
             this.DataKind = 2;
             this.ElemName = "ELLIPSE";
             this.DispName = "";

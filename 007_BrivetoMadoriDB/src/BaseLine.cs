@@ -57,7 +57,7 @@ namespace Briveto.Madori.DB {
         /// デフォルトコンストラクタ
         /// </summary>
         public BaseLine() {
-            this.ElemID = 1;
+            this.ElemID = BaseDef.FIG_LINE;
             this.DataKind = 1;
             this.ElemName = "LINE";
             this.DispName = "";
@@ -81,7 +81,7 @@ namespace Briveto.Madori.DB {
         /// <param name="D1">始点座標</param>
         /// <param name="D2">終点座標</param>
         public BaseLine(DispPoint D1, DispPoint D2) {
-            this.ElemID = 1;
+            this.ElemID = BaseDef.FIG_LINE;
             this.DataKind = 1;
             this.ElemName = "LINE";
             this.DispName = "";
@@ -97,7 +97,7 @@ namespace Briveto.Madori.DB {
         /// <param name="D1">始点座標</param>
         /// <param name="D2">終点座標</param>
         public BaseLine(DispPoint D1, DispPoint D2, int dataKind) {
-            this.ElemID = 1;
+            this.ElemID = BaseDef.FIG_LINE;
             this.DataKind = dataKind;
             this.ElemName = "LINE";
             this.DispName = "";
@@ -1765,7 +1765,7 @@ namespace Briveto.Madori.DB {
                 // be drawn once (DispName set) before the comparison can exclude it.
                 if (elemList[i].DispName != this.DispName) {
                     //種別
-                    if (elemList[i].ElemID == 1 || elemList[i].ElemID == 6) {
+                    if (elemList[i].ElemID == BaseDef.FIG_LINE || elemList[i].ElemID == BaseDef.FIG_LINES) {
                         //線の属性による
                         if (elemList[i].IsWallElement2()) {
                             //比較する線の属性
@@ -1795,7 +1795,7 @@ namespace Briveto.Madori.DB {
                             tmpAry.Clear();
 
                             //自分のデータを取得・比較対象データを取得
-                            if (elemList[i].ElemID == 1) {
+                            if (elemList[i].ElemID == BaseDef.FIG_LINE) {
                                 BasePoint MyPos1 = new BasePoint(this.X1, this.Y1);
                                 BasePoint MyPos2 = new BasePoint(this.X2, this.Y2);
                                 BasePoint ElePos1 = new BasePoint(((BaseLine)elemList[i]).X1, ((BaseLine)elemList[i]).Y1);
@@ -1824,7 +1824,7 @@ namespace Briveto.Madori.DB {
                                     width = Math.Round(((BaseLine)elemList[i]).LineWidth * Coord.GetScale(0.0));
                                 }
                             }
-                            else if (elemList[i].ElemID == 6) {
+                            else if (elemList[i].ElemID == BaseDef.FIG_LINES) {
                                 // A polyline needs at least two points to give a direction at
                                 // either end.
                                 if (((BaseLines)elemList[i]).PosList.Count <= 1) {
@@ -1912,7 +1912,7 @@ namespace Briveto.Madori.DB {
                             //共有点座標がおなじだったらスキップ
                             if ((BaseGeo.GetSamPoint(lineAry1[0], lineAry2[0], Coord.DIST)) == 0 ||
                                 (BaseGeo.GetSamPoint(lineAry1[1], lineAry2[1], Coord.DIST)) == 0) {
-                                if (elemList[i].ElemID == 6) {
+                                if (elemList[i].ElemID == BaseDef.FIG_LINES) {
                                     if ((BaseGeo.GetSamPoint(lineAry1[0], lineAry2[0], Coord.DIST)) == 0 &&
                                          flg == false) {
                                         // For a polyline, the segment that actually touches is
@@ -2115,7 +2115,7 @@ namespace Briveto.Madori.DB {
                                     }
                                 }
                             } else {
-                                if (elemList[i].ElemID == 6) {
+                                if (elemList[i].ElemID == BaseDef.FIG_LINES) {
                                     if ((BaseGeo.GetSamPoint(lineAry1[1], lineAry2[0], Coord.DIST)) == 0
                                         && flg == false) {
                                         if ((MakeWallLine(mX1, mY1, gX1, gY1, width, 2, ref x1, ref y1, ref x2, ref y2)) == false) {

@@ -27,7 +27,7 @@ namespace Briveto.Madori.DB
         public BaseLines()
         {
             // ID 6 is what WallEndShape checks before casting another element to BaseLines.
-            ElemID = 6;
+            ElemID = BaseDef.FIG_LINES;
             DataKind = 6;
             ElemName = "LINES";
             DispName = "";
@@ -1835,7 +1835,7 @@ namespace Briveto.Madori.DB
                     // Only single lines (ID 1) and other polylines (ID 6, the ID set in this
                     // class's constructor) take part in joins. The casts to BaseLine and BaseLines
                     // below rely on this filter.
-                    if ((PickElem[i].ElemID != 1) && (PickElem[i].ElemID != 6))
+                    if ((PickElem[i].ElemID != BaseDef.FIG_LINE) && (PickElem[i].ElemID != BaseDef.FIG_LINES))
                     {
                         continue;
                     }
@@ -1866,7 +1866,7 @@ namespace Briveto.Madori.DB
                     BasePoint pPos, pPos2, pPos3;
                     // The other element is a single line. Its end points stand in for both the
                     // outer end and the next point, so x3/y3 and x4/y4 just repeat the far end.
-                    if (PickElem[i].ElemID == 1)
+                    if (PickElem[i].ElemID == BaseDef.FIG_LINE)
                     {
                         if (PosList.Count > 1)
                         {
@@ -1913,7 +1913,7 @@ namespace Briveto.Madori.DB
                             dWallWidth = Math.Round(((BaseLine)PickElem[i]).LineWidth * Coord.GetScale());
                         }
                     }
-                    else if (PickElem[i].ElemID == 6) // ELEM_LINES
+                    else if (PickElem[i].ElemID == BaseDef.FIG_LINES) // ELEM_LINES
                     {
                         // 連続線が点になっていたら、クロスしないようにスキップ
                         if (((BaseLines)PickElem[i]).PosList.Count <= 1)

@@ -68,7 +68,7 @@ namespace Briveto.Madori.DB
         {
             // Element identity used when the element is saved and named on the canvas; the point
             // list starts empty and PosNum follows it.
-            ElemID = 78;
+            ElemID = BaseDef.FIG_LINESARROW;
             DataKind = 6;
             ElemName = "LINESARROW";
             DispName = "";

@@ -22,7 +22,7 @@ namespace Briveto.Madori.DB
         public BasePoint()
         {
             // A point is an element of its own with kind 100 and defaults to the origin.
-            ElemID = 100;
+            ElemID = BaseDef.FIG_POINT;
             DataKind = 100;
             ElemName = "POINT";
             DispName = "";
@@ -40,7 +40,7 @@ namespace Briveto.Madori.DB
         /// <param name="y"></param>
         public BasePoint(double x, double y)
         {
-            ElemID = 100;
+            ElemID = BaseDef.FIG_POINT;
             DataKind = 100;
             ElemName = "POINT";
             DispName = "";
@@ -237,7 +237,7 @@ namespace Briveto.Madori.DB
 
         public DispPoint()
         {
-            ElemID = 1001;
+            ElemID = BaseDef.FIG_POINT_D;
             DataKind = 1001;
             ElemName = "POINT(D)";
             DispName = "";
@@ -251,7 +251,7 @@ namespace Briveto.Madori.DB
 
         public DispPoint(double x, double y)
         {
-            ElemID = 1001;
+            ElemID = BaseDef.FIG_POINT_D;
             DataKind = 1001;
             ElemName = "POINT(D)";
             DispName = "";

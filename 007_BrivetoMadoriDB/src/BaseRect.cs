@@ -30,14 +30,14 @@ namespace Briveto.Madori.DB
         public DispPoint D2 { set { CornerPointX = value.X; CornerPointY = value.Y; } }
 
         public BaseRect() {
-            ElemID = 7;
+            ElemID = BaseDef.FIG_RECT;
             DataKind = 7;
             ElemName = "RECT";
             DispName = "";
             DisplayName = "矩形";
         }
         public BaseRect(DispPoint D1, DispPoint D2) {
-            ElemID = 7;
+            ElemID = BaseDef.FIG_RECT;
             DataKind = 7;
             ElemName = "RECT";
             DispName = "";

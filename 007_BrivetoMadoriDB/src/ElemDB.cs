@@ -2531,7 +2531,7 @@ namespace Briveto.Madori.DB
 			for (int i = 0; i < AllElem.Count; i++)
 			{
 				BaseElement clsBaseElem = AllElem[i];
-				if (clsBaseElem.ElemID == 0x65)
+				if (clsBaseElem.ElemID == BaseDef.FIG_GROUP)
 				{
 					if (clsBaseElem.ElemNo == checkElem.ElemNo)
 					{
@@ -2569,7 +2569,7 @@ namespace Briveto.Madori.DB
 			for (int i = 0; i < groupElem.primList.Count; i++)
 			{
 				BaseElement clsBaseElem = groupElem.primList[i];
-				if (clsBaseElem.ElemID == 0x65)
+				if (clsBaseElem.ElemID == BaseDef.FIG_GROUP)
 				{
 					if (clsBaseElem.ElemNo == checkElem.ElemNo)
 					{
@@ -2640,9 +2640,9 @@ namespace Briveto.Madori.DB
 						// conditions apply only to BKIMG. The other listed IDs always get a body
 						// hit test.
 						if (clsElem.ElemID == (int)ElemID.ELEMENT_STRING
-							|| clsElem.ElemID == 8
-							|| clsElem.ElemID == 74
-							|| clsElem.ElemID == 9
+							|| clsElem.ElemID == BaseDef.FIG_DIM
+							|| clsElem.ElemID == BaseDef.FIG_IMAGE
+							|| clsElem.ElemID == BaseDef.FIG_HATCH
 							|| clsElem.ElemID == (int)ElemID.ELEMENT_BKIMG
 							&& Common.CommonValue.m_bBackImageLockMode == true
 							&& Common.CommonValue.m_bBackImageShowMode == false)	// バックイメージ
@@ -2697,9 +2697,9 @@ namespace Briveto.Madori.DB
 					{
 						// バックイメージ
 						if (clsElem.ElemID == (int)ElemID.ELEMENT_STRING
-							|| clsElem.ElemID == 8
-							|| clsElem.ElemID == 74
-							|| clsElem.ElemID == 9
+							|| clsElem.ElemID == BaseDef.FIG_DIM
+							|| clsElem.ElemID == BaseDef.FIG_IMAGE
+							|| clsElem.ElemID == BaseDef.FIG_HATCH
 							|| clsElem.ElemID == (int)ElemID.ELEMENT_BKIMG
 							&& Common.CommonValue.m_bBackImageLockMode == true
 							&& Common.CommonValue.m_bBackImageShowMode == false)
@@ -2712,9 +2712,9 @@ namespace Briveto.Madori.DB
 					if (checkV == false && XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "SelectElemMode", 0) == 1)
 					{
 						if (clsElem.ElemID == (int)ElemID.ELEMENT_FILLAREA ||
-							clsElem.ElemID == 2 ||
-							clsElem.ElemID == 73 ||
-							clsElem.ElemID == 72)
+							clsElem.ElemID == BaseDef.FIG_ELLIPSE ||
+							clsElem.ElemID == BaseDef.FIG_CORNER ||
+							clsElem.ElemID == BaseDef.FIG_TRACK)
 						{
 							if (clsElem.HitTest(x, y) == true)
 							{

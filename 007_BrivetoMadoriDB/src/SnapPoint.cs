@@ -16,7 +16,7 @@ namespace Briveto.Madori.DB
         /// </summary>
         public SnapPoint() { 
             // データ種別
-            ElemID = 1001;
+            ElemID = BaseDef.FIG_POINT_D;
             DataKind = 1001;
             ElemName = "POINT(D)";
             DispName = "";
@@ -33,7 +33,7 @@ namespace Briveto.Madori.DB
         public SnapPoint(double x, double y)
         {
             // データ種別
-            ElemID = 1001;
+            ElemID = BaseDef.FIG_POINT_D;
             DataKind = 1001;
             ElemName = "POINT(D)";
             DispName = "";

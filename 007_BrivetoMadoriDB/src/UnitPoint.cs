@@ -20,7 +20,7 @@ namespace Briveto.Madori.DB
         public UnitPoint()
         {
             // データ種別
-            ElemID = 1002;
+            ElemID = BaseDef.FIG_POINT_U;
             DataKind = 1002;
             ElemName = "POINT(U)";
             DispName = "";
@@ -37,7 +37,7 @@ namespace Briveto.Madori.DB
         /// <param name="y"></param>
         public UnitPoint(double x, double y)
         {
-            ElemID = 1002;
+            ElemID = BaseDef.FIG_POINT_U;
             DataKind = 1002;
             ElemName = "POINT(U)";
             DispName = "";

@@ -38,7 +38,7 @@ namespace Briveto.Madori.Framework.Command
             mainPage.AddUndoStack(mainPageDB, true);
             // Only IDs 2, 5 and 6 are kept, so the delete step later can only remove elements of
             // those kinds.
-            mainPageDB.SelectElem.RemoveAll(s => s.ElemID != 2 && s.ElemID != 5 && s.ElemID != 6);
+            mainPageDB.SelectElem.RemoveAll(s => s.ElemID != BaseDef.FIG_ELLIPSE && s.ElemID != BaseDef.FIG_AREA && s.ElemID != BaseDef.FIG_LINES);
 
             foreach (BaseElement selected in mainPageDB.SelectElem.ToArray())
             {

@@ -22,7 +22,7 @@ namespace Briveto.Madori.Framework.Command
       this.traceLine.Clear();
       // Needs exactly one selected element, and it must have ElemID 1, the ID every command here
       // casts to BaseLine.
-      if (BaseCommand.mainPageDB.SelectElem.Count != 1 || BaseCommand.mainPageDB.SelectElem[0].ElemID != 1)
+      if (BaseCommand.mainPageDB.SelectElem.Count != 1 || BaseCommand.mainPageDB.SelectElem[0].ElemID != BaseDef.FIG_LINE)
       {
         this.SetStatusMessage(-1);
         this.Status = false;

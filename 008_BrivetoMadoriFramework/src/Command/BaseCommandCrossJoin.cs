@@ -16,7 +16,7 @@ namespace Briveto.Madori.Framework.Command
       bool flag = false;
       for (int index = 0; index < BaseCommand.mainPageDB.SelectElem.Count; ++index)
       {
-        if (BaseCommand.mainPageDB.SelectElem[index].ElemID != 1)
+        if (BaseCommand.mainPageDB.SelectElem[index].ElemID != BaseDef.FIG_LINE)
           flag = true;
       }
       // Any non-line element, or a selection count other than two, rejects the command before

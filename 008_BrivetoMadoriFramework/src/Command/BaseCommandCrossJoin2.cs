@@ -17,7 +17,7 @@ namespace Briveto.Madori.Framework.Command
       for (int index = 0; index < BaseCommand.mainPageDB.SelectElem.Count; ++index)
       {
         BaseElement baseElement = BaseCommand.mainPageDB.SelectElem[index];
-        if (baseElement.ElemID != 1 && baseElement.ElemID != 2)
+        if (baseElement.ElemID != BaseDef.FIG_LINE && baseElement.ElemID != BaseDef.FIG_ELLIPSE)
           flag = true;
       }
       // Either ID is allowed, but the count must be exactly two.
@@ -31,13 +31,13 @@ namespace Briveto.Madori.Framework.Command
         // Undo snapshot is pushed before branching, so it exists even when the chosen join does
         // nothing.
         BaseCommand.mainPage.AddUndoStack(BaseCommand.mainPageDB, true);
-        if (BaseCommand.mainPageDB.SelectElem[0].ElemID == 1 && BaseCommand.mainPageDB.SelectElem[1].ElemID == 1)
+        if (BaseCommand.mainPageDB.SelectElem[0].ElemID == BaseDef.FIG_LINE && BaseCommand.mainPageDB.SelectElem[1].ElemID == BaseDef.FIG_LINE)
           this.CrossJoin_Line2Lne(BaseCommand.mainPageDB.SelectElem[0] as BaseLine, BaseCommand.mainPageDB.SelectElem[1] as BaseLine);
-        else if (BaseCommand.mainPageDB.SelectElem[0].ElemID == 1 && BaseCommand.mainPageDB.SelectElem[1].ElemID == 2)
+        else if (BaseCommand.mainPageDB.SelectElem[0].ElemID == BaseDef.FIG_LINE && BaseCommand.mainPageDB.SelectElem[1].ElemID == BaseDef.FIG_ELLIPSE)
           this.CrossJoin_Line2Arc(BaseCommand.mainPageDB.SelectElem[0] as BaseLine, BaseCommand.mainPageDB.SelectElem[1] as BaseEllipse);
-        else if (BaseCommand.mainPageDB.SelectElem[0].ElemID == 2 && BaseCommand.mainPageDB.SelectElem[1].ElemID == 1)
+        else if (BaseCommand.mainPageDB.SelectElem[0].ElemID == BaseDef.FIG_ELLIPSE && BaseCommand.mainPageDB.SelectElem[1].ElemID == BaseDef.FIG_LINE)
           this.CrossJoin_Line2Arc(BaseCommand.mainPageDB.SelectElem[1] as BaseLine, BaseCommand.mainPageDB.SelectElem[0] as BaseEllipse);
-        else if (BaseCommand.mainPageDB.SelectElem[0].ElemID == 2 && BaseCommand.mainPageDB.SelectElem[1].ElemID == 2)
+        else if (BaseCommand.mainPageDB.SelectElem[0].ElemID == BaseDef.FIG_ELLIPSE && BaseCommand.mainPageDB.SelectElem[1].ElemID == BaseDef.FIG_ELLIPSE)
           this.CrossJoin_Arc2Arc(BaseCommand.mainPageDB.SelectElem[0] as BaseEllipse, BaseCommand.mainPageDB.SelectElem[1] as BaseEllipse);
         BaseCommand.mainPage.ReDispCommand(true, false, true);
         this.Status = false;

@@ -598,13 +598,13 @@ namespace Briveto.Madori.Framework.Command
                 foreach (var elem in boundElemList)
                 {
                     // 境界の存在可能要素であるならば（Groupは除く）
-                    if (elem.ElemID == 5)
+                    if (elem.ElemID == BaseDef.FIG_AREA)
                     {
                         BaseElement parent = db.GetParentElem(elem);
 
                         if (parent != null)
                         {
-                            if (parent.ElemID == 101)
+                            if (parent.ElemID == BaseDef.FIG_GROUP)
                             {
                                 var tmpGroup = parent as BaseGroup;
                                 if (tmpGroup != null)
@@ -629,7 +629,7 @@ namespace Briveto.Madori.Framework.Command
             // groups exist.
             for (int i = 0; i < db.AllElem.Count; i++)
             {
-                if (db.AllElem[i].ElemID == 101)
+                if (db.AllElem[i].ElemID == BaseDef.FIG_GROUP)
                 {
                     var tem = GetElementSub((BaseGroup) db.AllElem[i]);
 
@@ -650,7 +650,7 @@ namespace Briveto.Madori.Framework.Command
         {
             for (int i = 0; i < group.primList.Count; i++)
             {
-                if (group.primList[i].ElemID == 101)
+                if (group.primList[i].ElemID == BaseDef.FIG_GROUP)
                 {
                     var tem = GetElementSub((BaseGroup) group.primList[i]);
 
@@ -674,7 +674,7 @@ namespace Briveto.Madori.Framework.Command
         {
             for (int i = 0; i < db.AllElem.Count; i++)
             {
-                if (db.AllElem[i].ElemID == 101)
+                if (db.AllElem[i].ElemID == BaseDef.FIG_GROUP)
                 {
                     return db.AllElem[i];
                 }
@@ -789,7 +789,7 @@ namespace Briveto.Madori.Framework.Command
         {
             for (int i = 0; i < db.AllElem.Count; i++)
             {
-                if (db.AllElem[i].ElemID == 101)
+                if (db.AllElem[i].ElemID == BaseDef.FIG_GROUP)
                 {
                     var group = (BaseGroup) db.AllElem[i];
                     SetLineWidth(group);
@@ -805,7 +805,7 @@ namespace Briveto.Madori.Framework.Command
         {
             for (int i = 0; i < group.primList.Count; i++)
             {
-                if (group.primList[i].ElemID == 101)
+                if (group.primList[i].ElemID == BaseDef.FIG_GROUP)
                 {
                     SetLineWidth((BaseGroup) group.primList[i]);
                 }

@@ -21,7 +21,7 @@ namespace Briveto.Madori.Framework.Command
             CommandMode = CommandType.END_EDIT_STRING;
 
             // Only string elements can be edited; any other element ends the command at once.
-            if (elem.ElemID != 3) // 文字列要素以外が渡されたとき
+            if (elem.ElemID != BaseDef.FIG_STRING) // 文字列要素以外が渡されたとき
             {
                 Status = false;
                 return;

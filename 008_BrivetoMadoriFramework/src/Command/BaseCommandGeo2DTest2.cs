@@ -27,12 +27,12 @@ namespace Briveto.Madori.Framework.Command
             {
                 // Only the first element of each kind is taken; any later areas or lines are
                 // skipped.
-                if (elem.ElemID == 5 && geoAreaFlag)
+                if (elem.ElemID == BaseDef.FIG_AREA && geoAreaFlag)
                 {
                     geoArea = ConvertGeoArea((BaseArea)elem);
                     geoAreaFlag = false;
                 }
-                else if (elem.ElemID == 1 && geoLineFlag)
+                else if (elem.ElemID == BaseDef.FIG_LINE && geoLineFlag)
                 {
                     geoLine = ConvertGeoLine((BaseLine)elem);
                     geoLineFlag = false;

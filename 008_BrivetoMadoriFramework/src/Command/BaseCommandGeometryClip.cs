@@ -28,12 +28,12 @@ namespace Briveto.Madori.Framework.Command
             {
                 // Same selection rule as the clip test: first area (ID 5) and first line (ID 1)
                 // only.
-                if(elem.ElemID == 5 && polyFlag)
+                if(elem.ElemID == BaseDef.FIG_AREA && polyFlag)
                 {
                     polygon = ConvertPolygon((BaseArea)elem);
                     polyFlag = false;
                 }
-                else if(elem.ElemID == 1 && lineFlag)
+                else if(elem.ElemID == BaseDef.FIG_LINE && lineFlag)
                 {
                     line = ConvertLine((BaseLine)elem);
                     lineFlag = false;

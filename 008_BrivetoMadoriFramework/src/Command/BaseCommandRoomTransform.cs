@@ -347,7 +347,7 @@ namespace Briveto.Madori.Framework.Command
                                 this.BaseEndCommand();
                                 return;
                             }
-                            if (srcElem.ElemID == 101)
+                            if (srcElem.ElemID == BaseDef.FIG_GROUP)
                             {//任意多角形
                                 BaseGroup newGroup = new BaseGroup();
 
@@ -408,7 +408,7 @@ namespace Briveto.Madori.Framework.Command
                                             if (elem.IsWallElement1())
                                                 {
                                                     // elem が編集前の部屋(移動前の位置)にある壁のデータ
-                                                    if (elem.ElemID == 1)
+                                                    if (elem.ElemID == BaseDef.FIG_LINE)
                                                     {//単線
                                                         // Builds one closed single-line wall per edge of the
                                                         // new room outline. The last edge wraps back to
@@ -502,7 +502,7 @@ namespace Briveto.Madori.Framework.Command
                                                             }
                                                         }
                                                     }
-                                                    else if (elem.ElemID == 6)
+                                                    else if (elem.ElemID == BaseDef.FIG_LINES)
                                                     {//多線
                                                         BaseLines baseLines = new BaseLines();
                                                         // baseAreaCopy は新しく決まった部屋のデータの部屋総（エリアデータ）
@@ -575,7 +575,7 @@ namespace Briveto.Madori.Framework.Command
                                         }
                                         else
                                         {
-                                            if (((BaseGroup)srcElem).primList[j].ElemID == 1 &&
+                                            if (((BaseGroup)srcElem).primList[j].ElemID == BaseDef.FIG_LINE &&
                                                 ((BaseGroup)srcElem).primList[j].DataKind == 11)
                                             { //人字壁
                                                 // The original part is kept as it is in addElems,

@@ -136,7 +136,7 @@ namespace Briveto.Madori.Framework.Command
 			BaseElement parent = mainPageDB.GetParentElem( tmpElem );
 			// For an ElemID 101 parent the wall is taken out of the group's primList rather than
 			// deleted from the DB; if no primList entry has the same ElemNo, eraseElem stays null.
-			if( parent.ElemID == 101 ) {		// グループ
+			if( parent.ElemID == BaseDef.FIG_GROUP ) {		// グループ
 				for( k = 0; k < ((BaseGroup)parent).primList.Count; k++ ) {
 					if( ((BaseGroup)parent).primList[k].ElemNo == tmpElem.ElemNo ) {
 						eraseElem = ((BaseGroup)parent).primList[k];

@@ -98,7 +98,7 @@ namespace Briveto.Madori.Framework.Dialog
 			// BaseGroup.
 			this.comboBox2.IsEnabled = false;
 
-			if( elem.ElemID == 101 )
+			if( elem.ElemID == BaseDef.FIG_GROUP )
 			{
 				this.comboBox2.IsEnabled = true;
 				this.comboBox2.Items.Clear();

@@ -32,7 +32,7 @@ namespace Briveto.Madori.Framework.Dialog
             {
                 // Only elements that are not wall elements and whose ElemID is not 101 are kept
                 // for editing.
-                if (elem.IsWallElement1() == false && (elem.ElemID != 101 || elem.ElemID == 3))
+                if (elem.IsWallElement1() == false && (elem.ElemID != BaseDef.FIG_GROUP || elem.ElemID == BaseDef.FIG_STRING))
                 {
                     _targetList.Add(elem);  //プロパティの対象配列に、選択要素をコピー（※参照が渡されることを防ぐ）
                 }

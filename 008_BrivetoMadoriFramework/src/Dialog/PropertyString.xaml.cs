@@ -80,7 +80,7 @@ namespace Briveto.Madori.Framework.Dialog
             BaseString targetString = null;
             foreach (BaseElement elem in this._targetList)
             {
-                if (elem.ElemID == 3)
+                if (elem.ElemID == BaseDef.FIG_STRING)
                 {
                     targetString = (BaseString)elem;
                     break;
@@ -167,7 +167,7 @@ namespace Briveto.Madori.Framework.Dialog
 
             foreach (BaseElement elem in this._targetList)
             {
-                if (elem.ElemID == 3)
+                if (elem.ElemID == BaseDef.FIG_STRING)
                 {
                     BaseString targetString = (BaseString)elem;
                     targetString.FontName = this.cmbFont.Text;
