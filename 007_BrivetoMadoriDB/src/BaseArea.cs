@@ -506,7 +506,7 @@ namespace Briveto.Madori.DB
                 }
 
                 //parationwlの場合
-                if (DataKind == 501)
+                if (DataKind == BaseDef.EL_PARTITION_POLE)
                 {
                     int color = PaletteManager.WallLineColor_PartitionWall;
                     AddPolyline.Stroke = new SolidColorBrush(new ColorConvert().Colorref2Color(color));
@@ -515,7 +515,7 @@ namespace Briveto.Madori.DB
                     AddPolyline.Stroke = new SolidColorBrush(Colors.Black);
                 }
                 //structuralwlの場合
-                else if (DataKind == 511)
+                else if (DataKind == BaseDef.EL_STRUCTURAL_POLE)
                 {
                     int color = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallLineColorStructuralWall");
                     AddPolyline.Stroke = new SolidColorBrush(new ColorConvert().Colorref2Color(color));
@@ -568,13 +568,13 @@ namespace Briveto.Madori.DB
                 if (FillFlag == 1)
                 {
                     //parationwlの場合
-                    if (DataKind == 501)
+                    if (DataKind == BaseDef.EL_PARTITION_POLE)
                     {
                         int color = PaletteManager.WallLineColor_PartitionWall;
                         AddPolyline.Fill = new SolidColorBrush(new ColorConvert().Colorref2Color(color));
                     }
                     //structuralwlの場合
-                    else if (DataKind == 511)
+                    else if (DataKind == BaseDef.EL_STRUCTURAL_POLE)
                     {
                         int color = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallLineColorStructuralWall");
                         AddPolyline.Fill = new SolidColorBrush(new ColorConvert().Colorref2Color(color));
@@ -776,13 +776,13 @@ namespace Briveto.Madori.DB
                 }
 
                 //structuralwlの場合
-                if (DataKind == 511 || DataKind == 512)
+                if (DataKind == BaseDef.EL_STRUCTURAL_POLE || DataKind == BaseDef.EL_STRUCTURAL_AREA_POLE)
                 {
                     int color = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallLineColorStructuralWall");
                     AddPolyline.Fill = new SolidColorBrush(new ColorConvert().Colorref2Color(color));
                 }
                 //parationwlの場合
-                else if (DataKind == 501 || DataKind == 502)
+                else if (DataKind == BaseDef.EL_PARTITION_POLE || DataKind == BaseDef.EL_PARTITION_AREA_POLE)
                 {
                     int color = PaletteManager.WallLineColor_PartitionWall;
                     AddPolyline.Fill = new SolidColorBrush(new ColorConvert().Colorref2Color(color));
@@ -1271,7 +1271,7 @@ namespace Briveto.Madori.DB
             BaseGeo geo = new BaseGeo();
 
             //壁の場合
-            if (this.DataKind == 21)
+            if (this.DataKind == BaseDef.EL_KWALL)
             {
                 //外側の線上にあるか調べる
                 List<BasePoint> lstPos = new List<BasePoint>();
@@ -1344,7 +1344,7 @@ namespace Briveto.Madori.DB
             BaseGeo geo = new BaseGeo();
 
             //壁の場合
-            if (this.DataKind == 21)
+            if (this.DataKind == BaseDef.EL_KWALL)
             {
                 //外側の線上にあるか調べる
                 List<BasePoint> lstPos = new List<BasePoint>();

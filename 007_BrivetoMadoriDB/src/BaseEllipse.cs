@@ -354,7 +354,7 @@ namespace Briveto.Madori.DB
             switch (this.Type)
             {
                 case EllipseType.Circle:
-                    if (DataKind == 21)
+                    if (DataKind == BaseDef.EL_KWALL)
                     {
                         // A DataKind 21 circle or ellipse is drawn as two outlines, one half a
                         // wall width outside the radius and one half inside. They carry different
@@ -370,7 +370,7 @@ namespace Briveto.Madori.DB
                 case EllipseType.Arc:
                     // DataKind 21 and 25 arcs are drawn as a filled band polygon of wall thickness
                     // instead of a thin curve.
-                    if (DataKind == 25 || DataKind == 21)
+                    if (DataKind == BaseDef.EL_WALL || DataKind == BaseDef.EL_KWALL)
                     {
                         WallDispSubEllipseArc(0);
                     }
@@ -383,7 +383,7 @@ namespace Briveto.Madori.DB
                     }
                     break;
                 case EllipseType.Ellipse:
-                    if (DataKind == 21)
+                    if (DataKind == BaseDef.EL_KWALL)
                     {
                         this.DispSubEllipse(0, 1);
                         this.DispSubEllipse(0, 2);
@@ -394,7 +394,7 @@ namespace Briveto.Madori.DB
                     }
                     break;
                 case EllipseType.EllipseArc:
-                    if (DataKind == 25 || DataKind == 21)
+                    if (DataKind == BaseDef.EL_WALL || DataKind == BaseDef.EL_KWALL)
                     {
                         WallDispSubEllipseArc(0);
                     }
@@ -427,7 +427,7 @@ namespace Briveto.Madori.DB
             switch (this.Type)
             {
                 case EllipseType.Circle:
-                    if (DataKind == 21)
+                    if (DataKind == BaseDef.EL_KWALL)
                     {
                         this.DispSubEllipse(0, 1);
                         this.DispSubEllipse(0, 2);
@@ -438,7 +438,7 @@ namespace Briveto.Madori.DB
                     }
                     break;
                 case EllipseType.Ellipse:
-                    if (DataKind == 21)
+                    if (DataKind == BaseDef.EL_KWALL)
                     {
                         this.DispSubEllipse(0, 1);
                         this.DispSubEllipse(0, 2);
@@ -477,7 +477,7 @@ namespace Briveto.Madori.DB
             switch (this.Type)
             {
                 case EllipseType.Circle:
-                    if (DataKind == 21)
+                    if (DataKind == BaseDef.EL_KWALL)
                     {
                         this.DispSubEllipse(1, 1);
                         this.DispSubEllipse(1, 2);
@@ -488,7 +488,7 @@ namespace Briveto.Madori.DB
                     }
                     break;
                 case EllipseType.Arc:
-                    if (DataKind == 25 || DataKind == 21)
+                    if (DataKind == BaseDef.EL_WALL || DataKind == BaseDef.EL_KWALL)
                     {
                         WallDispSubEllipseArc(1);
                     }
@@ -498,7 +498,7 @@ namespace Briveto.Madori.DB
                     }
                     break;
                 case EllipseType.Ellipse:
-                    if (DataKind == 21)
+                    if (DataKind == BaseDef.EL_KWALL)
                     {
                         this.DispSubEllipse(1, 1);
                         this.DispSubEllipse(1, 2);
@@ -509,7 +509,7 @@ namespace Briveto.Madori.DB
                     }
                     break;
                 case EllipseType.EllipseArc:
-                    if (DataKind == 25 || DataKind == 21)
+                    if (DataKind == BaseDef.EL_WALL || DataKind == BaseDef.EL_KWALL)
                     {
                         WallDispSubEllipseArc(1);
                     }
@@ -541,7 +541,7 @@ namespace Briveto.Madori.DB
                 }
                 UnitPoint pnt = new UnitPoint(this.CenterX, this.CenterY);
                 UnitPoint th = new UnitPoint(this.CenterX + this.RadiusX, this.CenterY + this.RadiusY);
-                if (DataKind == 21)
+                if (DataKind == BaseDef.EL_KWALL)
                 {
                     var tX = Coord.ConvToUnitLength((double)this.WallWidth) / 2.0;
                     if (shapeNo == 1)
@@ -608,7 +608,7 @@ namespace Briveto.Madori.DB
 
                 // Only a finished (non-drag), non-DataKind 21 shape with FillFlag 1 is filled, so
                 // a wall outline never hides what is inside it.
-                if (drag == 0 && DataKind != 21 && this.FillFlag == 1)
+                if (drag == 0 && DataKind != BaseDef.EL_KWALL && this.FillFlag == 1)
                 {
                     path.Fill = new SolidColorBrush(new ColorConvert().Colorref2Color(this.FillColor));
                     // グレースケールの場合白
@@ -690,12 +690,12 @@ namespace Briveto.Madori.DB
                 if (WallMode)
                 {
                     //構造体
-                    if (this.DataKind == 513)
+                    if (this.DataKind == BaseDef.EL_STRUCTURAL_CIRCLE_POLE)
                     {
                         var lineColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallLineColorStructuralWall", 0);
                         path.Fill = new System.Windows.Media.SolidColorBrush(new ColorConvert().Colorref2Color(lineColor));
                     }
-                    else if (this.DataKind == 503)
+                    else if (this.DataKind == BaseDef.EL_PARTITION_CIRCLE_POLE)
                     {
                         var lineColor = PaletteManager.WallLineColor_PartitionWall;
                         path.Fill = new System.Windows.Media.SolidColorBrush(new ColorConvert().Colorref2Color(lineColor));
@@ -804,7 +804,7 @@ namespace Briveto.Madori.DB
                 if (drag == 0)
                 {
                     //構造体
-                    if (this.DataKind == 25)
+                    if (this.DataKind == BaseDef.EL_WALL)
                     {
                         path.Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
                     }
@@ -827,7 +827,7 @@ namespace Briveto.Madori.DB
                 if (drag == 0)
                 {
                     //構造体
-                    if (this.DataKind == 25)
+                    if (this.DataKind == BaseDef.EL_WALL)
                     {
                         path.StrokeThickness = (double)(double)WallWidth;
                     }
@@ -844,7 +844,7 @@ namespace Briveto.Madori.DB
                 if (drag == 0)
                 {
                     //構造体
-                    if (this.DataKind != 25 && this.LineType != 0)
+                    if (this.DataKind != BaseDef.EL_WALL && this.LineType != 0)
                     {
                         DoubleCollection lineType = LinePattern.MakeLinePattern(this.LineType);
                         path.StrokeDashArray = lineType;
@@ -919,7 +919,7 @@ namespace Briveto.Madori.DB
                 if (drag == 0)
                 {
                     //構造体
-                    if (this.DataKind == 25)
+                    if (this.DataKind == BaseDef.EL_WALL)
                     {
                         path.Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
                     }
@@ -943,7 +943,7 @@ namespace Briveto.Madori.DB
                 if (drag == 0)
                 {
                     //構造体
-                    if (this.DataKind == 25)
+                    if (this.DataKind == BaseDef.EL_WALL)
                     {
                         path.StrokeThickness = (double)(double)WallWidth;
                     }
@@ -960,7 +960,7 @@ namespace Briveto.Madori.DB
                 if (drag == 0)
                 {
                     //構造体
-                    if (this.DataKind != 25 && this.LineType != 0)
+                    if (this.DataKind != BaseDef.EL_WALL && this.LineType != 0)
                     {
                         DoubleCollection lineType = LinePattern.MakeLinePattern(this.LineType);
                         path.StrokeDashArray = lineType;
@@ -1025,7 +1025,7 @@ namespace Briveto.Madori.DB
                 if (drag == 0)
                 {
                     //構造体
-                    if (this.DataKind == 25)
+                    if (this.DataKind == BaseDef.EL_WALL)
                     {
                         path.Stroke = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
                     }
@@ -1049,7 +1049,7 @@ namespace Briveto.Madori.DB
                 if (drag == 0)
                 {
                     //構造体
-                    if (this.DataKind == 25)
+                    if (this.DataKind == BaseDef.EL_WALL)
                     {
                         path.StrokeThickness = 1;
                     }
@@ -1065,7 +1065,7 @@ namespace Briveto.Madori.DB
 
                 if (drag == 0)
                 {
-                    if (this.DataKind == 21 && this.LineType != 0)
+                    if (this.DataKind == BaseDef.EL_KWALL && this.LineType != 0)
                     {
                         DoubleCollection lineType = LinePattern.MakeLinePattern(this.LineType);
                         path.StrokeDashArray = lineType;
@@ -1079,7 +1079,7 @@ namespace Briveto.Madori.DB
                 if (drag == 0)
                 {
                     //構造体
-                    if (this.DataKind == 25)
+                    if (this.DataKind == BaseDef.EL_WALL)
                     {
                         path.Fill = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
                     }
@@ -1476,7 +1476,7 @@ namespace Briveto.Madori.DB
                     w1 = this.CenterX - pos.X;
                     w2 = this.CenterY - pos.Y;
                     var dist = System.Math.Sqrt(w1 * w1 + w2 * w2);
-                    if ((DataKind == 21) || (DataKind == 25))
+                    if ((DataKind == BaseDef.EL_KWALL) || (DataKind == BaseDef.EL_WALL))
                     {
                         wDist = Coord.ConvToUnitLength(this.WallWidth) / 2.0;
                     }
@@ -1485,7 +1485,7 @@ namespace Briveto.Madori.DB
                     if (this.RadiusX + wDist + Coord.DIST > dist) return true;
                     break;
                 case EllipseType.Arc:
-                    if ((DataKind == 21) || (DataKind == 25))
+                    if ((DataKind == BaseDef.EL_KWALL) || (DataKind == BaseDef.EL_WALL))
                     {
                         List<BasePoint> lstPos = new List<BasePoint>();
                         MakeWallArcShape(ref lstPos, 1);
@@ -1515,7 +1515,7 @@ namespace Briveto.Madori.DB
                     if (CheckPoint2(pos)) return true;
                     break;
                 case EllipseType.EllipseArc:
-                    if ((DataKind == 21) || (DataKind == 25))
+                    if ((DataKind == BaseDef.EL_KWALL) || (DataKind == BaseDef.EL_WALL))
                     {
                         List<BasePoint> lstPos = new List<BasePoint>();
                         MakeWallEllipseArcShape(ref lstPos, 1);
@@ -1580,7 +1580,7 @@ namespace Briveto.Madori.DB
             {
                 case EllipseType.Circle:
                 case EllipseType.Arc:
-                    if (DataKind == 21 || DataKind == 25)
+                    if (DataKind == BaseDef.EL_KWALL || DataKind == BaseDef.EL_WALL)
                     {
                         List<BasePoint> lstPos = new List<BasePoint>();
 
@@ -1614,7 +1614,7 @@ namespace Briveto.Madori.DB
                     break;
                 case EllipseType.Ellipse:
                 case EllipseType.EllipseArc:
-                    if (DataKind == 21 || DataKind == 25)
+                    if (DataKind == BaseDef.EL_KWALL || DataKind == BaseDef.EL_WALL)
                     {
                         List<BasePoint> lstPos = new List<BasePoint>();
 
@@ -1751,7 +1751,7 @@ namespace Briveto.Madori.DB
                         // && binds tighter than ||, so this holds for a Circle of DataKind 100 and
                         // for any DataKind 49. In those cases RadiusY follows RadiusX and the
                         // shape stays round.
-                        if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == 49)
+                        if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == BaseDef.EL_UPPERARC)
                         {
                             this.RadiusY = this.RadiusX;
                         }
@@ -1787,7 +1787,7 @@ namespace Briveto.Madori.DB
                     {
                         var tmp2 = (this.CenterY + this.RadiusY - y1) / (y2 - y1) * (pY2 - y1) + y1;
                         this.CenterY = (this.CenterY - y1) / (y2 - y1) * (pY2 - y1) + y1;
-                        if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == 49)
+                        if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == BaseDef.EL_UPPERARC)
                         {
                             this.RadiusY = this.RadiusX;
                         }
@@ -1823,7 +1823,7 @@ namespace Briveto.Madori.DB
                     {
                         var tmp2 = (this.CenterY + this.RadiusY - y1) / (y2 - y1) * (pY2 - y1) + y1;
                         this.CenterY = (this.CenterY - y1) / (y2 - y1) * (pY2 - y1) + y1;
-                        if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == 49)
+                        if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == BaseDef.EL_UPPERARC)
                         {
                             this.RadiusY = this.RadiusX;
                         }
@@ -1859,7 +1859,7 @@ namespace Briveto.Madori.DB
                     {
                         var tmp2 = (this.CenterY + this.RadiusY - y1) / (y2 - y1) * (y2 - pY) + pY;
                         this.CenterY = (this.CenterY - y1) / (y2 - y1) * (y2 - pY) + pY;
-                        if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == 49)
+                        if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == BaseDef.EL_UPPERARC)
                         {
                             this.RadiusY = this.RadiusX;
                         }
@@ -1972,7 +1972,7 @@ namespace Briveto.Madori.DB
                         // round.
                         if (this.Type != EllipseType.Circle || this.DataKind != 100)
                         {
-                            if (this.DataKind == 49)
+                            if (this.DataKind == BaseDef.EL_UPPERARC)
                             {
                                 this.RadiusX = Math.Abs(this.CenterX - tmp);
                                 this.RadiusY = this.RadiusX;
@@ -1999,7 +1999,7 @@ namespace Briveto.Madori.DB
                         this.CenterX = (this.CenterX - x1) / (x2 - x1) * (pX - x1) + x1;
                         if (this.Type != EllipseType.Circle || this.DataKind != 100)
                         {
-                            if (this.DataKind == 49)
+                            if (this.DataKind == BaseDef.EL_UPPERARC)
                             {
                                 this.RadiusX = Math.Abs(this.CenterX - tmp);
                                 this.RadiusY = this.RadiusX;
@@ -2026,7 +2026,7 @@ namespace Briveto.Madori.DB
                         this.CenterY = (this.CenterY - y1) / (y2 - y1) * (pY - y1) + y1;
                         if (this.Type != EllipseType.Circle || this.DataKind != 100)
                         {
-                            if (this.DataKind == 49)
+                            if (this.DataKind == BaseDef.EL_UPPERARC)
                             {
                                 this.RadiusY = Math.Abs(this.CenterY - tmp);
                                 this.RadiusX = this.RadiusY;
@@ -2052,7 +2052,7 @@ namespace Briveto.Madori.DB
                         this.CenterY = (this.CenterY - y1) / (y2 - y1) * (y2 - pY) + pY;
                         if (this.Type != EllipseType.Circle || this.DataKind != 100)
                         {
-                            if (this.DataKind == 49)
+                            if (this.DataKind == BaseDef.EL_UPPERARC)
                             {
                                 this.RadiusY = Math.Abs(this.CenterY - tmp);
                                 this.RadiusX = this.RadiusY;
@@ -2306,7 +2306,7 @@ namespace Briveto.Madori.DB
             {
                 d = d + 360;
             }
-            if ((this.DataKind == 21) || (this.DataKind == 25))
+            if ((this.DataKind == BaseDef.EL_KWALL) || (this.DataKind == BaseDef.EL_WALL))
             {
                 geo.GetMakePoint(tmpPnt, this.RadiusX + wDist, this.RadiusY + wDist, d, -this.RotateAngle, ref newPoint);
             }
@@ -2331,7 +2331,7 @@ namespace Briveto.Madori.DB
         /// </summary>
         private void ChangeType()
         {
-            if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == 49)
+            if (this.Type == EllipseType.Circle && this.DataKind == 100 || this.DataKind == BaseDef.EL_UPPERARC)
             {
                 return;
             }

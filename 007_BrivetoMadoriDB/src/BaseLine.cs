@@ -227,7 +227,7 @@ namespace Briveto.Madori.DB {
                     // 始点と終点が同じだとエラー
                     Log4net.DebugFormat("{0}:データ異常 X1:[{1}]/Y1:[{2}]-X2:[{3}]/Y2:[{4}]",
                         MethodBase.GetCurrentMethod().Name, this.X1, this.Y1, this.X2, this.Y2);
-                    if ((this.LineColor != 16711680) && (this.DataKind != 500)) {
+                    if ((this.LineColor != 16711680) && (this.DataKind != BaseDef.EL_PARTITION_WALL)) {
                         this.DataAbnormal = true;
                     }
                 }
@@ -375,7 +375,7 @@ namespace Briveto.Madori.DB {
                     Y2 = UnitPointE.Y,
                 };
 
-                if (DataKind == 25) {
+                if (DataKind == BaseDef.EL_WALL) {
                     if (new ColorConvert().Colorref2Color(LineColor) == Colors.White) {
                         elem.Stroke = new SolidColorBrush(Colors.White);
                     }
@@ -393,7 +393,7 @@ namespace Briveto.Madori.DB {
                     elem.Stroke = new SolidColorBrush(Colors.Black);
                 }
 
-                if (DataKind == 25) {
+                if (DataKind == BaseDef.EL_WALL) {
                     elem.StrokeThickness = WallWidth;
                     if (new ColorConvert().Colorref2Color(LineColor) == Colors.White) elem.StrokeThickness -= 1;
                 }
@@ -404,7 +404,7 @@ namespace Briveto.Madori.DB {
                     elem.StrokeThickness = lineWidth;
                 }
 
-                if (DataKind != 25) {
+                if (DataKind != BaseDef.EL_WALL) {
                     if (LineType != 0) {                                // 線種が０は実線なので、設定しない。
                         DoubleCollection LinePatternData = LinePattern.MakeLinePattern(LineType);
                         elem.StrokeDashArray = LinePatternData;
@@ -473,11 +473,11 @@ namespace Briveto.Madori.DB {
                 int plasterColor = 0;
                 int tWallLineColor = 0;
                 //線の色
-                if (DataKind == 25) {
+                if (DataKind == BaseDef.EL_WALL) {
                     plasterColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallThickTypeWall", 0);
                     elem.Stroke = new SolidColorBrush(ColorConvert.Colorref2Color(plasterColor));
                 }
-                else if (DataKind == 22) {
+                else if (DataKind == BaseDef.EL_SWALL) {
                     tWallLineColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "TWallLineColor", 0);
                     elem.Stroke = new SolidColorBrush(ColorConvert.Colorref2Color(tWallLineColor));
                 }
@@ -491,7 +491,7 @@ namespace Briveto.Madori.DB {
                 }
 
                 //線幅
-                if ((DataKind == 25) || (DataKind == 22)) {
+                if ((DataKind == BaseDef.EL_WALL) || (DataKind == BaseDef.EL_SWALL)) {
                     elem.StrokeThickness = 1;
                 }
                 else {
@@ -499,11 +499,11 @@ namespace Briveto.Madori.DB {
                 }
 
                 //線種
-                if (DataKind == 22) {
+                if (DataKind == BaseDef.EL_SWALL) {
                     DoubleCollection LinePatternData = LinePattern.MakeLinePattern(LineTypeNo.Dashed1);
                     elem.StrokeDashArray = LinePatternData;
                 }
-                else if ((DataKind == 21) || (DataKind == 520)) {
+                else if ((DataKind == BaseDef.EL_KWALL) || (DataKind == BaseDef.EL_HANGAR_PIPE)) {
                     if (LineType != 0) {                                // 線種が０は実線なので、設定しない。
                         DoubleCollection LinePatternData = LinePattern.MakeLinePattern(LineType);
                         elem.StrokeDashArray = LinePatternData;
@@ -522,10 +522,10 @@ namespace Briveto.Madori.DB {
                 }
 
                 //塗の色
-                if (DataKind == 25) {
+                if (DataKind == BaseDef.EL_WALL) {
                     elem.Fill = new SolidColorBrush(ColorConvert.Colorref2Color(plasterColor));
                 }
-                else if (DataKind == 21) {
+                else if (DataKind == BaseDef.EL_KWALL) {
                     // Kind 21 is filled white so that the outline mode shows the wall's inside as
                     // blank.
                     elem.Fill = new SolidColorBrush(Colors.White);  // 壁外周線モードの場合塗がかけないので
@@ -584,7 +584,7 @@ namespace Briveto.Madori.DB {
 
                 //線の色
                 elem.Stroke = new SolidColorBrush(Colors.Black);
-                if ((DataKind == 21) || (DataKind == 520)) {
+                if ((DataKind == BaseDef.EL_KWALL) || (DataKind == BaseDef.EL_HANGAR_PIPE)) {
                     elem.Stroke = new SolidColorBrush(new ColorConvert().Colorref2Color(LineColor));
                 }
 
@@ -593,7 +593,7 @@ namespace Briveto.Madori.DB {
                 int plasterColor = 0;
 
                 //線幅（塗表示では外周線を書かない）
-                if ((DataKind == 25) || (DataKind == 22) || (DataKind == 500) || (DataKind == 510) || (DataKind == 530)) {
+                if ((DataKind == BaseDef.EL_WALL) || (DataKind == BaseDef.EL_SWALL) || (DataKind == BaseDef.EL_PARTITION_WALL) || (DataKind == BaseDef.EL_STRUCTURAL_WALL) || (DataKind == BaseDef.EL_WHITE_WALL)) {
                     elem.StrokeThickness = WallMode ? 0 : 1;
                 } else if (WallMode) {
                     elem.StrokeThickness = 0;
@@ -602,10 +602,10 @@ namespace Briveto.Madori.DB {
                 }
 
                 //線種
-                if (DataKind == 22) {
+                if (DataKind == BaseDef.EL_SWALL) {
                     DoubleCollection LinePatternData = LinePattern.MakeLinePattern(LineTypeNo.Dashed1);
                     elem.StrokeDashArray = LinePatternData;
-                } else if ((DataKind == 21) || (DataKind == 520)) {
+                } else if ((DataKind == BaseDef.EL_KWALL) || (DataKind == BaseDef.EL_HANGAR_PIPE)) {
                     if (LineType != 0) {                                // 線種が０は実線なので、設定しない。
                         DoubleCollection LinePatternData = LinePattern.MakeLinePattern(LineType);
                         elem.StrokeDashArray = LinePatternData;
@@ -790,13 +790,13 @@ namespace Briveto.Madori.DB {
                     Y2 = UnitPointE.Y
                 };
 
-                if (DataKind == 500) {
+                if (DataKind == BaseDef.EL_PARTITION_WALL) {
                     int tPartLineColor_PartitionWall = PaletteManager.WallLineColor_PartitionWall;
                     elem.Stroke = new SolidColorBrush(new Briveto.Madori.Common.ColorConvert().Colorref2Color(tPartLineColor_PartitionWall));
-                } else if (DataKind == 510) {
+                } else if (DataKind == BaseDef.EL_STRUCTURAL_WALL) {
                     int tWallLineColor_StructuralWall = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallLineColorStructuralWall", 0);
                     elem.Stroke = new SolidColorBrush(new Briveto.Madori.Common.ColorConvert().Colorref2Color(tWallLineColor_StructuralWall));
-                } else if (DataKind == 530) {
+                } else if (DataKind == BaseDef.EL_WHITE_WALL) {
                     elem.Stroke = new SolidColorBrush(Colors.White);
                 } else {
                     elem.Stroke = new SolidColorBrush(Colors.White);
@@ -1532,7 +1532,7 @@ namespace Briveto.Madori.DB {
                         return true;
                     }
                 }
-            } else if (DataKind == 22) {
+            } else if (DataKind == BaseDef.EL_SWALL) {
                 List<BasePoint> pPos = new List<BasePoint>();
                 MakeWallShape(ref pPos);
                 int hit = BaseGeo.CheakAreaInOut(pPos, pos, 0.01);
@@ -1815,7 +1815,7 @@ namespace Briveto.Madori.DB {
                                 // LineWidth. In fill mode this wall's own core line width is taken
                                 // off so that both fills line up. Example: LineWidth 0x00020064 at
                                 // scale 1 gives 100 − 2 = 98.
-                                if (elemList[i].DataKind == 21 || elemList[i].DataKind == 520) {
+                                if (elemList[i].DataKind == BaseDef.EL_KWALL || elemList[i].DataKind == BaseDef.EL_HANGAR_PIPE) {
                                     width = Math.Round((((BaseLine)elemList[i]).LineWidth & 0x0000ffff) * Coord.GetScale(0.0));
                                     if (WallMode) {         // 塗り表示ならば、壁幅から自分の壁芯線幅を引く
                                         width = width - widthLine;
@@ -1858,7 +1858,7 @@ namespace Briveto.Madori.DB {
                                 gX2 = ((BaseLines)elemList[i]).PosList[((BaseLines)elemList[i]).PosList.Count - 2].X;
                                 gY2 = ((BaseLines)elemList[i]).PosList[((BaseLines)elemList[i]).PosList.Count - 2].Y;
 
-                                if (elemList[i].DataKind == 21 || elemList[i].DataKind == 520) {
+                                if (elemList[i].DataKind == BaseDef.EL_KWALL || elemList[i].DataKind == BaseDef.EL_HANGAR_PIPE) {
                                     width = Math.Round((((BaseLines)elemList[i]).LineWidth & 0x0000ffff) * Coord.GetScale(0.0));
                                     if (WallMode) {         // 塗り表示ならば、壁幅から自分の壁芯線幅を引く
                                         width = width - widthLine;
@@ -2680,7 +2680,7 @@ namespace Briveto.Madori.DB {
         public override void DataCorrection(double angle) {
 
             // 対象は、一般床だけです。
-            if (LineColor == 16711680 && DataKind == 500) {
+            if (LineColor == 16711680 && DataKind == BaseDef.EL_PARTITION_WALL) {
                 BaseElement ElemParent = (BaseElement)((ElemDB)baseDB).GetParentElem(this);
                 if (ElemParent != null) {
                     BaseGroup GroupElem = ElemParent as BaseGroup;

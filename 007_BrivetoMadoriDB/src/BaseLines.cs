@@ -348,7 +348,7 @@ namespace Briveto.Madori.DB
                 myPathGeometry.Figures.Add(myPathFigure);
                 myPath.Data = myPathGeometry;
 
-                if (this.DataKind == 25) // ヘーベルパネル
+                if (this.DataKind == BaseDef.EL_WALL) // ヘーベルパネル
                 {
                     myPath.Stroke = new SolidColorBrush(System.Windows.Media.Colors.Black);
                 }
@@ -364,7 +364,7 @@ namespace Briveto.Madori.DB
                     myPath.Stroke = new SolidColorBrush(System.Windows.Media.Colors.Black);
                 }
 
-                if (this.DataKind == 25) // ヘーベルパネル
+                if (this.DataKind == BaseDef.EL_WALL) // ヘーベルパネル
                 {
                     myPath.StrokeThickness = (double)this.WallWidth;
                 }
@@ -373,7 +373,7 @@ namespace Briveto.Madori.DB
                     myPath.StrokeThickness = (double)this.LineWidth;
                 }
 
-                if (this.DataKind != 25) // ヘーベルパネル
+                if (this.DataKind != BaseDef.EL_WALL) // ヘーベルパネル
                 {
                     if (this.LineType != 0)
                     {
@@ -434,7 +434,7 @@ namespace Briveto.Madori.DB
                 }
 
                 int StructureColor = 0;
-                if (this.DataKind == 25) // ヘーベルパネル
+                if (this.DataKind == BaseDef.EL_WALL) // ヘーベルパネル
                 {
                     StructureColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallThickTypeWall", 0);
                     myPolygon.Stroke = new SolidColorBrush(new ColorConvert().Colorref2Color(StructureColor));
@@ -449,7 +449,7 @@ namespace Briveto.Madori.DB
                     myPolygon.Stroke = new SolidColorBrush(System.Windows.Media.Colors.Black);
                 }
 
-                if (this.DataKind == 25) // ヘーベルパネル
+                if (this.DataKind == BaseDef.EL_WALL) // ヘーベルパネル
                 {
                     myPolygon.StrokeThickness = 1; // 芯外側の線幅(mm)
                 }
@@ -458,7 +458,7 @@ namespace Briveto.Madori.DB
                     myPolygon.StrokeThickness = this.widthLine;
                 }
 
-                if ((this.DataKind == 21) || (this.DataKind == 22) || (this.DataKind == 520))
+                if ((this.DataKind == BaseDef.EL_KWALL) || (this.DataKind == BaseDef.EL_SWALL) || (this.DataKind == BaseDef.EL_HANGAR_PIPE))
                 {
                     if (this.LineType != 0)
                     {
@@ -483,15 +483,15 @@ namespace Briveto.Madori.DB
                     myPolygon.StrokeLineJoin = PenLineJoin.Miter;
                 }
 
-                if (this.DataKind == 25) // ヘーベルパネル
+                if (this.DataKind == BaseDef.EL_WALL) // ヘーベルパネル
                 {
                     myPolygon.Fill = new SolidColorBrush(new ColorConvert().Colorref2Color(StructureColor));
                 }
-                else if (this.DataKind == 21) // 塗りつぶしあり
+                else if (this.DataKind == BaseDef.EL_KWALL) // 塗りつぶしあり
                 {
                     myPolygon.Fill = new SolidColorBrush(System.Windows.Media.Colors.White);
                 }
-                else if (this.DataKind == 22) // 塗りつぶしなし
+                else if (this.DataKind == BaseDef.EL_SWALL) // 塗りつぶしなし
                 {
                     myPolygon.Fill = null;
                 }
@@ -560,7 +560,7 @@ namespace Briveto.Madori.DB
 
                 // 輪郭色
                 myPolygon.Stroke = new SolidColorBrush(Colors.Black); // 外側は黒線
-                if ((this.DataKind == 21) || (this.DataKind == 520))
+                if ((this.DataKind == BaseDef.EL_KWALL) || (this.DataKind == BaseDef.EL_HANGAR_PIPE))
                 {
                     myPolygon.Stroke = new SolidColorBrush(new ColorConvert().Colorref2Color((int)this.LineColor));
                 }
@@ -576,12 +576,12 @@ namespace Briveto.Madori.DB
                 }
 
                 // Kind 22 always draws the outline with line pattern 2, whatever its LineType.
-                if (this.DataKind == 22)
+                if (this.DataKind == BaseDef.EL_SWALL)
                 {
                     DoubleCollection myDoubleCollection = LinePattern.MakeLinePattern(2);
                     myPolygon.StrokeDashArray = myDoubleCollection;
                 }
-                else if ((this.DataKind == 21) || (this.DataKind == 520))
+                else if ((this.DataKind == BaseDef.EL_KWALL) || (this.DataKind == BaseDef.EL_HANGAR_PIPE))
                 {
                     if (this.LineType != 0)
                     {
@@ -606,29 +606,29 @@ namespace Briveto.Madori.DB
 
                 if (WallMode == true)
                 {
-                    if (this.DataKind == 25) // ヘーベルパネル
+                    if (this.DataKind == BaseDef.EL_WALL) // ヘーベルパネル
                     {
                         myPolygon.Fill = new SolidColorBrush(new ColorConvert().Colorref2Color(StructureColor));
                     }
-                    else if (this.DataKind == 21) // 塗りつぶしあり
+                    else if (this.DataKind == BaseDef.EL_KWALL) // 塗りつぶしあり
                     {
                         myPolygon.Fill = new SolidColorBrush(System.Windows.Media.Colors.White);
                     }
-                    else if (this.DataKind == 22) // 塗りつぶしなし
+                    else if (this.DataKind == BaseDef.EL_SWALL) // 塗りつぶしなし
                     {
                         myPolygon.Fill = null;
                     }
-                    else if (this.DataKind == 510)
+                    else if (this.DataKind == BaseDef.EL_STRUCTURAL_WALL)
                     {
                         int wColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallLineColorStructuralWall", 0);
                         myPolygon.Fill = new SolidColorBrush(new ColorConvert().Colorref2Color(wColor));
                     }
-                    else if (this.DataKind == 500)
+                    else if (this.DataKind == BaseDef.EL_PARTITION_WALL)
                     {
                         int wColor = PaletteManager.WallLineColor_PartitionWall;
                         myPolygon.Fill = new SolidColorBrush(new ColorConvert().Colorref2Color(wColor));
                     }
-                    else if (this.DataKind == 530)
+                    else if (this.DataKind == BaseDef.EL_WHITE_WALL)
                     {
                         myPolygon.Fill = new SolidColorBrush(System.Windows.Media.Colors.White);
                     }
@@ -761,17 +761,17 @@ namespace Briveto.Madori.DB
                 wLine.X2 = wPos2.X;
                 wLine.Y2 = wPos2.Y;
 
-                if (this.DataKind == 500) // 間仕切壁
+                if (this.DataKind == BaseDef.EL_PARTITION_WALL) // 間仕切壁
                 {
                     int wColor = PaletteManager.WallLineColor_PartitionWall;
                     wLine.Stroke = new SolidColorBrush(new ColorConvert().Colorref2Color(wColor));
                 }
-                else if (this.DataKind == 510) // 躯体壁
+                else if (this.DataKind == BaseDef.EL_STRUCTURAL_WALL) // 躯体壁
                 {
                     int wColor = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallLineColorStructuralWall", 0);
                     wLine.Stroke = new SolidColorBrush(new ColorConvert().Colorref2Color(wColor));
                 }
-                else if (this.DataKind == 530) // １プラン
+                else if (this.DataKind == BaseDef.EL_WHITE_WALL) // １プラン
                 {
                     wLine.Stroke = new SolidColorBrush(System.Windows.Media.Colors.White);
                 }
@@ -1300,7 +1300,7 @@ namespace Briveto.Madori.DB
             // Kinds 21, 22 and 25 are tested against the wall band. Results 1 and 2 from
             // CheakAreaInOut count as a hit. Other kinds are tested against the centre-line
             // segments.
-            if ((this.DataKind == 21) || (this.DataKind == 25) || (this.DataKind == 22)) // ヘーベルパネル
+            if ((this.DataKind == BaseDef.EL_KWALL) || (this.DataKind == BaseDef.EL_WALL) || (this.DataKind == BaseDef.EL_SWALL)) // ヘーベルパネル
             {
                 List<BasePoint> wPosList = new List<BasePoint>();
                 this.MakeWallShape(ref wPosList);
@@ -1900,7 +1900,7 @@ namespace Briveto.Madori.DB
                         // LineWidth, so those kinds mask it. Example: LineWidth 0x00020096 gives a wall
                         // width of 150 × scale. In fill mode the outline width is taken off so the
                         // joint matches the thinner fill band.
-                        if ((PickElem[i].DataKind == 21) || (PickElem[i].DataKind == 520))
+                        if ((PickElem[i].DataKind == BaseDef.EL_KWALL) || (PickElem[i].DataKind == BaseDef.EL_HANGAR_PIPE))
                         {
                             dWallWidth = Math.Round((((BaseLine)PickElem[i]).LineWidth & 0xFFFF) * Coord.GetScale());
                             if (this.WallMode == true)
@@ -1954,7 +1954,7 @@ namespace Briveto.Madori.DB
                         x4 = ((BaseLines)PickElem[i]).PosList[((BaseLines)PickElem[i]).PosList.Count - 2].X;
                         y4 = ((BaseLines)PickElem[i]).PosList[((BaseLines)PickElem[i]).PosList.Count - 2].Y;
 
-                        if ((PickElem[i].DataKind == 21) || (PickElem[i].DataKind == 22) || (PickElem[i].DataKind == 520))
+                        if ((PickElem[i].DataKind == BaseDef.EL_KWALL) || (PickElem[i].DataKind == BaseDef.EL_SWALL) || (PickElem[i].DataKind == BaseDef.EL_HANGAR_PIPE))
                         {
                             dWallWidth = Math.Round((((BaseLines)PickElem[i]).LineWidth & 0xFFFF) * Coord.GetScale());
                             if (this.WallMode == true)
@@ -2640,7 +2640,7 @@ namespace Briveto.Madori.DB
             x4 = this.PosList[this.PosList.Count - 2].X;
             y4 = this.PosList[this.PosList.Count - 2].Y;
 
-            if ((this.DataKind == 21) || (this.DataKind == 22) || (this.DataKind == 520))
+            if ((this.DataKind == BaseDef.EL_KWALL) || (this.DataKind == BaseDef.EL_SWALL) || (this.DataKind == BaseDef.EL_HANGAR_PIPE))
             {
                 dWallWidth = Math.Round((this.LineWidth & 0xFFFF) * Coord.GetScale());
                 if (this.WallMode == true)

@@ -368,7 +368,7 @@ namespace Briveto.Madori.DB
                 path.Data = geo;
 
                 // 壁はデフォルトは黒
-                if (DataKind == 25)
+                if (DataKind == BaseDef.EL_WALL)
                 {
                     path.Stroke = new SolidColorBrush(Colors.Black);
                 }
@@ -382,7 +382,7 @@ namespace Briveto.Madori.DB
                     path.Stroke = new SolidColorBrush(Colors.Black);
 
                 // 線及び壁の太さ
-                if (DataKind == 25)
+                if (DataKind == BaseDef.EL_WALL)
                 {
                     path.StrokeThickness = WallWidth;
                 }
@@ -392,7 +392,7 @@ namespace Briveto.Madori.DB
                 }
 
                 // 点線
-                if (DataKind != 25 && LineType != 0)
+                if (DataKind != BaseDef.EL_WALL && LineType != 0)
                 {
                     DoubleCollection Pattern = LinePattern.MakeLinePattern(LineType);
                     path.StrokeDashArray = Pattern;

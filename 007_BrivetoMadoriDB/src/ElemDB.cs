@@ -261,7 +261,7 @@ namespace Briveto.Madori.DB
 			bool bExist = false;
 			foreach(var Elem in lstCheck)
 			{
-				if (Elem.DataKind == 25) {
+				if (Elem.DataKind == BaseDef.EL_WALL) {
 					bExist = true;
 					break;
 				}
@@ -271,7 +271,7 @@ namespace Briveto.Madori.DB
 			// SelectElemの壁のみリストアップ対応
 			foreach (BaseElement clsElem in lstCheck)
 			{
-				if (!bExist || clsElem.DataKind == 25)
+				if (!bExist || clsElem.DataKind == BaseDef.EL_WALL)
 				{
 					clsElem.GetRectArea(out x1tmp, out y1tmp, out x2tmp, out y2tmp, true);
 					if (x1 > x1tmp)
@@ -2059,7 +2059,7 @@ namespace Briveto.Madori.DB
 						break;
 
 					case 0x21:
-						elem.DataKind = 503;
+						elem.DataKind = BaseDef.EL_PARTITION_CIRCLE_POLE;
 						break;
 					case 0x20:
 						elem.DataKind = (int)BaseDB.DataKind.DATAKIND_DOOR_WALL;

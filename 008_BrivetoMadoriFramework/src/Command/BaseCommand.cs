@@ -220,8 +220,8 @@ namespace Briveto.Madori.Framework.Command
             DB.BaseLine lin1 = new DB.BaseLine(new DB.DispPoint(pos.X, pos.Y), new DB.DispPoint(pos.X, pos.Y));
             // Both lines and their group use data kind 302; MarkPointUnDisp clears them by a full
             // command redraw rather than by removing these elements.
-            lin0.DataKind = 302;
-            lin1.DataKind = 302;
+            lin0.DataKind = DB.BaseDef.EL_MARKPOINT;
+            lin1.DataKind = DB.BaseDef.EL_MARKPOINT;
             lin0.X1 += len;
             lin0.Y1 += len;
             lin0.X2 -= len;
@@ -235,7 +235,7 @@ namespace Briveto.Madori.Framework.Command
             mainPageDB.AddElement(lin0);
             mainPageDB.AddElement(lin1);
             DB.BaseGroup grp = new DB.BaseGroup();
-            grp.DataKind = 302;
+            grp.DataKind = DB.BaseDef.EL_MARKPOINT;
             grp.primList.Add(lin0);
             grp.primList.Add(lin1);
             mainPageDB.AddElement(grp);

@@ -227,7 +227,7 @@ namespace Briveto.Madori.Framework.Command
                     // thickness into the low 16 bits of one width value.
                     lines.LineWidth = PaletteManager.MainPalette_LineBold * 256 * 256 + DialogManager.GetWallThickVal(wallThickType);
 
-                    lines.DataKind = 21;//壁心線
+                    lines.DataKind = BaseDef.EL_KWALL;//壁心線
 
                     lines.LineColor = PaletteManager.MainPalette_DefColor_Line;
                     lines.DispLevel = -1; //<--------置くことで下の墨線よりも上末にしてみる

@@ -292,7 +292,7 @@ namespace Briveto.Madori.Framework.Command
                 // For example, boldness 2 and thickness 120 give 131192.
                 wall.LineWidth = PaletteManager.MainPalette_LineBold * 256 * 256 + DialogManager.GetWallThickVal(wType);
 
-                wall.DataKind = 21;
+                wall.DataKind = BaseDef.EL_KWALL;
 
                 wall.DispLevel = -1;
 

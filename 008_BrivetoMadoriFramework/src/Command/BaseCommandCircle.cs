@@ -172,7 +172,7 @@ namespace Briveto.Madori.Framework.Command
 
                 // Same packing as for polygon walls: boldness × 65536 + thickness.
                 wall.LineWidth = PaletteManager.MainPalette_LineBold * 256 * 256 + DialogManager.GetWallThickVal(wType1);
-                wall.DataKind = 21;
+                wall.DataKind = BaseDef.EL_KWALL;
                 wall.LineColor = PaletteManager.MainPalette_DefColor_Line;
                 wall.LineType = PaletteManager.LinePalette_LineType;
 

@@ -123,7 +123,7 @@ namespace Briveto.Madori.Framework.Command
             mainPage.AddUndoStack(mainPageDB, true);    //ここでUndo保存
             // Level -20 and kind 400 are set on every pasted picture.
             elemImg.DispLevel = -20;
-            elemImg.DataKind = 400;
+            elemImg.DataKind = BaseDef.EL_IMAGE;
             mainPageDB.AddDB(elemImg);
             mainPage.ReDispCommand(true, false, true);
             Status = false;

@@ -193,7 +193,7 @@ namespace Briveto.Madori.Framework.Command
                 areaElement.LineType = PaletteManager.LinePalette_LineType;              //線種
                 areaElement.LineColor = PaletteManager.MainPalette_DefColor_Line;              //線色
                 areaElement.LineWidth = PaletteManager.MainPalette_LineBold;              //線幅
-                areaElement.DataKind = 73;
+                areaElement.DataKind = BaseDef.EL_CORNER;
 
                 // The undo snapshot is taken before AddDB, so undo restores the drawing without
                 // this shape.
@@ -345,7 +345,7 @@ namespace Briveto.Madori.Framework.Command
                 // thickness 100 give 2*65536+100 = 131172.
                 areaElement.LineWidth = PaletteManager.MainPalette_LineBold * 256 * 256 + DialogManager.GetWallThickVal(intWallThickTypePartitionWall);                                   //線幅
                 // DataKind 21 marks a wall line, the same kind the line commands use in wall mode.
-                areaElement.DataKind = 21;
+                areaElement.DataKind = BaseDef.EL_KWALL;
                 areaElement.DispLevel = -1;
 
                 mainPage.AddUndoStack(mainPageDB, true);

@@ -278,7 +278,7 @@ namespace Briveto.Madori.Framework.Command
             area.LineWidth = 1;
 
             //アトリビュート情報を書き込み
-            area.DataKind = 11;
+            area.DataKind = BaseDef.EL_ROOM;
             area.DispLevel = level;//S２４で追加
             BaseCommand.mainPageDB.AddElement(area);
 

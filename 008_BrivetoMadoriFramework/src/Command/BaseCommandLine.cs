@@ -142,7 +142,7 @@ namespace Briveto.Madori.Framework.Command
                 // In wall mode the bold is packed above the configured wall thickness. For
                 // example, bold 1 and thickness 120 give 65536+120 = 65656.
                 tmp.LineWidth = PaletteManager.MainPalette_LineBold * 256 * 256 + DialogManager.GetWallThickVal(intWallThickTypePartitionWall);                                   //線幅
-                tmp.DataKind = 21;
+                tmp.DataKind = BaseDef.EL_KWALL;
             }
 
             tmp.DispLevel = -1;

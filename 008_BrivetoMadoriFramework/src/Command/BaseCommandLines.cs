@@ -128,7 +128,7 @@ namespace Briveto.Madori.Framework.Command
             {
                 int intWallThickTypePartitionWall = (int)XmlInstance.XmlConfig.GetDatumDecimal("WALL", "WallThickTypePartitionWall", 0);
                 tmp.LineWidth = PaletteManager.MainPalette_LineBold * 256 * 256 + DialogManager.GetWallThickVal(intWallThickTypePartitionWall);                                   //線幅
-                tmp.DataKind = 21; 
+                tmp.DataKind = BaseDef.EL_KWALL; 
             }
             tmp.DispLevel = -1;
 

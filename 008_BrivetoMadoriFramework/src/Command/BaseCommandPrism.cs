@@ -262,20 +262,20 @@ namespace Briveto.Madori.Framework.Command
             //壁：502 構造壁512
             if (wallMode == 0)
             {
-                baseArea.DataKind = 502;
+                baseArea.DataKind = BaseDef.EL_PARTITION_AREA_POLE;
                 int dispLv = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "間仕切り壁", 0);
                 baseArea.DispLevel = dispLv;
             }
             else
             {
-                baseArea.DataKind = 512;
+                baseArea.DataKind = BaseDef.EL_STRUCTURAL_AREA_POLE;
                 int dispLv = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "構造壁", 0);
                 baseArea.DispLevel = dispLv;
             }
 
             if ((int)XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "WallModeOff", 0) == 1)
             {
-                baseArea.DataKind = 25;
+                baseArea.DataKind = BaseDef.EL_WALL;
                 int dispLv = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "壁", 0);
                 baseArea.DispLevel = dispLv;
             }

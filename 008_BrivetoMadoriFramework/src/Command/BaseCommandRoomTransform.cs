@@ -439,22 +439,22 @@ namespace Briveto.Madori.Framework.Command
                                                             switch (elem.DataKind)
                                                             {
                                                                 case 25: // 壁
-                                                                    line.DataKind = 25;
+                                                                    line.DataKind = BaseDef.EL_WALL;
                                                                     var ret1 = XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "壁");
                                                                     line.DispLevel = (int)ret1;
                                                                     break;
                                                                 case 21: // 外周
-                                                                    line.DataKind = 21;
+                                                                    line.DataKind = BaseDef.EL_KWALL;
                                                                     var ret2 = XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "壁");
                                                                     line.DispLevel = (int)ret2;
                                                                     break;
                                                                 case 500: //間仕切壁
-                                                                    line.DataKind = 500;
+                                                                    line.DataKind = BaseDef.EL_PARTITION_WALL;
                                                                     var ret3 = XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "間仕切り壁");
                                                                     line.DispLevel = (int)ret3;
                                                                     break;
                                                                 case 510: //構造壁
-                                                                    line.DataKind = 510;
+                                                                    line.DataKind = BaseDef.EL_STRUCTURAL_WALL;
                                                                     var ret4 = XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "構造壁", 1);
                                                                     line.DispLevel = (int)ret4;
                                                                     break;
@@ -528,22 +528,22 @@ namespace Briveto.Madori.Framework.Command
                                                         switch (elem.DataKind)
                                                         {
                                                             case 25: // 壁
-                                                                baseLines.DataKind = 25;
+                                                                baseLines.DataKind = BaseDef.EL_WALL;
                                                                 var ret1 = XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "壁");
                                                                 baseLines.DispLevel = (int)ret1;
                                                                 break;
                                                             case 21: // 外周
-                                                                baseLines.DataKind = 21;
+                                                                baseLines.DataKind = BaseDef.EL_KWALL;
                                                                 var ret2 = XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "壁");
                                                                 baseLines.DispLevel = (int)ret2;
                                                                 break;
                                                             case 500: //間仕切壁
-                                                                baseLines.DataKind = 500;
+                                                                baseLines.DataKind = BaseDef.EL_PARTITION_WALL;
                                                                 var ret3 = XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "間仕切り壁");
                                                                 baseLines.DispLevel = (int)ret3;
                                                                 break;
                                                             case 510: //構造壁
-                                                                baseLines.DataKind = 510;
+                                                                baseLines.DataKind = BaseDef.EL_STRUCTURAL_WALL;
                                                                 var ret4 = XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "構造壁", 1);
                                                                 baseLines.DispLevel = (int)ret4;
                                                                 break;
@@ -576,7 +576,7 @@ namespace Briveto.Madori.Framework.Command
                                         else
                                         {
                                             if (((BaseGroup)srcElem).primList[j].ElemID == BaseDef.FIG_LINE &&
-                                                ((BaseGroup)srcElem).primList[j].DataKind == 11)
+                                                ((BaseGroup)srcElem).primList[j].DataKind == BaseDef.EL_ROOM)
                                             { //人字壁
                                                 // The original part is kept as it is in addElems,
                                                 // while the group receives a copy, so the source

@@ -123,9 +123,9 @@ namespace Briveto.Madori.Framework.Command
                 {
                     if (wpElem.HitTest(new BasePoint(MouseDownPos.X, MouseDownPos.Y)))
                     {
-                        if (wpElem.DataKind == 11 ||
-                            wpElem.DataKind == 12 ||
-                            wpElem.DataKind == 13 ||
+                        if (wpElem.DataKind == BaseDef.EL_ROOM ||
+                            wpElem.DataKind == BaseDef.EL_SROOM ||
+                            wpElem.DataKind == BaseDef.EL_FLOOR ||
                             wpElem.IsWallElement3())
                         {
                             tempList1.Add(wpElem);
@@ -165,9 +165,9 @@ namespace Briveto.Madori.Framework.Command
                 {
                     if (wpElem.HitTest(new BasePoint(MouseDownPos.X, MouseDownPos.Y)))
                     {
-                        if (wpElem.DataKind == 11 ||
-                            wpElem.DataKind == 12 ||
-                            wpElem.DataKind == 13 ||
+                        if (wpElem.DataKind == BaseDef.EL_ROOM ||
+                            wpElem.DataKind == BaseDef.EL_SROOM ||
+                            wpElem.DataKind == BaseDef.EL_FLOOR ||
                             wpElem.IsWallElement3())
                         {
                             tempList.Add(wpElem);
@@ -415,9 +415,9 @@ namespace Briveto.Madori.Framework.Command
             result.PosNum = 0;
 
             //à–ÇÃèÍçáÇÃÇ›
-            if (elem.DataKind == 11 ||
-                elem.DataKind == 12 ||
-                elem.DataKind == 13)
+            if (elem.DataKind == BaseDef.EL_ROOM ||
+                elem.DataKind == BaseDef.EL_SROOM ||
+                elem.DataKind == BaseDef.EL_FLOOR)
             {
                 // target is the source element itself, not the copy, so its PosList is overwritten
                 // in place before it is returned.
@@ -557,7 +557,7 @@ namespace Briveto.Madori.Framework.Command
                 case BaseDef.FIG_AREA:
                     // Inside groups, only DataKind 11 areas are reshaped, unlike the top-level
                     // selection, which also takes 12 and 13.
-                    if (elem.DataKind == 11)
+                    if (elem.DataKind == BaseDef.EL_ROOM)
                         mdElem = TransFormArea((BaseArea)elem);
                     break;
             }

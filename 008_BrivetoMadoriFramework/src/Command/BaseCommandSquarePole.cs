@@ -150,20 +150,20 @@ namespace Briveto.Madori.Framework.Command
             //壁：501 構造壁511
             if (wallMode == 0)
             {
-                baseArea.DataKind = 501;
+                baseArea.DataKind = BaseDef.EL_PARTITION_POLE;
                 int dispLv = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "間仕切り壁", 0);
                 baseArea.DispLevel = dispLv;
             }
             else
             {
-                baseArea.DataKind = 511;
+                baseArea.DataKind = BaseDef.EL_STRUCTURAL_POLE;
                 int dispLv = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "構造壁", 0);
                 baseArea.DispLevel = dispLv;
             }
 
             if ((int)XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "WallModeOff", 0) == 1)
             {
-                baseArea.DataKind = 25;
+                baseArea.DataKind = BaseDef.EL_WALL;
                 int dispLv = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "壁", 0);
                 baseArea.DispLevel = dispLv;
             }

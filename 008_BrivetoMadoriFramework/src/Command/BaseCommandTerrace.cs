@@ -533,7 +533,7 @@ namespace Briveto.Madori.Framework.Command
             area.LineColor = iColorref;
             area.LineType = 0;
             area.LineWidth = 1;
-            area.DataKind = 11;
+            area.DataKind = BaseDef.EL_ROOM;
             // The fill sits at level -15, below the outline at -1.
             area.DispLevel = lv;
             mainPageDB.AddElement(area);

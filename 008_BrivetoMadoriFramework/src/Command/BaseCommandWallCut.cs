@@ -226,10 +226,10 @@ namespace Briveto.Madori.Framework.Command
 				tmpLines.PosList.Clear();
 				tmpLines.PosList.AddRange( eraseList );
 				tmpLines.PosNum = eraseList.Count;
-				tmpLines.DataKind = 25;
+				tmpLines.DataKind = BaseDef.EL_WALL;
 				tmpLines.LineType = 2;
 				tmpLines.LineColor = 0;
-				if( tmpElem.DataKind != 21 ) {
+				if( tmpElem.DataKind != BaseDef.EL_KWALL ) {
 					tmpLines.LineWidth = tmpElem.LineWidth * 2;
 				}
 				else {

@@ -111,18 +111,18 @@ namespace Briveto.Madori.Framework.Command
 			switch (wallMode)
 			{
 				case 1:
-					line.DataKind = 510;
+					line.DataKind = BaseDef.EL_STRUCTURAL_WALL;
 					disp = (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "表示レベル", "構造壁" );
 					line.DispLevel = disp;
 					break;
 				case 2:
-					line.DataKind = 530;
+					line.DataKind = BaseDef.EL_WHITE_WALL;
 					disp = (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "表示レベル", "白抜き壁" );
 					line.DispLevel = disp;
 					break;
 				case 0:
 				default:
-					line.DataKind = 500;
+					line.DataKind = BaseDef.EL_PARTITION_WALL;
 					disp = (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "表示レベル", "間仕切り壁" );
 					line.DispLevel = disp;
 					break;
@@ -130,7 +130,7 @@ namespace Briveto.Madori.Framework.Command
 			// When WallModeOff is 1, the mode-specific DataKind and display level are overwritten
 			// with the plain wall kind 25 and the "壁" level.
 			if( (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "Maintenance", "WallModeOff" ) == 1 ) {
-				line.DataKind = 25;
+				line.DataKind = BaseDef.EL_WALL;
 				disp = (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "表示レベル", "壁" );
 				line.DispLevel = disp;
 			}

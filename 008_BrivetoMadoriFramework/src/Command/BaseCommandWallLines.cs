@@ -108,18 +108,18 @@ namespace Briveto.Madori.Framework.Command
 			int disp = 0;
 			switch( wallMode ) {
 				case 1:
-					tmp.DataKind = 510;
+					tmp.DataKind = BaseDef.EL_STRUCTURAL_WALL;
 					disp = (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "表示レベル", "構造壁" );
 					tmp.DispLevel = disp;
 					break;
 				case 2:
-					tmp.DataKind = 530;
+					tmp.DataKind = BaseDef.EL_WHITE_WALL;
 					disp = (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "表示レベル", "白抜き壁" );
 					tmp.DispLevel = disp;
 					break;
 				case 0:
 				default:
-					tmp.DataKind = 500;
+					tmp.DataKind = BaseDef.EL_PARTITION_WALL;
 					disp = (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "表示レベル", "間仕切り壁" );
 					tmp.DispLevel = disp;
 					break;
@@ -127,7 +127,7 @@ namespace Briveto.Madori.Framework.Command
 			// When WallModeOff is 1, this overrides the mode with plain kind 25 and the "壁"
 			// display level.
 			if( (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "Maintenance", "WallModeOff" ) == 1 ) {
-				tmp.DataKind = 25;
+				tmp.DataKind = BaseDef.EL_WALL;
 				disp = (int)Common.XmlInstance.XmlConfig.GetDatumDecimal( "表示レベル", "壁" );
 				tmp.DispLevel = disp;
 			}

@@ -192,11 +192,11 @@ namespace Briveto.Madori.Framework.Command
             area.LineWidth = 1;
             if (this.ElementMode == Common.CommandType.Room_FloorImage_Rect)
             {
-                area.DataKind = 13;
+                area.DataKind = BaseDef.EL_FLOOR;
             }
             else
             {
-                area.DataKind = 11;
+                area.DataKind = BaseDef.EL_ROOM;
             }
             if (this.ElementMode == Common.CommandType.Room_Rect)
             {
@@ -230,7 +230,7 @@ namespace Briveto.Madori.Framework.Command
                 line2 = new BaseLine(new SnapPoint(pos.X, this.MouseDownPos.Y), new SnapPoint(pos.X, pos.Y));
                 line3 = new BaseLine(new SnapPoint(pos.X, pos.Y), new SnapPoint(this.MouseDownPos.X, pos.Y));
                 line4 = new BaseLine(new SnapPoint(this.MouseDownPos.X, pos.Y), new SnapPoint(this.MouseDownPos.X, this.MouseDownPos.Y));
-                line1.DataKind = line2.DataKind = line3.DataKind = line4.DataKind = 25;
+                line1.DataKind = line2.DataKind = line3.DataKind = line4.DataKind = BaseDef.EL_WALL;
                 // 全ての辺を実線にする
                 line1.LineType = line2.LineType = line3.LineType = line4.LineType = 0;
                 // 全ての辺のLineWidthを8とする。
@@ -269,7 +269,7 @@ namespace Briveto.Madori.Framework.Command
                 // become plain lines of kind 25, width 8, on the 壁 display level.
                 if ((int)XmlInstance.XmlConfig.GetDatumDecimal("Maintenance", "WallModeOff", 0) == 1)
                 {
-                    line1.DataKind = line2.DataKind = line3.DataKind = line4.DataKind = 25;
+                    line1.DataKind = line2.DataKind = line3.DataKind = line4.DataKind = BaseDef.EL_WALL;
                     line1.LineType = line2.LineType = line3.LineType = line4.LineType = 0;
                     line1.LineWidth = line2.LineWidth = line3.LineWidth = line4.LineWidth = 8;
                     iLevel = (int)XmlInstance.XmlConfig.GetDatumDecimal("表示レベル", "壁", 0);
