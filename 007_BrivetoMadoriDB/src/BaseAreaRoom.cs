@@ -51,7 +51,7 @@ namespace Briveto.Madori.DB
 		public override string GetAttrToString()
 		{
 			string text = "";
-			string text2 = string.Concat(new string[]
+			string elemAttrText = string.Concat(new string[]
 			{
 				text,
 				base.GetAttrToString(),
@@ -59,10 +59,10 @@ namespace Briveto.Madori.DB
 				"\n文字表示ON/OFF = ",
 				this.StringShow.ToString()
 			});
-			string text3 = text2;
+			string prefixText = elemAttrText;
 			string attrToString = this.Area.GetAttrToString();
 			string attrToString2 = this.Moji.GetAttrToString();
-			return text3 + attrToString + attrToString2;
+			return prefixText + attrToString + attrToString2;
 		}
 
 		public override bool SaveDetail(StreamWriter writer)
@@ -85,8 +85,8 @@ namespace Briveto.Madori.DB
 			{
 				writer.WriteLine("{0:F0},{1:F0}", this.Area.PosList[i].X, this.Area.PosList[i].Y);
 			}
-			bool flag2 = new FileSave().IsCommentWrite();
-			if (flag2)
+			bool isCommentWrite = new FileSave().IsCommentWrite();
+			if (isCommentWrite)
 			{
 				writer.WriteLine("#   文字列:左下:X,Y,width,height,中心:X,Y,角度,フォント名,ポイント,背景透明情報,文字種別情報,配置縦横情報 次行=文字列");
 			}
@@ -122,24 +122,24 @@ namespace Briveto.Madori.DB
 				for (;;)
 				{
 					text = reader.ReadLine();
-					bool flag2 = text == null;
-					if (flag2)
+					bool isEndOfFile = text == null;
+					if (isEndOfFile)
 					{
 						break;
 					}
 					// An empty line makes Substring throw. The catch below then makes the whole
 					// load return false.
-					string text2 = text.Substring(0, 1);
-					bool flag3 = text2.CompareTo("\0") != 0 && text2.CompareTo("#") != 0;
-					if (flag3)
+					string firstChar = text.Substring(0, 1);
+					bool isDataLine = firstChar.CompareTo("\0") != 0 && firstChar.CompareTo("#") != 0;
+					if (isDataLine)
 					{
 						num += 1;
 						string[] array = text.Split(new char[]
 						{
 							','
 						});
-						bool flag4 = num == 1;
-						if (flag4)
+						bool isHeaderLine = num == 1;
+						if (isHeaderLine)
 						{
 							this.Area.PosNum = int.Parse(array[0]);
 							this.Area.FillFlag = int.Parse(array[1]);
@@ -149,26 +149,26 @@ namespace Briveto.Madori.DB
 						}
 						// Vertex lines are data lines 2 to PosNum+1. With PosNum 4 they are lines
 						// 2, 3, 4 and 5.
-						bool flag5 = num >= 2 && num <= 2 + this.Area.PosNum - 1;
-						if (flag5)
+						bool isVertexLine = num >= 2 && num <= 2 + this.Area.PosNum - 1;
+						if (isVertexLine)
 						{
 							BasePoint basePoint = new BasePoint(double.Parse(array[0]), double.Parse(array[1]));
-							bool flag6 = false;
-							bool flag7 = this.Area.GetType() == typeof(BaseArea) && 0 < this.Area.PosList.Count && new BaseGeo().GetSamPoint(this.Area.PosList[this.Area.PosList.Count - 1], basePoint, 0.1) == 0;
-							if (flag7)
+							bool skipPoint = false;
+							bool isSameAsLastPoint = this.Area.GetType() == typeof(BaseArea) && 0 < this.Area.PosList.Count && new BaseGeo().GetSamPoint(this.Area.PosList[this.Area.PosList.Count - 1], basePoint, 0.1) == 0;
+							if (isSameAsLastPoint)
 							{
-								flag6 = true;
+								skipPoint = true;
 							}
-							bool flag8 = !flag6;
-							if (flag8)
+							bool addPoint = !skipPoint;
+							if (addPoint)
 							{
 								this.Area.PosList.Add(basePoint);
 							}
 						}
 						// This stops reading right after the last vertex. With PosNum 0, 2+0-1 is
 						// 1, so reading stops after the header line.
-						bool flag9 = num == 2 + this.Area.PosNum - 1;
-						if (flag9)
+						bool isLastVertexLine = num == 2 + this.Area.PosNum - 1;
+						if (isLastVertexLine)
 						{
 							break;
 						}
@@ -177,13 +177,13 @@ namespace Briveto.Madori.DB
 				flag = base.LoadAttribute(ref reader);
 				// PosNum is reset to the number of points actually read. Fewer than 3 points
 				// cannot form an area, so the element is flagged abnormal.
-				bool flag10 = this.Area.PosNum != this.Area.PosList.Count;
-				if (flag10)
+				bool isCountWrong = this.Area.PosNum != this.Area.PosList.Count;
+				if (isCountWrong)
 				{
 					this.Area.PosNum = this.Area.PosList.Count;
 				}
-				bool flag11 = this.Area.PosNum < 3;
-				if (flag11)
+				bool isTooFewPoints = this.Area.PosNum < 3;
+				if (isTooFewPoints)
 				{
 					base.DataAbnormal = true;
 				}
@@ -203,37 +203,37 @@ namespace Briveto.Madori.DB
 				{
 					// The first data line holds the label attributes and the second holds the
 					// label text. Reading stops after the text.
-					string text3 = new FileReadLine().GetReadLineSub(reader);
-					bool flag12 = text3 == null;
-					if (flag12)
+					string labelLine = new FileReadLine().GetReadLineSub(reader);
+					bool isEndOfFile = labelLine == null;
+					if (isEndOfFile)
 					{
 						break;
 					}
 					num += 1;
-					string[] array2 = text3.Split(new char[]
+					string[] labelFields = labelLine.Split(new char[]
 					{
 						','
 					});
-					bool flag13 = num == 1;
-					if (flag13)
+					bool isLabelAttrLine = num == 1;
+					if (isLabelAttrLine)
 					{
-						this.Moji.AnglePosX = double.Parse(array2[0]);
-						this.Moji.AnglePosY = double.Parse(array2[1]);
-						this.Moji.Width = double.Parse(array2[2]);
-						this.Moji.Height = double.Parse(array2[3]);
-						this.Moji.CenterX = double.Parse(array2[4]);
-						this.Moji.CenterY = double.Parse(array2[5]);
-						this.Moji.RotateAngle = Coord.ConvToDegree(double.Parse(array2[6]));
-						this.Moji.FontName = array2[7];
-						this.Moji.FontSize = double.Parse(array2[8]);
-						this.Moji.BackTransPerent = int.Parse(array2[9]);
-						this.Moji.KindInfo = int.Parse(array2[10]);
-						this.Moji.DirectInfo = int.Parse(array2[11]);
+						this.Moji.AnglePosX = double.Parse(labelFields[0]);
+						this.Moji.AnglePosY = double.Parse(labelFields[1]);
+						this.Moji.Width = double.Parse(labelFields[2]);
+						this.Moji.Height = double.Parse(labelFields[3]);
+						this.Moji.CenterX = double.Parse(labelFields[4]);
+						this.Moji.CenterY = double.Parse(labelFields[5]);
+						this.Moji.RotateAngle = Coord.ConvToDegree(double.Parse(labelFields[6]));
+						this.Moji.FontName = labelFields[7];
+						this.Moji.FontSize = double.Parse(labelFields[8]);
+						this.Moji.BackTransPerent = int.Parse(labelFields[9]);
+						this.Moji.KindInfo = int.Parse(labelFields[10]);
+						this.Moji.DirectInfo = int.Parse(labelFields[11]);
 					}
-					bool flag14 = num == 2;
-					if (flag14)
+					bool isLabelTextLine = num == 2;
+					if (isLabelTextLine)
 					{
-						this.Moji.Str = array2[0];
+						this.Moji.Str = labelFields[0];
 						break;
 					}
 				}
@@ -246,34 +246,34 @@ namespace Briveto.Madori.DB
 				flag = false;
 			}
 			// An unknown font name is replaced by whatever name FontManager returns.
-			string text4 = new FontManager().IsUseFontNameJP(this.Moji.FontName);
-			bool flag15 = this.Moji.FontName.CompareTo(text4) != 0;
-			if (flag15)
+			string usableFontName = new FontManager().IsUseFontNameJP(this.Moji.FontName);
+			bool isFontReplaced = this.Moji.FontName.CompareTo(usableFontName) != 0;
+			if (isFontReplaced)
 			{
-				this.Moji.FontName = text4;
+				this.Moji.FontName = usableFontName;
 			}
 			// If unescaping fails, the text stays as it was read.
 			try
 			{
-				string text5 = this.Moji.ReverseEscapeSequence(this.Moji.Str);
-				this.Moji.Str = text5;
+				string unescapedStr = this.Moji.ReverseEscapeSequence(this.Moji.Str);
+				this.Moji.Str = unescapedStr;
 			}
 			catch
 			{
 			}
 			// For kinds other than free text, the saved width and height are replaced by a size
 			// computed at scale 1.0.
-			bool flag16 = !this.Moji.IsKindInfoFree();
-			if (flag16)
+			bool isFixedKind = !this.Moji.IsKindInfoFree();
+			if (isFixedKind)
 			{
-				double num2 = 0.0;
-				double num3 = 0.0;
-				this.Moji.CalcSize(this.Moji.DirectInfo, ref num2, ref num3, 1.0);
-				this.Moji.Width = num2;
-				this.Moji.Height = num3;
+				double calcWidth = 0.0;
+				double calcHeight = 0.0;
+				this.Moji.CalcSize(this.Moji.DirectInfo, ref calcWidth, ref calcHeight, 1.0);
+				this.Moji.Width = calcWidth;
+				this.Moji.Height = calcHeight;
 				// A KindInfo of fewer than three digits is derived again from the text itself.
-				bool flag17 = this.Moji.KindInfo.ToString().Length < 3;
-				if (flag17)
+				bool isShortKindInfo = this.Moji.KindInfo.ToString().Length < 3;
+				if (isShortKindInfo)
 				{
 					this.Moji.KindInfo = new FixdFontManager().getKindInfo(this.Moji.Str);
 				}

@@ -103,8 +103,8 @@ namespace Briveto.Madori.DB
 						return;
 					}
 					// The image is skipped when its rectangle falls outside the area being drawn.
-					bool flag2 = !Coord.CheckDrawing(this.BaseX, this.BaseY, this.BaseX + this.Width, this.BaseY + this.Height);
-					if (flag2)
+					bool isOutsideDrawing = !Coord.CheckDrawing(this.BaseX, this.BaseY, this.BaseX + this.Width, this.BaseY + this.Height);
+					if (isOutsideDrawing)
 					{
 						return;
 					}
@@ -124,8 +124,8 @@ namespace Briveto.Madori.DB
 					// The image is placed at the second point of PosList. With fewer than two
 					// points this throws, and the catch clears DispName.
 					image.Margin = new Thickness(list[1].X, list[1].Y, 0.0, 0.0);
-					bool flag3 = !CommonValue.m_bBackImageShowMode;
-					if (flag3)
+					bool isShowModeOff = !CommonValue.m_bBackImageShowMode;
+					if (isShowModeOff)
 					{
 						// The configured opacity is a percentage with a default of 75, so the
 						// image is drawn at 0.75.
@@ -134,8 +134,8 @@ namespace Briveto.Madori.DB
 					}
 					else
 					{
-						int num2 = 100;
-						image.Opacity = num2 / 100.0;
+						int fullOpacityPercent = 100;
+						image.Opacity = fullOpacityPercent / 100.0;
 					}
 					image.Name = this.ElemName + this.ElemNo;
 					this.DispName = image.Name;

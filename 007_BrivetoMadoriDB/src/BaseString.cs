@@ -1877,12 +1877,12 @@ namespace Briveto.Madori.DB
             double y2 = rect.point2.Y;
 
 
-            List<BasePoint> list2 = new List<BasePoint>();
-            list2.Add(new BasePoint(x1, y1));
-            list2.Add(new BasePoint(x1, y2));
-            list2.Add(new BasePoint(x2, y2));
-            list2.Add(new BasePoint(x2, y1));
-            int num = Coord.GetSideType(list2, pos1, pos2);
+            List<BasePoint> rectCorners = new List<BasePoint>();
+            rectCorners.Add(new BasePoint(x1, y1));
+            rectCorners.Add(new BasePoint(x1, y2));
+            rectCorners.Add(new BasePoint(x2, y2));
+            rectCorners.Add(new BasePoint(x2, y1));
+            int num = Coord.GetSideType(rectCorners, pos1, pos2);
             // vectに移動後座標を入れる
             switch (num)
             {

@@ -80,7 +80,7 @@ namespace Briveto.Madori.Framework.Command
               posList.Add(new BasePoint(fromLine.X1, fromLine.Y1));
             double lineLen3 = baseGeo.GetLineLen(new BasePoint(baseLine.X1, baseLine.Y1), cross);
             double lineLen4 = baseGeo.GetLineLen(new BasePoint(baseLine.X2, baseLine.Y2), cross);
-            bool flag2 = false;
+            bool isJointAtX2 = false;
             if (lineLen3 < lineLen4)
             {
               baseLine.X1 = cross.X;
@@ -90,11 +90,11 @@ namespace Briveto.Madori.Framework.Command
             {
               baseLine.X2 = cross.X;
               baseLine.Y2 = cross.Y;
-              flag2 = true;
+              isJointAtX2 = true;
             }
             // The next line is oriented with the joint at X1,Y1; its X1,Y1 is then recorded as the
             // next outline vertex.
-            if (flag2)
+            if (isJointAtX2)
             {
               double x2 = baseLine.X2;
               double y2 = baseLine.Y2;

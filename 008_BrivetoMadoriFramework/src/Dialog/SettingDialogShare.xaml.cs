@@ -92,12 +92,12 @@ namespace Briveto.Madori.Framework.Dialog
 			{
 				this.chkShare.IsChecked = new bool?(true);
 			}
-			int num2 = (int)XmlInstance.XmlConfig.GetDatumDecimal("Share", "StartSync", 0m);
+			int startSync = (int)XmlInstance.XmlConfig.GetDatumDecimal("Share", "StartSync", 0m);
 			if (!userSetting)
 			{
-				num2 = (int)Briveto.Madori.Common.XmlInstance.XmlConfig.Default.GetDatumDecimal("Share", "StartSync", 0m);
+				startSync = (int)Briveto.Madori.Common.XmlInstance.XmlConfig.Default.GetDatumDecimal("Share", "StartSync", 0m);
 			}
-			if (num2 == 0)
+			if (startSync == 0)
 			{
 				this.chkStartSync.IsChecked = new bool?(false);
 			}
