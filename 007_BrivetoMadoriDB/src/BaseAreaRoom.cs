@@ -18,7 +18,7 @@ namespace Briveto.Madori.DB
 
 		public BaseAreaRoom()
 		{
-			base.ElemID = 76;
+			base.ElemID = BaseDef.FIG_AREAROOM;
 			base.DataKind = 76;
 			base.ElemName = "AREAROOM";
 			base.DispName = "";

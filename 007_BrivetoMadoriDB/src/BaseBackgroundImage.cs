@@ -14,7 +14,7 @@ namespace Briveto.Madori.DB
 	{
 		public BaseBackgroundImage()
 		{
-			base.ElemID = 75;
+			base.ElemID = BaseDef.FIG_BACKIMAGE;
 			base.DataKind = 75;
 			base.ElemName = "BACKIMAGE";
 			base.DispName = "";

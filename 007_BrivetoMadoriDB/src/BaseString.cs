@@ -94,7 +94,7 @@ namespace Briveto.Madori.DB
         public BaseString()
             : base()
         {
-            ElemID = 3;
+            ElemID = BaseDef.FIG_STRING;
             DataKind = 3;
             ElemName = "STRING";
             DispName = "";
@@ -352,7 +352,7 @@ namespace Briveto.Madori.DB
         public void SetParaFixString(DispPoint pos, string stringData, string fontName, double fontSize, int transparent, int kindInfo, int color, int direct, double angle)
         {
             SetParaString(pos, stringData, fontName, fontSize, transparent, kindInfo, color, direct, angle);
-            DataKind = 61;
+            DataKind = BaseDef.EL_SSTRING;
         }
 
         /// <summary>

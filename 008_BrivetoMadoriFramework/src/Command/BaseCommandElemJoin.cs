@@ -25,7 +25,7 @@ namespace Briveto.Madori.Framework.Command
       {
         // Non-line elements are removed from the selection list itself, so they are deselected as
         // a side effect.
-        BaseCommand.mainPageDB.SelectElem.RemoveAll((Predicate<BaseElement>) (s => s.ElemID != 1));
+        BaseCommand.mainPageDB.SelectElem.RemoveAll((Predicate<BaseElement>) (s => s.ElemID != BaseDef.FIG_LINE));
         BaseCommand.mainPage.AddUndoStack(BaseCommand.mainPageDB, true);
         List<BasePoint> posList = new List<BasePoint>();
         BaseGeo baseGeo = new BaseGeo();
