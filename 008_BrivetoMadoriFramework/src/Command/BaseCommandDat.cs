@@ -235,7 +235,7 @@ namespace Briveto.Madori.Framework.Command
         /// </summary>
         public override void SetStatusMessage(int cnt)
         {
-            string text = "";
+            string message = "";
             if (this.EntityDB.clsFileHeaderStr.clsGroupSymAttr.lstSymIn.Count <= cnt)
             {
                 return;
@@ -243,44 +243,44 @@ namespace Briveto.Madori.Framework.Command
             switch (this.EntityDB.clsFileHeaderStr.clsGroupSymAttr.lstSymIn[cnt].iMessageID)
             {
                 case 0:
-                    text = "要素またはコマンドを選択してください";
+                    message = "要素またはコマンドを選択してください";
                     break;
                 case 1:
-                    text = "配置基準点を指示してください";
+                    message = "配置基準点を指示してください";
                     break;
                 case 2:
-                    text = "対角点を指示してください";
+                    message = "対角点を指示してください";
                     break;
                 case 3:
-                    text = "始点を指示してください";
+                    message = "始点を指示してください";
                     break;
                 case 4:
-                    text = "終点を指示してください";
+                    message = "終点を指示してください";
                     break;
                 case 5:
-                    text = "２点目を指示してください";
+                    message = "２点目を指示してください";
                     break;
                 case 6:
-                    text = "配置方向を指示してください";
+                    message = "配置方向を指示してください";
                     break;
                 case 7:
-                    text = "シンボルの向きを指示してください";
+                    message = "シンボルの向きを指示してください";
                     break;
                 case 8:
-                    text = "シンボルの向きと奥行きを指示してください";
+                    message = "シンボルの向きと奥行きを指示してください";
                     break;
                 case 9:
-                    text = "奥行きを指示してください";
+                    message = "奥行きを指示してください";
                     break;
                 default:
-                    text = this.SetExtendedActionMessage(
+                    message = this.SetExtendedActionMessage(
                         this.EntityDB,
                         this.EntityDB.clsFileHeaderStr.clsGroupSymAttr.lstSymIn[cnt].iMessageID
                     );
                     break;
             }
-            text += "(右クリックで操作終了)";
-            BaseCommand.mainPage.SetStatusBarMessage(text);
+            message += "(右クリックで操作終了)";
+            BaseCommand.mainPage.SetStatusBarMessage(message);
             // Scrolling is enabled only before the first point is picked.
             this.SetScrollbarStatus(cnt == 0);
         }
@@ -459,7 +459,7 @@ namespace Briveto.Madori.Framework.Command
         /// </summary>
         protected int DatFileLoad(string datFileName)
         {
-            int num = 0;
+            int result = 0;
             if (datFileName.CompareTo("") == 0)
             {
                 return -1;
@@ -480,12 +480,12 @@ namespace Briveto.Madori.Framework.Command
                         {
                             if (!this.EntityDB.LoadDatFile(fileStream))
                             {
-                                num = -2;
+                                result = -2;
                             }
                         }
                         catch
                         {
-                            num = -3;
+                            result = -3;
                         }
                         finally
                         {
@@ -501,14 +501,14 @@ namespace Briveto.Madori.Framework.Command
                 }
                 else
                 {
-                    num = -4;
+                    result = -4;
                 }
             }
             else
             {
-                num = -4;
+                result = -4;
             }
-            return num;
+            return result;
         }
 
         /// <summary>
@@ -517,17 +517,17 @@ namespace Briveto.Madori.Framework.Command
         /// </summary>
         public int GetSymbolWallMode(int sysWallMode, int keta)
         {
-            int num = sysWallMode;
+            int wallModeDigit = sysWallMode;
             switch (keta)
             {
                 case 1:
-                    num = sysWallMode % 10;
+                    wallModeDigit = sysWallMode % 10;
                     break;
                 case 10:
-                    num = sysWallMode / 10 % 10;
+                    wallModeDigit = sysWallMode / 10 % 10;
                     break;
             }
-            return num;
+            return wallModeDigit;
         }
 
         /// <summary>
@@ -577,14 +577,14 @@ namespace Briveto.Madori.Framework.Command
                                 }
                                 else
                                 {
-                                    double num2 = 0.0;
+                                    double thickness = 0.0;
                                     this.GetWallSnapPoints(
                                         this.EntityDB.clsFileHeaderStr.clsGroupSymAttr.iSymWallMode,
                                         this.originPos,
                                         pos,
                                         ref this.originPosWall,
                                         ref this.sub1PosWall,
-                                        ref num2
+                                        ref thickness
                                     );
                                     // In wall snap both points come from the wall. If they
                                     // coincide on the wall, the click is refused.
@@ -773,9 +773,9 @@ namespace Briveto.Madori.Framework.Command
                                 else
                                 {
                                     Point basePoint = this.GetBasePoint(this.EntityDB);
-                                    Point point;
-                                    Point point2;
-                                    this.GetMinMaxPoint(this.EntityDB, out point, out point2);
+                                    Point minXMaxY;
+                                    Point maxXMinY;
+                                    this.GetMinMaxPoint(this.EntityDB, out minXMaxY, out maxXMinY);
                                     // The original extents are cleared so that they are re-read
                                     // from the part, which may have just been replaced by its Big
                                     // variant.
@@ -785,17 +785,17 @@ namespace Briveto.Madori.Framework.Command
                                     this.subLineLenMinusOrg = 0.0;
                                     this.GetOriginalBaseAndSubLinrLength(
                                         basePoint,
-                                        point,
-                                        point2
+                                        minXMaxY,
+                                        maxXMinY
                                     );
-                                    double num2 = 0.0;
+                                    double thickness = 0.0;
                                     this.GetWallSnapPoints(
                                         this.EntityDB.clsFileHeaderStr.clsGroupSymAttr.iSymWallMode,
                                         this.originPos,
                                         pos,
                                         ref this.originPosWall,
                                         ref this.sub1PosWall,
-                                        ref num2
+                                        ref thickness
                                     );
                                     if (this.SamePointCheck(
                                         this.originPosWall,
@@ -934,7 +934,7 @@ namespace Briveto.Madori.Framework.Command
                                 {
                                     case 3:
                                         {
-                                            int num3 = this.GetSE(
+                                            int nearEnd = this.GetSE(
                                                 this.originPos,
                                                 this.sub1Pos,
                                                 pos
@@ -951,13 +951,13 @@ namespace Briveto.Madori.Framework.Command
                                             // A pick nearer to one end of the base line mirrors in
                                             // X about the origin and swaps the base extents.
                                             // Negating both keeps the part on the same span.
-                                            if (num3 == -1)
+                                            if (nearEnd == -1)
                                             {
                                                 this.mirrorX = true;
                                                 this.originX = true;
-                                                double num4 = this.baseLineLen;
+                                                double oldBaseLen = this.baseLineLen;
                                                 this.baseLineLen = this.baseLineLenMinus * -1.0;
-                                                this.baseLineLenMinus = num4 * -1.0;
+                                                this.baseLineLenMinus = oldBaseLen * -1.0;
                                             }
                                             // Without a side change the part is only X-mirrored.
                                             // Otherwise it is also mirrored in Y, with the sub
@@ -968,69 +968,69 @@ namespace Briveto.Madori.Framework.Command
                                             }
                                             this.mirrorY = true;
                                             this.originY = true;
-                                            double num5 = this.subLineLen;
+                                            double oldSubLen = this.subLineLen;
                                             this.subLineLen = this.subLineLenMinus * -1.0;
-                                            this.subLineLenMinus = num5 * -1.0;
+                                            this.subLineLenMinus = oldSubLen * -1.0;
                                             return true;
                                         }
                                     case 7:
                                         {
-                                            int num6 = this.GetSE(
+                                            int nearEnd = this.GetSE(
                                                 this.originPos,
                                                 this.sub1Pos,
                                                 pos
                                             );
-                                            int lr2;
+                                            int lr;
                                             if (this.CheckPoint(this.sub2Pos))
                                             {
-                                                lr2 = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
+                                                lr = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
                                             }
                                             else
                                             {
-                                                lr2 = this.GetLR(this.sub1Pos, this.originPos, pos);
+                                                lr = this.GetLR(this.sub1Pos, this.originPos, pos);
                                             }
-                                            if (num6 == -1)
+                                            if (nearEnd == -1)
                                             {
                                                 this.mirrorX = true;
                                             }
-                                            if (lr2 != -1)
+                                            if (lr != -1)
                                             {
                                                 return true;
                                             }
                                             this.mirrorY = true;
                                             this.originY = true;
-                                            double num7 = this.subLineLen;
+                                            double oldSubLen = this.subLineLen;
                                             this.subLineLen = this.subLineLenMinus * -1.0;
-                                            this.subLineLenMinus = num7 * -1.0;
+                                            this.subLineLenMinus = oldSubLen * -1.0;
                                             return true;
                                         }
                                     case 11:
                                         {
-                                            int num9 = this.GetSE(
+                                            int nearEnd = this.GetSE(
                                                 this.originPos,
                                                 this.sub1Pos,
                                                 pos
                                             );
-                                            int lr4;
+                                            int lr;
                                             if (this.CheckPoint(this.sub2Pos))
                                             {
-                                                lr4 = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
+                                                lr = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
                                             }
                                             else
                                             {
-                                                lr4 = this.GetLR(this.sub1Pos, this.originPos, pos);
+                                                lr = this.GetLR(this.sub1Pos, this.originPos, pos);
                                             }
-                                            if (num9 == -1)
+                                            if (nearEnd == -1)
                                             {
                                                 this.mirrorX = true;
                                                 this.originX = true;
-                                                double num10 = this.baseLineLen;
+                                                double oldBaseLen = this.baseLineLen;
                                                 this.baseLineLen = this.baseLineLenMinus * -1.0;
-                                                this.baseLineLenMinus = num10 * -1.0;
+                                                this.baseLineLenMinus = oldBaseLen * -1.0;
                                             }
                                             // Mode 11 mirrors in Y without swapping the sub
                                             // extents, unlike modes 3 and 7.
-                                            if (lr4 != -1)
+                                            if (lr != -1)
                                             {
                                                 return true;
                                             }
@@ -1039,25 +1039,25 @@ namespace Briveto.Madori.Framework.Command
                                         }
                                     case 15:
                                         {
-                                            int num8 = this.GetSE(
+                                            int nearEnd = this.GetSE(
                                                 this.originPos,
                                                 this.sub1Pos,
                                                 pos
                                             );
-                                            int lr3;
+                                            int lr;
                                             if (this.CheckPoint(this.sub2Pos))
                                             {
-                                                lr3 = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
+                                                lr = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
                                             }
                                             else
                                             {
-                                                lr3 = this.GetLR(this.sub1Pos, this.originPos, pos);
+                                                lr = this.GetLR(this.sub1Pos, this.originPos, pos);
                                             }
-                                            if (num8 == -1)
+                                            if (nearEnd == -1)
                                             {
                                                 this.mirrorX = true;
                                             }
-                                            if (lr3 != -1)
+                                            if (lr != -1)
                                             {
                                                 return true;
                                             }
@@ -1429,16 +1429,16 @@ namespace Briveto.Madori.Framework.Command
                                 )
                             );
                             this.SetElementParam(this.WorkDB);
-                            Point point = pos;
-                            Coord.FitSnap(ref point);
+                            Point mousePos = pos;
+                            Coord.FitSnap(ref mousePos);
                             Point basePoint = this.GetBasePoint(this.WorkDB);
-                            Point point2;
-                            Point point3;
-                            this.GetMinMaxPoint(this.WorkDB, out point2, out point3);
+                            Point minXMaxY;
+                            Point maxXMinY;
+                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                             this.GetOriginalBaseAndSubLinrLength(
                                 basePoint,
-                                point2,
-                                point3
+                                minXMaxY,
+                                maxXMinY
                             );
                             this.CalcBaseAndSubLinrLength(
                                 this.originPos,
@@ -1450,8 +1450,8 @@ namespace Briveto.Madori.Framework.Command
                                 this.WorkDB,
                                 basePoint.X,
                                 basePoint.Y,
-                                point.X,
-                                point.Y
+                                mousePos.X,
+                                mousePos.Y
                             );
                             // The fixed aspect rotation is applied here because no rotation has
                             // been picked yet.
@@ -1459,8 +1459,8 @@ namespace Briveto.Madori.Framework.Command
                             {
                                 this.RotateElement(
                                     this.WorkDB,
-                                    point.X,
-                                    point.Y,
+                                    mousePos.X,
+                                    mousePos.Y,
                                     this.aspectAngle
                                 );
                             }
@@ -1472,16 +1472,16 @@ namespace Briveto.Madori.Framework.Command
                             this.WorkDB.AllUnDisp();
                             this.SetWorkDB(BaseCommand.mainPage.MainDB.UniqID);
                             this.SetElementParam(this.WorkDB);
-                            Point point = pos;
-                            Coord.FitSnap(ref point);
+                            Point mousePos = pos;
+                            Coord.FitSnap(ref mousePos);
                             Point basePoint = this.GetBasePoint(this.WorkDB);
-                            Point point2;
-                            Point point3;
-                            this.GetMinMaxPoint(this.WorkDB, out point2, out point3);
+                            Point minXMaxY;
+                            Point maxXMinY;
+                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                             this.GetOriginalBaseAndSubLinrLength(
                                 basePoint,
-                                point2,
-                                point3
+                                minXMaxY,
+                                maxXMinY
                             );
                             this.CalcBaseAndSubLinrLength(
                                 this.originPos,
@@ -1493,15 +1493,15 @@ namespace Briveto.Madori.Framework.Command
                                 this.WorkDB,
                                 basePoint.X,
                                 basePoint.Y,
-                                point.X,
-                                point.Y
+                                mousePos.X,
+                                mousePos.Y
                             );
                             if (this.aspectAngle != 0.0)
                             {
                                 this.RotateElement(
                                     this.WorkDB,
-                                    point.X,
-                                    point.Y,
+                                    mousePos.X,
+                                    mousePos.Y,
                                     this.aspectAngle
                                 );
                             }
@@ -1533,11 +1533,11 @@ namespace Briveto.Madori.Framework.Command
                                 case 2:
                                 case 5:
                                 {
-                                    Point point2 = pos;
-                                    Coord.FitSnap(ref point2);
+                                    Point mousePos = pos;
+                                    Coord.FitSnap(ref mousePos);
                                     ((BaseLine)this.WorkDB.AllElem[0]).SetPoint(
                                         new SnapPoint(this.originPos.X, this.originPos.Y),
-                                        new SnapPoint(point2.X, point2.Y)
+                                        new SnapPoint(mousePos.X, mousePos.Y)
                                     );
                                     break;
                                 }
@@ -1545,15 +1545,15 @@ namespace Briveto.Madori.Framework.Command
                         }
                         else
                         {
-                            Point point = this.originPosWall;
+                            Point wallOrigin = this.originPosWall;
                             // In wall snap the wall-projected points replace both the origin and
                             // the mouse position.
                             pos = this.sub1PosWall;
                             this.SetWorkDB(BaseCommand.mainPage.MainDB.UniqID, true);
                             this.WorkDB.AddDB(
                                 new BaseLine(
-                                    new DispPoint(point.X, point.Y),
-                                    new DispPoint(point.X, point.Y)
+                                    new DispPoint(wallOrigin.X, wallOrigin.Y),
+                                    new DispPoint(wallOrigin.X, wallOrigin.Y)
                                 )
                             );
                             this.SetElementParam(this.WorkDB);
@@ -1563,7 +1563,7 @@ namespace Briveto.Madori.Framework.Command
                                 case 2:
                                 case 5:
                                     ((BaseLine)this.WorkDB.AllElem[0]).SetPoint(
-                                        new DispPoint(point.X, point.Y),
+                                        new DispPoint(wallOrigin.X, wallOrigin.Y),
                                         new DispPoint(pos.X, pos.Y)
                                     );
                                     break;
@@ -1603,13 +1603,13 @@ namespace Briveto.Madori.Framework.Command
                                             );
                                             Coord.FitSnap(ref sub2Point);
                                             Point basePoint = this.GetBasePoint(this.WorkDB);
-                                            Point point3;
-                                            Point point4;
-                                            this.GetMinMaxPoint(this.WorkDB, out point3, out point4);
+                                            Point minXMaxY;
+                                            Point maxXMinY;
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.GetOriginalBaseAndSubLinrLength(
                                                 basePoint,
-                                                point3,
-                                                point4
+                                                minXMaxY,
+                                                maxXMinY
                                             );
                                             this.CalcBaseAndSubLinrLength(
                                                 this.originPos,
@@ -1624,12 +1624,12 @@ namespace Briveto.Madori.Framework.Command
                                                 this.originPos.X,
                                                 this.originPos.Y
                                             );
-                                            this.GetMinMaxPoint(this.WorkDB, out point3, out point4);
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.TransformSide(
                                                 this.WorkDB,
                                                 this.originPos,
-                                                point3,
-                                                point4,
+                                                minXMaxY,
+                                                maxXMinY,
                                                 true
                                             );
                                             if (this.rotateAngle != 0.0)
@@ -1646,37 +1646,37 @@ namespace Briveto.Madori.Framework.Command
                                         case 3:
                                         case 7:
                                         {
-                                            Point point5 = pos;
-                                            Coord.FitSnap(ref point5);
-                                            Point point6 = new Point(point5.X, this.originPos.Y);
-                                            Point basePoint2 = this.GetBasePoint(this.WorkDB);
-                                            Point point7;
-                                            Point point8;
-                                            this.GetMinMaxPoint(this.WorkDB, out point7, out point8);
+                                            Point mousePos = pos;
+                                            Coord.FitSnap(ref mousePos);
+                                            Point sub1Point = new Point(mousePos.X, this.originPos.Y);
+                                            Point basePoint = this.GetBasePoint(this.WorkDB);
+                                            Point minXMaxY;
+                                            Point maxXMinY;
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.GetOriginalBaseAndSubLinrLength(
-                                                basePoint2,
-                                                point7,
-                                                point8
+                                                basePoint,
+                                                minXMaxY,
+                                                maxXMinY
                                             );
                                             this.CalcBaseAndSubLinrLength(
                                                 this.originPos,
-                                                point6,
-                                                point5,
+                                                sub1Point,
+                                                mousePos,
                                                 symInfo
                                             );
                                             this.MoveElement(
                                                 this.WorkDB,
-                                                basePoint2.X,
-                                                basePoint2.Y,
+                                                basePoint.X,
+                                                basePoint.Y,
                                                 this.originPos.X,
                                                 this.originPos.Y
                                             );
-                                            this.GetMinMaxPoint(this.WorkDB, out point7, out point8);
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.TransformSide(
                                                 this.WorkDB,
                                                 this.originPos,
-                                                point7,
-                                                point8,
+                                                minXMaxY,
+                                                maxXMinY,
                                                 true
                                             );
                                             break;
@@ -1691,13 +1691,13 @@ namespace Briveto.Madori.Framework.Command
                                     {
                                         case 0:
                                         {
-                                            Point point9 = pos;
-                                            Coord.FitSnap(ref point9);
-                                            Point basePoint3 = this.GetBasePoint(this.WorkDB);
+                                            Point mousePos = pos;
+                                            Coord.FitSnap(ref mousePos);
+                                            Point basePoint = this.GetBasePoint(this.WorkDB);
                                             this.MoveElement(
                                                 this.WorkDB,
-                                                basePoint3.X,
-                                                basePoint3.Y,
+                                                basePoint.X,
+                                                basePoint.Y,
                                                 this.originPos.X,
                                                 this.originPos.Y
                                             );
@@ -1705,7 +1705,7 @@ namespace Briveto.Madori.Framework.Command
                                                 this.WorkDB,
                                                 this.originPos.X,
                                                 this.originPos.Y,
-                                                this.GetAngle(this.originPos, point9)
+                                                this.GetAngle(this.originPos, mousePos)
                                             );
                                             break;
                                         }
@@ -1720,43 +1720,43 @@ namespace Briveto.Madori.Framework.Command
                                         case 1:
                                         case 7:
                                         {
-                                            Point point10 = pos;
-                                            Coord.FitSnap(ref point10);
-                                            Point basePoint4 = this.GetBasePoint(this.WorkDB);
-                                            Point point11;
-                                            Point point12;
-                                            this.GetMinMaxPoint(this.WorkDB, out point11, out point12);
+                                            Point mousePos = pos;
+                                            Coord.FitSnap(ref mousePos);
+                                            Point basePoint = this.GetBasePoint(this.WorkDB);
+                                            Point minXMaxY;
+                                            Point maxXMinY;
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.GetOriginalBaseAndSubLinrLength(
-                                                basePoint4,
-                                                point11,
-                                                point12
+                                                basePoint,
+                                                minXMaxY,
+                                                maxXMinY
                                             );
                                             this.CalcBaseAndSubLinrLength(
                                                 this.originPos,
-                                                point10,
+                                                mousePos,
                                                 new Point(-1.0, -1.0),
                                                 symInfo
                                             );
                                             this.MoveElement(
                                                 this.WorkDB,
-                                                basePoint4.X,
-                                                basePoint4.Y,
+                                                basePoint.X,
+                                                basePoint.Y,
                                                 this.originPos.X,
                                                 this.originPos.Y
                                             );
-                                            this.GetMinMaxPoint(this.WorkDB, out point11, out point12);
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.TransformSide(
                                                 this.WorkDB,
                                                 this.originPos,
-                                                point11,
-                                                point12,
+                                                minXMaxY,
+                                                maxXMinY,
                                                 true
                                             );
                                             this.RotateElement(
                                                 this.WorkDB,
                                                 this.originPos.X,
                                                 this.originPos.Y,
-                                                this.GetAngle(this.originPos, point10)
+                                                this.GetAngle(this.originPos, mousePos)
                                             );
                                             break;
                                         }
@@ -1795,43 +1795,43 @@ namespace Briveto.Madori.Framework.Command
                                         case 1:
                                         case 7:
                                         {
-                                            Point point13 = pos;
-                                            Coord.FitSnap(ref point13);
-                                            Point basePoint5 = this.GetBasePoint(this.WorkDB);
-                                            Point point14;
-                                            Point point15;
-                                            this.GetMinMaxPoint(this.WorkDB, out point14, out point15);
+                                            Point mousePos = pos;
+                                            Coord.FitSnap(ref mousePos);
+                                            Point basePoint = this.GetBasePoint(this.WorkDB);
+                                            Point minXMaxY;
+                                            Point maxXMinY;
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.GetOriginalBaseAndSubLinrLength(
-                                                basePoint5,
-                                                point14,
-                                                point15
+                                                basePoint,
+                                                minXMaxY,
+                                                maxXMinY
                                             );
                                             this.CalcBaseAndSubLinrLength(
                                                 this.originPos,
-                                                point13,
+                                                mousePos,
                                                 new Point(-1.0, -1.0),
                                                 symInfo
                                             );
                                             this.MoveElement(
                                                 this.WorkDB,
-                                                basePoint5.X,
-                                                basePoint5.Y,
+                                                basePoint.X,
+                                                basePoint.Y,
                                                 this.originPos.X,
                                                 this.originPos.Y
                                             );
-                                            this.GetMinMaxPoint(this.WorkDB, out point14, out point15);
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.TransformSide(
                                                 this.WorkDB,
                                                 this.originPos,
-                                                point14,
-                                                point15,
+                                                minXMaxY,
+                                                maxXMinY,
                                                 true
                                             );
                                             this.RotateElement(
                                                 this.WorkDB,
                                                 this.originPos.X,
                                                 this.originPos.Y,
-                                                this.GetAngle(this.originPos, point13)
+                                                this.GetAngle(this.originPos, mousePos)
                                             );
                                             break;
                                         }
@@ -1842,7 +1842,7 @@ namespace Briveto.Madori.Framework.Command
                         }
                         else
                         {
-                            Point point = this.originPosWall;
+                            Point wallOrigin = this.originPosWall;
                             pos = this.sub1PosWall;
                             this.SetWorkDB(BaseCommand.mainPage.MainDB.UniqID, true);
                             this.WorkDB.AddDB(
@@ -1867,48 +1867,48 @@ namespace Briveto.Madori.Framework.Command
                                         case 1:
                                         case 7:
                                         {
-                                            Point point16 = pos;
-                                            Coord.FitSnap(ref point16);
-                                            Point basePoint6 = this.GetBasePoint(this.WorkDB);
-                                            Point point17;
-                                            Point point18;
-                                            this.GetMinMaxPoint(this.WorkDB, out point17, out point18);
+                                            Point wallSub1 = pos;
+                                            Coord.FitSnap(ref wallSub1);
+                                            Point basePoint = this.GetBasePoint(this.WorkDB);
+                                            Point minXMaxY;
+                                            Point maxXMinY;
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.GetOriginalBaseAndSubLinrLength(
-                                                basePoint6,
-                                                point17,
-                                                point18
+                                                basePoint,
+                                                minXMaxY,
+                                                maxXMinY
                                             );
                                             // Passing true keeps the depth at its stored size
                                             // while the width follows the wall, matching the wall
                                             // branch of the length calculation.
                                             this.CalcBaseAndSubLinrLength(
-                                                point,
-                                                point16,
+                                                wallOrigin,
+                                                wallSub1,
                                                 new Point(-1.0, -1.0),
                                                 symInfo,
                                                 true
                                             );
                                             this.MoveElement(
                                                 this.WorkDB,
-                                                basePoint6.X,
-                                                basePoint6.Y,
-                                                point.X,
-                                                point.Y,
+                                                basePoint.X,
+                                                basePoint.Y,
+                                                wallOrigin.X,
+                                                wallOrigin.Y,
                                                 true
                                             );
-                                            this.GetMinMaxPoint(this.WorkDB, out point17, out point18);
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.TransformSide(
                                                 this.WorkDB,
-                                                point,
-                                                point17,
-                                                point18,
+                                                wallOrigin,
+                                                minXMaxY,
+                                                maxXMinY,
                                                 true
                                             );
                                             this.RotateElement(
                                                 this.WorkDB,
-                                                point.X,
-                                                point.Y,
-                                                this.GetAngle(point, point16)
+                                                wallOrigin.X,
+                                                wallOrigin.Y,
+                                                this.GetAngle(wallOrigin, wallSub1)
                                             );
                                             break;
                                         }
@@ -1935,40 +1935,40 @@ namespace Briveto.Madori.Framework.Command
                                     {
                                     case 2:
                                     {
-                                        Point point19 = this.GetSub2Point(
+                                        Point sub2Point = this.GetSub2Point(
                                             this.originPos,
                                             this.sub1Pos,
                                             pos
                                         );
-                                        Coord.FitSnap(ref point19);
-                                        Point basePoint7 = this.GetBasePoint(this.WorkDB);
-                                        Point point20;
-                                        Point point21;
-                                        this.GetMinMaxPoint(this.WorkDB, out point20, out point21);
+                                        Coord.FitSnap(ref sub2Point);
+                                        Point basePoint = this.GetBasePoint(this.WorkDB);
+                                        Point minXMaxY;
+                                        Point maxXMinY;
+                                        this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                         this.GetOriginalBaseAndSubLinrLength(
-                                            basePoint7,
-                                            point20,
-                                            point21
+                                            basePoint,
+                                            minXMaxY,
+                                            maxXMinY
                                         );
                                         this.CalcBaseAndSubLinrLength(
                                             this.originPos,
                                             this.sub1Pos,
-                                            point19,
+                                            sub2Point,
                                             symInfo
                                         );
                                         this.MoveElement(
                                             this.WorkDB,
-                                            basePoint7.X,
-                                            basePoint7.Y,
+                                            basePoint.X,
+                                            basePoint.Y,
                                             this.originPos.X,
                                             this.originPos.Y
                                         );
-                                        this.GetMinMaxPoint(this.WorkDB, out point20, out point21);
+                                        this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                         this.TransformSide(
                                             this.WorkDB,
                                             this.originPos,
-                                            point20,
-                                            point21,
+                                            minXMaxY,
+                                            maxXMinY,
                                             true
                                         );
                                         if (this.rotateAngle != 0.0)
@@ -1985,37 +1985,37 @@ namespace Briveto.Madori.Framework.Command
                                     case 3:
                                     case 7:
                                     {
-                                        Point point22 = pos;
-                                        Coord.FitSnap(ref point22);
-                                        Point point23 = new Point(point22.X, this.originPos.Y);
-                                        Point basePoint8 = this.GetBasePoint(this.WorkDB);
-                                        Point point24;
-                                        Point point25;
-                                        this.GetMinMaxPoint(this.WorkDB, out point24, out point25);
+                                        Point mousePos = pos;
+                                        Coord.FitSnap(ref mousePos);
+                                        Point sub1Point = new Point(mousePos.X, this.originPos.Y);
+                                        Point basePoint = this.GetBasePoint(this.WorkDB);
+                                        Point minXMaxY;
+                                        Point maxXMinY;
+                                        this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                         this.GetOriginalBaseAndSubLinrLength(
-                                            basePoint8,
-                                            point24,
-                                            point25
+                                            basePoint,
+                                            minXMaxY,
+                                            maxXMinY
                                         );
                                         this.CalcBaseAndSubLinrLength(
                                             this.originPos,
-                                            point23,
-                                            point22,
+                                            sub1Point,
+                                            mousePos,
                                             symInfo
                                         );
                                         this.MoveElement(
                                             this.WorkDB,
-                                            basePoint8.X,
-                                            basePoint8.Y,
+                                            basePoint.X,
+                                            basePoint.Y,
                                             this.originPos.X,
                                             this.originPos.Y
                                         );
-                                        this.GetMinMaxPoint(this.WorkDB, out point24, out point25);
+                                        this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                         this.TransformSide(
                                             this.WorkDB,
                                             this.originPos,
-                                            point24,
-                                            point25,
+                                            minXMaxY,
+                                            maxXMinY,
                                             true
                                         );
                                         break;
@@ -2030,13 +2030,13 @@ namespace Briveto.Madori.Framework.Command
                                     {
                                         case 0:
                                         {
-                                            Point point26 = pos;
-                                            Coord.FitSnap(ref point26);
-                                            Point basePoint9 = this.GetBasePoint(this.WorkDB);
+                                            Point mousePos = pos;
+                                            Coord.FitSnap(ref mousePos);
+                                            Point basePoint = this.GetBasePoint(this.WorkDB);
                                             this.MoveElement(
                                                 this.WorkDB,
-                                                basePoint9.X,
-                                                basePoint9.Y,
+                                                basePoint.X,
+                                                basePoint.Y,
                                                 this.originPos.X,
                                                 this.originPos.Y
                                             );
@@ -2044,7 +2044,7 @@ namespace Briveto.Madori.Framework.Command
                                                 this.WorkDB,
                                                 this.originPos.X,
                                                 this.originPos.Y,
-                                                this.GetAngle(this.originPos, point26)
+                                                this.GetAngle(this.originPos, mousePos)
                                             );
                                             break;
                                         }
@@ -2067,15 +2067,15 @@ namespace Briveto.Madori.Framework.Command
                                                     // around the preview. The flips below negate them only
                                                     // for display, and the click result recomputes them
                                                     // itself.
-                                                    double num2 = this.subLineLen;
-                                                    double num3 = this.subLineLenMinus;
+                                                    double subLenSave = this.subLineLen;
+                                                    double subLenMinusSave = this.subLineLenMinus;
                                                     double baseLenSave = this.baseLineLen;
                                                     double baseLenMinusSave = this.baseLineLenMinus;
                                                     if (this.changeLonger)
                                                     {
                                                         this.SetLonger(this.WorkDB);
                                                     }
-                                                    int num4 = this.GetSE(
+                                                    int nearEnd = this.GetSE(
                                                         this.originPos,
                                                         this.sub1Pos,
                                                         pos
@@ -2089,7 +2089,7 @@ namespace Briveto.Madori.Framework.Command
                                                     {
                                                         lr = this.GetLR(this.sub1Pos, this.originPos, pos);
                                                     }
-                                                    if (num4 == -1)
+                                                    if (nearEnd == -1)
                                                     {
                                                         // Mirroring about the origin goes together with
                                                         // swapping and negating the base extents. For
@@ -2097,35 +2097,35 @@ namespace Briveto.Madori.Framework.Command
                                                         // minus -30, which keeps the part on the same span
                                                         // after the flip.
                                                         this.WorkDB.AllMirror(1, true);
-                                                        double num5 = this.baseLineLen;
+                                                        double oldBaseLen = this.baseLineLen;
                                                         this.baseLineLen = this.baseLineLenMinus
                                                                            * -1.0;
-                                                        this.baseLineLenMinus = num5 * -1.0;
+                                                        this.baseLineLenMinus = oldBaseLen * -1.0;
                                                     }
                                                     if (lr == -1)
                                                     {
                                                         this.WorkDB.AllMirror(0, true);
-                                                        double num6 = this.subLineLen;
+                                                        double oldSubLen = this.subLineLen;
                                                         this.subLineLen = this.subLineLenMinus * -1.0;
-                                                        this.subLineLenMinus = num6 * -1.0;
+                                                        this.subLineLenMinus = oldSubLen * -1.0;
                                                     }
-                                                    Point basePoint12 = this.GetBasePoint(this.WorkDB);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint12.X,
-                                                        basePoint12.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.moveSnap
                                                     );
-                                                    Point point34;
-                                                    Point point35;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point34, out point35);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point34,
-                                                        point35,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         this.transformSnap
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2137,65 +2137,65 @@ namespace Briveto.Madori.Framework.Command
                                                             this.rotateAngle
                                                         );
                                                     }
-                                                    this.subLineLen = num2;
-                                                    this.subLineLenMinus = num3;
+                                                    this.subLineLen = subLenSave;
+                                                    this.subLineLenMinus = subLenMinusSave;
                                                     this.baseLineLen = baseLenSave;
                                                     this.baseLineLenMinus = baseLenMinusSave;
                                                     break;
                                                 }
                                                 case 7:
                                                 {
-                                                    double num15 = this.subLineLen;
-                                                    double num16 = this.subLineLenMinus;
+                                                    double subLenSave = this.subLineLen;
+                                                    double subLenMinusSave = this.subLineLenMinus;
                                                     if (this.changeLonger)
                                                     {
                                                         this.SetLonger(this.WorkDB);
                                                     }
-                                                    int num17 = this.GetSE(
+                                                    int nearEnd = this.GetSE(
                                                         this.originPos,
                                                         this.sub1Pos,
                                                         pos
                                                     );
-                                                    int lr4;
+                                                    int lr;
                                                     if (this.CheckPoint(this.sub2Pos))
                                                     {
-                                                        lr4 = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
+                                                        lr = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
                                                     }
                                                     else
                                                     {
-                                                        lr4 = this.GetLR(this.sub1Pos, this.originPos, pos);
+                                                        lr = this.GetLR(this.sub1Pos, this.originPos, pos);
                                                     }
-                                                    if (num17 == -1)
+                                                    if (nearEnd == -1)
                                                     {
                                                         // In modes 7 and 15 the X mirror is done about the
                                                         // part itself, so the base extents are left
                                                         // unchanged.
                                                         this.WorkDB.AllMirror(1, false);
                                                     }
-                                                    if (lr4 == -1)
+                                                    if (lr == -1)
                                                     {
                                                         this.WorkDB.AllMirror(0, true);
-                                                        double num18 = this.subLineLen;
+                                                        double oldSubLen = this.subLineLen;
                                                         this.subLineLen = this.subLineLenMinus * -1.0;
-                                                        this.subLineLenMinus = num18 * -1.0;
+                                                        this.subLineLenMinus = oldSubLen * -1.0;
                                                     }
-                                                    Point basePoint15 = this.GetBasePoint(this.WorkDB);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint15.X,
-                                                        basePoint15.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.moveSnap
                                                     );
-                                                    Point point40;
-                                                    Point point41;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point40, out point41);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point40,
-                                                        point41,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         this.transformSnap
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2207,63 +2207,63 @@ namespace Briveto.Madori.Framework.Command
                                                             this.rotateAngle
                                                         );
                                                     }
-                                                    this.subLineLen = num15;
-                                                    this.subLineLenMinus = num16;
+                                                    this.subLineLen = subLenSave;
+                                                    this.subLineLenMinus = subLenMinusSave;
                                                     break;
                                                 }
                                                 case 11:
                                                 {
-                                                    double num19 = this.subLineLen;
-                                                    double num20 = this.subLineLenMinus;
-                                                    double baseLenSave11 = this.baseLineLen;
-                                                    double baseLenMinusSave11 = this.baseLineLenMinus;
+                                                    double subLenSave = this.subLineLen;
+                                                    double subLenMinusSave = this.subLineLenMinus;
+                                                    double baseLenSave = this.baseLineLen;
+                                                    double baseLenMinusSave = this.baseLineLenMinus;
                                                     if (this.changeLonger)
                                                     {
                                                         this.SetLonger(this.WorkDB);
                                                     }
-                                                    int num21 = this.GetSE(
+                                                    int nearEnd = this.GetSE(
                                                         this.originPos,
                                                         this.sub1Pos,
                                                         pos
                                                     );
-                                                    int lr5;
+                                                    int lr;
                                                     if (this.CheckPoint(this.sub2Pos))
                                                     {
-                                                        lr5 = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
+                                                        lr = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
                                                     }
                                                     else
                                                     {
-                                                        lr5 = this.GetLR(this.sub1Pos, this.originPos, pos);
+                                                        lr = this.GetLR(this.sub1Pos, this.originPos, pos);
                                                     }
-                                                    if (num21 == -1)
+                                                    if (nearEnd == -1)
                                                     {
                                                         this.WorkDB.AllMirror(1, true);
-                                                        double num22 = this.baseLineLen;
+                                                        double oldBaseLen = this.baseLineLen;
                                                         this.baseLineLen = this.baseLineLenMinus
                                                                            * -1.0;
-                                                        this.baseLineLenMinus = num22 * -1.0;
+                                                        this.baseLineLenMinus = oldBaseLen * -1.0;
                                                     }
-                                                    if (lr5 == -1)
+                                                    if (lr == -1)
                                                     {
                                                         this.WorkDB.AllMirror(0, false);
                                                     }
-                                                    Point basePoint16 = this.GetBasePoint(this.WorkDB);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint16.X,
-                                                        basePoint16.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.moveSnap
                                                     );
-                                                    Point point42;
-                                                    Point point43;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point42, out point43);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point42,
-                                                        point43,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         this.transformSnap
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2275,59 +2275,59 @@ namespace Briveto.Madori.Framework.Command
                                                             this.rotateAngle
                                                         );
                                                     }
-                                                    this.subLineLen = num19;
-                                                    this.subLineLenMinus = num20;
-                                                    this.baseLineLen = baseLenSave11;
-                                                    this.baseLineLenMinus = baseLenMinusSave11;
+                                                    this.subLineLen = subLenSave;
+                                                    this.subLineLenMinus = subLenMinusSave;
+                                                    this.baseLineLen = baseLenSave;
+                                                    this.baseLineLenMinus = baseLenMinusSave;
                                                     break;
                                                 }
                                                 case 15:
                                                 {
-                                                    double num23 = this.subLineLen;
-                                                    double num24 = this.subLineLenMinus;
+                                                    double subLenSave = this.subLineLen;
+                                                    double subLenMinusSave = this.subLineLenMinus;
                                                     if (this.changeLonger)
                                                     {
                                                         this.SetLonger(this.WorkDB);
                                                     }
-                                                    int num25 = this.GetSE(
+                                                    int nearEnd = this.GetSE(
                                                         this.originPos,
                                                         this.sub1Pos,
                                                         pos
                                                     );
-                                                    int lr6;
+                                                    int lr;
                                                     if (this.CheckPoint(this.sub2Pos))
                                                     {
-                                                        lr6 = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
+                                                        lr = this.GetSE(this.sub1Pos, this.sub2Pos, pos);
                                                     }
                                                     else
                                                     {
-                                                        lr6 = this.GetLR(this.sub1Pos, this.originPos, pos);
+                                                        lr = this.GetLR(this.sub1Pos, this.originPos, pos);
                                                     }
-                                                    if (num25 == -1)
+                                                    if (nearEnd == -1)
                                                     {
                                                         this.WorkDB.AllMirror(1, false);
                                                     }
-                                                    if (lr6 == -1)
+                                                    if (lr == -1)
                                                     {
                                                         this.WorkDB.AllMirror(0, false);
                                                     }
-                                                    Point basePoint17 = this.GetBasePoint(this.WorkDB);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint17.X,
-                                                        basePoint17.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.moveSnap
                                                     );
-                                                    Point point44;
-                                                    Point point45;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point44, out point45);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point44,
-                                                        point45,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         this.transformSnap
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2339,8 +2339,8 @@ namespace Briveto.Madori.Framework.Command
                                                             this.rotateAngle
                                                         );
                                                     }
-                                                    this.subLineLen = num23;
-                                                    this.subLineLenMinus = num24;
+                                                    this.subLineLen = subLenSave;
+                                                    this.subLineLenMinus = subLenMinusSave;
                                                     break;
                                                 }
                                             }
@@ -2353,47 +2353,47 @@ namespace Briveto.Madori.Framework.Command
                                             {
                                                 case 1:
                                                 {
-                                                    Point point46 = pos;
+                                                    Point mousePos = pos;
                                                     if (!this.wallSnap)
                                                     {
-                                                        Coord.FitSnap(ref point46);
+                                                        Coord.FitSnap(ref mousePos);
                                                     }
                                                     // A pick left of the origin mirrors the part instead
                                                     // of stretching it to a negative width.
-                                                    if (Math.Sign(point46.X - this.originPos.X)
+                                                    if (Math.Sign(mousePos.X - this.originPos.X)
                                                         < 0)
                                                     {
                                                         this.WorkDB.AllMirror(1, false);
                                                     }
-                                                    Point basePoint18 = this.GetBasePoint(this.WorkDB);
-                                                    Point point47;
-                                                    Point point48;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point47, out point48);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.GetOriginalBaseAndSubLinrLength(
-                                                        basePoint18,
-                                                        point47,
-                                                        point48
+                                                        basePoint,
+                                                        minXMaxY,
+                                                        maxXMinY
                                                     );
                                                     this.CalcBaseAndSubLinrLength(
                                                         this.originPos,
-                                                        point46,
+                                                        mousePos,
                                                         new Point(-1.0, -1.0),
                                                         symInfo
                                                     );
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint18.X,
-                                                        basePoint18.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.wallSnap
                                                     );
-                                                    this.GetMinMaxPoint(this.WorkDB, out point47, out point48);
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point47,
-                                                        point48,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         true
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2409,50 +2409,50 @@ namespace Briveto.Madori.Framework.Command
                                                 }
                                                 case 11:
                                                 {
-                                                    Point point49 = pos;
+                                                    Point mousePos = pos;
                                                     if (!this.wallSnap)
                                                     {
-                                                        Coord.FitSnap(ref point49);
+                                                        Coord.FitSnap(ref mousePos);
                                                     }
-                                                    if (Math.Sign(point49.X - this.originPos.X)
+                                                    if (Math.Sign(mousePos.X - this.originPos.X)
                                                         < 0)
                                                     {
                                                         this.WorkDB.AllMirror(1, false);
                                                     }
-                                                    if (Math.Sign(point49.Y - this.originPos.Y)
+                                                    if (Math.Sign(mousePos.Y - this.originPos.Y)
                                                         < 0)
                                                     {
                                                         this.WorkDB.AllMirror(0, false);
                                                     }
-                                                    Point basePoint19 = this.GetBasePoint(this.WorkDB);
-                                                    Point point50;
-                                                    Point point51;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point50, out point51);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.GetOriginalBaseAndSubLinrLength(
-                                                        basePoint19,
-                                                        point50,
-                                                        point51
+                                                        basePoint,
+                                                        minXMaxY,
+                                                        maxXMinY
                                                     );
                                                     this.CalcBaseAndSubLinrLength(
                                                         this.originPos,
-                                                        point49,
+                                                        mousePos,
                                                         new Point(-1.0, -1.0),
                                                         symInfo
                                                     );
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint19.X,
-                                                        basePoint19.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.wallSnap
                                                     );
-                                                    this.GetMinMaxPoint(this.WorkDB, out point50, out point51);
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point50,
-                                                        point51,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         true
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2468,39 +2468,39 @@ namespace Briveto.Madori.Framework.Command
                                                 }
                                                 case 5:
                                                 {
-                                                    Point point52 = pos;
+                                                    Point mousePos = pos;
                                                     if (!this.wallSnap)
                                                     {
-                                                        Coord.FitSnap(ref point52);
+                                                        Coord.FitSnap(ref mousePos);
                                                     }
-                                                    if (Math.Sign(point52.X - this.originPos.X)
+                                                    if (Math.Sign(mousePos.X - this.originPos.X)
                                                         < 0)
                                                     {
                                                         this.WorkDB.AllMirror(1, false);
                                                     }
-                                                    Point basePoint20 = this.GetBasePoint(this.WorkDB);
-                                                    Point point53;
-                                                    Point point54;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point53, out point54);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.GetOriginalBaseAndSubLinrLength(
-                                                        basePoint20,
-                                                        point53,
-                                                        point54
+                                                        basePoint,
+                                                        minXMaxY,
+                                                        maxXMinY
                                                     );
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint20.X,
-                                                        basePoint20.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.wallSnap
                                                     );
-                                                    this.GetMinMaxPoint(this.WorkDB, out point53, out point54);
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point53,
-                                                        point54,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         true
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2516,44 +2516,44 @@ namespace Briveto.Madori.Framework.Command
                                                 }
                                                 case 15:
                                                 {
-                                                    Point point55 = pos;
+                                                    Point mousePos = pos;
                                                     if (!this.wallSnap)
                                                     {
-                                                        Coord.FitSnap(ref point55);
+                                                        Coord.FitSnap(ref mousePos);
                                                     }
-                                                    if (Math.Sign(point55.X - this.originPos.X)
+                                                    if (Math.Sign(mousePos.X - this.originPos.X)
                                                         < 0)
                                                     {
                                                         this.WorkDB.AllMirror(1, false);
                                                     }
-                                                    if (Math.Sign(point55.Y - this.originPos.Y)
+                                                    if (Math.Sign(mousePos.Y - this.originPos.Y)
                                                         < 0)
                                                     {
                                                         this.WorkDB.AllMirror(0, false);
                                                     }
-                                                    Point basePoint21 = this.GetBasePoint(this.WorkDB);
-                                                    Point point56;
-                                                    Point point57;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point56, out point57);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.GetOriginalBaseAndSubLinrLength(
-                                                        basePoint21,
-                                                        point56,
-                                                        point57
+                                                        basePoint,
+                                                        minXMaxY,
+                                                        maxXMinY
                                                     );
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint21.X,
-                                                        basePoint21.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.wallSnap
                                                     );
-                                                    this.GetMinMaxPoint(this.WorkDB, out point56, out point57);
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point56,
-                                                        point57,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         true
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2577,44 +2577,44 @@ namespace Briveto.Madori.Framework.Command
                                             {
                                                 case 2:
                                                 {
-                                                    Point point58 = this.GetSub2Point(
+                                                    Point sub2Point = this.GetSub2Point(
                                                         this.originPos,
                                                         this.sub1Pos,
                                                         pos
                                                     );
                                                     if (!this.wallSnap)
                                                     {
-                                                        Coord.FitSnap(ref point58);
+                                                        Coord.FitSnap(ref sub2Point);
                                                     }
-                                                    Point basePoint22 = this.GetBasePoint(this.WorkDB);
-                                                    Point point59;
-                                                    Point point60;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point59, out point60);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.GetOriginalBaseAndSubLinrLength(
-                                                        basePoint22,
-                                                        point59,
-                                                        point60
+                                                        basePoint,
+                                                        minXMaxY,
+                                                        maxXMinY
                                                     );
                                                     this.CalcBaseAndSubLinrLength(
                                                         this.originPos,
                                                         this.sub1Pos,
-                                                        point58,
+                                                        sub2Point,
                                                         symInfo
                                                     );
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint22.X,
-                                                        basePoint22.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.wallSnap
                                                     );
-                                                    this.GetMinMaxPoint(this.WorkDB, out point59, out point60);
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point59,
-                                                        point60,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         true
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2630,14 +2630,14 @@ namespace Briveto.Madori.Framework.Command
                                                 }
                                                 case 7:
                                                 {
-                                                    Point point61 = this.GetSub2Point(
+                                                    Point sub2Point = this.GetSub2Point(
                                                         this.originPos,
                                                         this.sub1Pos,
                                                         pos
                                                     );
                                                     if (!this.wallSnap)
                                                     {
-                                                        Coord.FitSnap(ref point61);
+                                                        Coord.FitSnap(ref sub2Point);
                                                     }
                                                     if (this.GetSE(
                                                         this.originPos,
@@ -2651,35 +2651,35 @@ namespace Briveto.Madori.Framework.Command
                                                     {
                                                         this.WorkDB.AllMirror(1, false);
                                                     }
-                                                    Point basePoint23 = this.GetBasePoint(this.WorkDB);
-                                                    Point point62;
-                                                    Point point63;
-                                                    this.GetMinMaxPoint(this.WorkDB, out point62, out point63);
+                                                    Point basePoint = this.GetBasePoint(this.WorkDB);
+                                                    Point minXMaxY;
+                                                    Point maxXMinY;
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.GetOriginalBaseAndSubLinrLength(
-                                                        basePoint23,
-                                                        point62,
-                                                        point63
+                                                        basePoint,
+                                                        minXMaxY,
+                                                        maxXMinY
                                                     );
                                                     this.CalcBaseAndSubLinrLength(
                                                         this.originPos,
                                                         this.sub1Pos,
-                                                        point61,
+                                                        sub2Point,
                                                         symInfo
                                                     );
                                                     this.MoveElement(
                                                         this.WorkDB,
-                                                        basePoint23.X,
-                                                        basePoint23.Y,
+                                                        basePoint.X,
+                                                        basePoint.Y,
                                                         this.originPos.X,
                                                         this.originPos.Y,
                                                         this.wallSnap
                                                     );
-                                                    this.GetMinMaxPoint(this.WorkDB, out point62, out point63);
+                                                    this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                                     this.TransformSide(
                                                         this.WorkDB,
                                                         this.originPos,
-                                                        point62,
-                                                        point63,
+                                                        minXMaxY,
+                                                        maxXMinY,
                                                         true
                                                     );
                                                     if (this.rotateAngle != 0.0)
@@ -2707,43 +2707,43 @@ namespace Briveto.Madori.Framework.Command
                                         case 1:
                                         case 7:
                                         {
-                                            Point point64 = pos;
-                                            Coord.FitSnap(ref point64);
-                                            Point basePoint24 = this.GetBasePoint(this.WorkDB);
-                                            Point point65;
-                                            Point point66;
-                                            this.GetMinMaxPoint(this.WorkDB, out point65, out point66);
+                                            Point mousePos = pos;
+                                            Coord.FitSnap(ref mousePos);
+                                            Point basePoint = this.GetBasePoint(this.WorkDB);
+                                            Point minXMaxY;
+                                            Point maxXMinY;
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.GetOriginalBaseAndSubLinrLength(
-                                                basePoint24,
-                                                point65,
-                                                point66
+                                                basePoint,
+                                                minXMaxY,
+                                                maxXMinY
                                             );
                                             this.CalcBaseAndSubLinrLength(
                                                 this.originPos,
-                                                point64,
+                                                mousePos,
                                                 new Point(-1.0, -1.0),
                                                 symInfo
                                             );
                                             this.MoveElement(
                                                 this.WorkDB,
-                                                basePoint24.X,
-                                                basePoint24.Y,
+                                                basePoint.X,
+                                                basePoint.Y,
                                                 this.originPos.X,
                                                 this.originPos.Y
                                             );
-                                            this.GetMinMaxPoint(this.WorkDB, out point65, out point66);
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.TransformSide(
                                                 this.WorkDB,
                                                 this.originPos,
-                                                point65,
-                                                point66,
+                                                minXMaxY,
+                                                maxXMinY,
                                                 true
                                             );
                                             this.RotateElement(
                                                 this.WorkDB,
                                                 this.originPos.X,
                                                 this.originPos.Y,
-                                                this.GetAngle(this.originPos, point64)
+                                                this.GetAngle(this.originPos, mousePos)
                                             );
                                             break;
                                         }
@@ -2757,17 +2757,17 @@ namespace Briveto.Madori.Framework.Command
                                     {
                                         case 3:
                                         {
-                                            Point point67 = pos;
-                                            Coord.FitSnap(ref point67);
-                                            Point point68 = new Point(point67.X, this.originPos.Y);
-                                            Point basePoint25 = this.GetBasePoint(this.WorkDB);
-                                            Point point69;
-                                            Point point70;
-                                            this.GetMinMaxPoint(this.WorkDB, out point69, out point70);
+                                            Point mousePos = pos;
+                                            Coord.FitSnap(ref mousePos);
+                                            Point sub1Point = new Point(mousePos.X, this.originPos.Y);
+                                            Point basePoint = this.GetBasePoint(this.WorkDB);
+                                            Point minXMaxY;
+                                            Point maxXMinY;
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.GetOriginalBaseAndSubLinrLength(
-                                                basePoint25,
-                                                point69,
-                                                point70
+                                                basePoint,
+                                                minXMaxY,
+                                                maxXMinY
                                             );
                                             // When the pick is taller than it is wide, the axes
                                             // are swapped and the bounds are re-read before
@@ -2776,27 +2776,27 @@ namespace Briveto.Madori.Framework.Command
                                                 < Math.Abs(pos.Y - this.originPos.Y))
                                             {
                                                 this.SetLonger(this.WorkDB);
-                                                this.GetMinMaxPoint(this.WorkDB, out point69, out point70);
+                                                this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             }
                                             this.CalcBaseAndSubLinrLength(
                                                 this.originPos,
-                                                point68,
-                                                point67,
+                                                sub1Point,
+                                                mousePos,
                                                 symInfo
                                             );
                                             this.MoveElement(
                                                 this.WorkDB,
-                                                basePoint25.X,
-                                                basePoint25.Y,
+                                                basePoint.X,
+                                                basePoint.Y,
                                                 this.originPos.X,
                                                 this.originPos.Y
                                             );
-                                            this.GetMinMaxPoint(this.WorkDB, out point69, out point70);
+                                            this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                                             this.TransformSide(
                                                 this.WorkDB,
                                                 this.originPos,
-                                                point69,
-                                                point70,
+                                                minXMaxY,
+                                                maxXMinY,
                                                 true
                                             );
                                             break;
@@ -3074,14 +3074,14 @@ namespace Briveto.Madori.Framework.Command
                     this.originPos.Y,
                     this.moveSnap
                 );
-                Point point;
-                Point pos;
-                this.GetMinMaxPoint(this.WorkDB, out point, out pos);
+                Point minXMaxY;
+                Point maxXMinY;
+                this.GetMinMaxPoint(this.WorkDB, out minXMaxY, out maxXMinY);
                 this.TransformSide(
                     this.WorkDB,
                     this.originPos,
-                    point,
-                    pos,
+                    minXMaxY,
+                    maxXMinY,
                     this.transformSnap
                 );
                 // An explicit rotation replaces the fixed aspect angle; the two are never
@@ -3141,15 +3141,15 @@ namespace Briveto.Madori.Framework.Command
                 "家具", "DefLineColor", decimal.Zero);
             int DefFillColor = (int)XmlInstance.XmlPalette.GetDatumDecimal(
                 "家具", "DefFillColor", decimal.MinusOne);
-            foreach (BaseElement baseElement2 in thisElemToElemList)
+            foreach (BaseElement element in thisElemToElemList)
             {
-                baseElement2.LineType = DefLineType;
-                baseElement2.lineWidth = DefLineBold;
-                baseElement2.LineColor = DefLineColor;
-                int elemID = baseElement2.ElemID;
+                element.LineType = DefLineType;
+                element.lineWidth = DefLineBold;
+                element.LineColor = DefLineColor;
+                int elemID = element.ElemID;
                 if (elemID == 5)
                 {
-                    BaseArea baseArea = baseElement2 as BaseArea;
+                    BaseArea baseArea = element as BaseArea;
                     baseArea.FillColor =
                         new ColorConvert().Colorref2RGB(DefFillColor);
                     // A fill colour of -1 is the "no fill" value, so the fill flag is cleared
@@ -3161,7 +3161,7 @@ namespace Briveto.Madori.Framework.Command
                 }
                 else if (elemID == 2)
                 {
-                    BaseEllipse baseEllipse = baseElement2 as BaseEllipse;
+                    BaseEllipse baseEllipse = element as BaseEllipse;
                     // Ellipses keep the raw COLORREF, while areas, tracks and corners take the
                     // converted RGB array.
                     baseEllipse.FillColor = DefFillColor;
@@ -3172,7 +3172,7 @@ namespace Briveto.Madori.Framework.Command
                 }
                 else if (elemID == 72)
                 {
-                    BaseTrack baseTrack = baseElement2 as BaseTrack;
+                    BaseTrack baseTrack = element as BaseTrack;
                     baseTrack.FillColor =
                         new ColorConvert().Colorref2RGB(DefFillColor);
                     if (DefFillColor == -1)
@@ -3182,7 +3182,7 @@ namespace Briveto.Madori.Framework.Command
                 }
                 else if (elemID == 73)
                 {
-                    BaseCorner baseCorner = baseElement2 as BaseCorner;
+                    BaseCorner baseCorner = element as BaseCorner;
                     baseCorner.FillColor =
                         new ColorConvert().Colorref2RGB(DefFillColor);
                     if (DefFillColor == -1)
@@ -3294,7 +3294,7 @@ namespace Briveto.Madori.Framework.Command
         /// </summary>
         protected void SetWorkDBforDrag(int id)
         {
-            List<BaseElement> list = new List<BaseElement>();
+            List<BaseElement> extraCopies = new List<BaseElement>();
             for (int i = 0; i < this.EntityDB.AllElem.Count; i++)
             {
                 if (this.EntityDB.AllElem[i].ElemID == 101)
@@ -3308,8 +3308,8 @@ namespace Briveto.Madori.Framework.Command
                             || baseGroup.primList[j].ElemID == 5 && baseGroup.primList[j].DataKind != 21
                             && baseGroup.primList[j].DataKind != 77)
                         {
-                            BaseElement baseElement = baseGroup.primList[j].CreateCopy();
-                            list.Add(baseElement);
+                            BaseElement elemCopy = baseGroup.primList[j].CreateCopy();
+                            extraCopies.Add(elemCopy);
                         }
                     }
                 }
@@ -3320,15 +3320,15 @@ namespace Briveto.Madori.Framework.Command
                          && this.EntityDB.AllElem[i].DataKind != 21
                          && this.EntityDB.AllElem[i].DataKind != 77)
                 {
-                    BaseElement baseElement2 = this.EntityDB.AllElem[i].CreateCopy();
-                    list.Add(baseElement2);
+                    BaseElement elemCopy = this.EntityDB.AllElem[i].CreateCopy();
+                    extraCopies.Add(elemCopy);
                 }
             }
             this.WorkDB.AllClear();
             this.WorkDB = (ElemDB)this.EntityDB.CreateCopy();
-            for (int k = 0; k < list.Count; k++)
+            for (int k = 0; k < extraCopies.Count; k++)
             {
-                this.WorkDB.AddDB(list[k]);
+                this.WorkDB.AddDB(extraCopies[k]);
             }
             // Unique numbers are reassigned after the extra copies are added so that those copies
             // are numbered too.
@@ -3344,8 +3344,8 @@ namespace Briveto.Madori.Framework.Command
                 (double)db.clsFileHeaderStr.clsGroupSymAttr.iSymRelBasePosX,
                 (double)db.clsFileHeaderStr.clsGroupSymAttr.iSymRelBasePosY
             );
-            double num = SystemParameters.WorkArea.Width / 2.0;
-            double num2 = SystemParameters.WorkArea.Height / 2.0;
+            double workAreaCenterX = SystemParameters.WorkArea.Width / 2.0;
+            double workAreaCenterY = SystemParameters.WorkArea.Height / 2.0;
             // This applies only to parts whose path contains 和室 or 洋室 at a position after the
             // first character. A match at index 0 does not count.
             if (this.datFilePath.IndexOf("和室") > 0 || this.datFilePath.IndexOf("洋室") > 0)
@@ -3376,12 +3376,12 @@ namespace Briveto.Madori.Framework.Command
                 // When the window is not right of the work-area centre, and the command is not the
                 // direction sign, the base moves to the part's maximum X. The part is then
                 // anchored by its right edge.
-                if (!(num < window.Left) && !(this.CommandName == "BaseCommandDatDirectionSign")
+                if (!(workAreaCenterX < window.Left) && !(this.CommandName == "BaseCommandDatDirectionSign")
                     && !(this.CommandName == "方位記号"))
                 {
-                    double num3 = db.clsFileHeaderStr.iMaxX;
-                    double num4 = (double)db.clsFileHeaderStr.clsGroupSymAttr.iSymRelBasePosY;
-                    unitPoint = new UnitPoint(num3, num4);
+                    double partMaxX = db.clsFileHeaderStr.iMaxX;
+                    double basePosY = (double)db.clsFileHeaderStr.clsGroupSymAttr.iSymRelBasePosY;
+                    unitPoint = new UnitPoint(partMaxX, basePosY);
                 }
             }
             return new Point(unitPoint.X, unitPoint.Y);
@@ -3393,32 +3393,32 @@ namespace Briveto.Madori.Framework.Command
         /// </summary>
         protected Point GetMinMaxPoint(ElemDB db, bool opposingCorner = false)
         {
-            double num;
-            double num2;
-            double num3;
-            double num4;
-            db.GetDispRectArea(out num, out num2, out num3, out num4, true);
+            double x1;
+            double y1;
+            double x2;
+            double y2;
+            db.GetDispRectArea(out x1, out y1, out x2, out y2, true);
             if (!opposingCorner)
             {
-                if (num > num3)
+                if (x1 > x2)
                 {
-                    num = num3;
+                    x1 = x2;
                 }
-                if (num4 < num2)
+                if (y2 < y1)
                 {
-                    num4 = num2;
+                    y2 = y1;
                 }
-                return new Point(num, num4);
+                return new Point(x1, y2);
             }
-            if (num3 < num)
+            if (x2 < x1)
             {
-                num3 = num;
+                x2 = x1;
             }
-            if (num2 > num4)
+            if (y1 > y2)
             {
-                num2 = num4;
+                y1 = y2;
             }
-            return new Point(num3, num2);
+            return new Point(x2, y1);
         }
 
         /// <summary>
@@ -3431,28 +3431,28 @@ namespace Briveto.Madori.Framework.Command
             out Point pos3
         )
         {
-            double num;
-            double num2;
-            double num3;
-            double num4;
-            db.GetDispRectArea(out num, out num2, out num3, out num4, true);
-            pos1 = new Point(num, num4);
-            if (num > num3)
+            double x1;
+            double y1;
+            double x2;
+            double y2;
+            db.GetDispRectArea(out x1, out y1, out x2, out y2, true);
+            pos1 = new Point(x1, y2);
+            if (x1 > x2)
             {
-                pos1.X = num3;
+                pos1.X = x2;
             }
-            if (num4 < num2)
+            if (y2 < y1)
             {
-                pos1.Y = num2;
+                pos1.Y = y1;
             }
-            pos3 = new Point(num3, num2);
-            if (num3 < num)
+            pos3 = new Point(x2, y1);
+            if (x2 < x1)
             {
-                pos3.X = num;
+                pos3.X = x1;
             }
-            if (num2 > num4)
+            if (y1 > y2)
             {
-                pos3.Y = num4;
+                pos3.Y = y2;
             }
         }
 
@@ -3462,11 +3462,11 @@ namespace Briveto.Madori.Framework.Command
         /// </summary>
         protected void OffsetOriginPoint(ElemDB db, Point pos0)
         {
-            Point point;
-            Point point2;
-            this.GetMinMaxPoint(db, out point, out point2);
+            Point minXMaxY;
+            Point maxXMinY;
+            this.GetMinMaxPoint(db, out minXMaxY, out maxXMinY);
             Coord.OffSnap();
-            db.AllMove(new BasePoint(point.X, point.Y), new BasePoint(pos0.X, pos0.Y));
+            db.AllMove(new BasePoint(minXMaxY.X, minXMaxY.Y), new BasePoint(pos0.X, pos0.Y));
             Coord.OnSnap();
         }
 
@@ -3791,17 +3791,17 @@ namespace Briveto.Madori.Framework.Command
         )
         {
             BaseGeo baseGeo = new BaseGeo();
-            double num = this.GetVirticalLength(org, sub1, sub2work);
+            double dist = this.GetVirticalLength(org, sub1, sub2work);
             // The side is judged against the stored sub1Pos and originPos fields, not the org/sub1
             // arguments. A mouse on side -1 puts the parallel line at a negative distance.
             if (this.GetLR(this.sub1Pos, this.originPos, sub2work) == -1)
             {
-                num *= -1.0;
+                dist *= -1.0;
             }
-            Point point = new Point(0.0, 0.0);
-            Point point2 = new Point(0.0, 0.0);
-            this.GetParallelPoint(org, sub1, num, ref point, ref point2);
-            return this.GetVirticalPoint(point, point2, sub1);
+            Point parallelStart = new Point(0.0, 0.0);
+            Point parallelEnd = new Point(0.0, 0.0);
+            this.GetParallelPoint(org, sub1, dist, ref parallelStart, ref parallelEnd);
+            return this.GetVirticalPoint(parallelStart, parallelEnd, sub1);
         }
 
         protected void GetOriginalBaseAndSubLinrLength(
@@ -3829,10 +3829,10 @@ namespace Briveto.Madori.Framework.Command
         protected int SearchNearWall(List<BaseLine> list, DispPoint pos)
         {
             BaseGeo baseGeo = new BaseGeo();
-            int num = -1;
-            int num2 = -1;
-            double num3 = double.MaxValue;
-            double num4 = double.MaxValue;
+            int thickIndex = -1;
+            int normalIndex = -1;
+            double thickMinLen = double.MaxValue;
+            double normalMinLen = double.MaxValue;
             BasePoint nearPoint = new BasePoint(0.0, 0.0);
             for (int i = 0; i < list.Count; i++)
             {
@@ -3846,24 +3846,24 @@ namespace Briveto.Madori.Framework.Command
                 // For example, a thick wall at 5 and a normal wall at 5 choose the thick one.
                 if (DialogManager.WallWidthDialog_WallThickLarge == list[i].LineWidth)
                 {
-                    if (lineLen < num3)
+                    if (lineLen < thickMinLen)
                     {
-                        num3 = lineLen;
-                        num = i;
+                        thickMinLen = lineLen;
+                        thickIndex = i;
                     }
                 }
-                else if (lineLen < num4)
+                else if (lineLen < normalMinLen)
                 {
-                    num4 = lineLen;
-                    num2 = i;
+                    normalMinLen = lineLen;
+                    normalIndex = i;
                 }
             }
-            int result = num2;
+            int result = normalIndex;
             // The thick candidate is used only if one exists and is no farther away than the
             // nearest normal wall.
-            if (num != -1 && num3 <= num4)
+            if (thickIndex != -1 && thickMinLen <= normalMinLen)
             {
-                result = num;
+                result = thickIndex;
             }
             return result;
         }
@@ -3875,7 +3875,7 @@ namespace Briveto.Madori.Framework.Command
         protected int SearchNearWall2(List<BaseLine> list, DispPoint pos)
         {
             BaseGeo baseGeo = new BaseGeo();
-            double num = double.MaxValue;
+            double minLength = double.MaxValue;
             int result = 0;
             for (int i = 0; i < list.Count; i++)
             {
@@ -3886,9 +3886,9 @@ namespace Briveto.Madori.Framework.Command
                     new Point(list[i].X2, list[i].Y2),
                     new Point(pos.X, pos.Y)
                 );
-                if (virticalLength < num)
+                if (virticalLength < minLength)
                 {
-                    num = virticalLength;
+                    minLength = virticalLength;
                     result = i;
                 }
             }
@@ -3914,22 +3914,22 @@ namespace Briveto.Madori.Framework.Command
             );
             // SearchNearWall returns -1 when no wall is found, so the indexing below needs at
             // least one wall near the origin.
-            int num = this.SearchNearWall(
+            int wallIndex = this.SearchNearWall(
                 wallElementInformation,
                 new DispPoint(subPos.X, subPos.Y)
             );
-            BasePoint virticalPoint = this.GetVirticalPoint(
-                new BasePoint(wallElementInformation[num].X1, wallElementInformation[num].Y1),
-                new BasePoint(wallElementInformation[num].X2, wallElementInformation[num].Y2),
+            BasePoint originFoot = this.GetVirticalPoint(
+                new BasePoint(wallElementInformation[wallIndex].X1, wallElementInformation[wallIndex].Y1),
+                new BasePoint(wallElementInformation[wallIndex].X2, wallElementInformation[wallIndex].Y2),
                 new DispPoint(orgPos.X, orgPos.Y)
             );
             int onLine = this.GetOnLine(
-                new Point(wallElementInformation[num].X1, wallElementInformation[num].Y1),
-                new Point(wallElementInformation[num].X2, wallElementInformation[num].Y2),
-                new Point(virticalPoint.X, virticalPoint.Y)
+                new Point(wallElementInformation[wallIndex].X1, wallElementInformation[wallIndex].Y1),
+                new Point(wallElementInformation[wallIndex].X2, wallElementInformation[wallIndex].Y2),
+                new Point(originFoot.X, originFoot.Y)
             );
             thickness = Coord.ConvToUnitLength(
-                (double)wallElementInformation[num].WallWidth
+                (double)wallElementInformation[wallIndex].WallWidth
             );
             // When a thick wall is hit and the path does not already contain "BIG" in any case,
             // the same-named part is loaded from a Big subfolder. For example, "Door\\A.dat"
@@ -3937,23 +3937,23 @@ namespace Briveto.Madori.Framework.Command
             // move.
             if (this.wallBig
                 && DialogManager.WallWidthDialog_WallThickLarge
-                == wallElementInformation[num].LineWidth
+                == wallElementInformation[wallIndex].LineWidth
                 && this.datFilePath.ToUpper().IndexOf("BIG") < 0)
             {
                 string directoryName = Path.GetDirectoryName(this.datFilePath);
                 string fileName = Path.GetFileName(this.datFilePath);
-                string text = directoryName + "\\Big\\" + fileName;
+                string bigPath = directoryName + "\\Big\\" + fileName;
                 // DatFileLoad replaces EntityDB in place. On success the thick-wall geometry is
                 // used from now on, and the next first click reloads the original path.
-                if (this.DatFileLoad(text) == 0)
+                if (this.DatFileLoad(bigPath) == 0)
                 {
-                    this.datFilePath = text;
+                    this.datFilePath = bigPath;
                 }
                 else
                 {
                     // If the Big variant is missing, the current part is kept and only the status
                     // bar reports the path that was tried.
-                    BaseCommand.mainPage.statusTextBlock.Text = "配置部品がありません:" + text;
+                    BaseCommand.mainPage.statusTextBlock.Text = "配置部品がありません:" + bigPath;
                 }
             }
             // GetOnLine maps the foot of the perpendicular as follows: 0 means inside the wall
@@ -3964,42 +3964,42 @@ namespace Briveto.Madori.Framework.Command
             {
                 case 0:
                 {
-                    UnitPoint unitPoint = new UnitPoint(virticalPoint.X, virticalPoint.Y);
-                    this.originPosWall.X = unitPoint.X;
-                    this.originPosWall.Y = unitPoint.Y;
+                    UnitPoint originFootUnit = new UnitPoint(originFoot.X, originFoot.Y);
+                    this.originPosWall.X = originFootUnit.X;
+                    this.originPosWall.Y = originFootUnit.Y;
                     break;
                 }
                 case -1:
                 {
-                    UnitPoint unitPoint2 = new UnitPoint(
-                        wallElementInformation[num].X1,
-                        wallElementInformation[num].Y1
+                    UnitPoint wallStartUnit = new UnitPoint(
+                        wallElementInformation[wallIndex].X1,
+                        wallElementInformation[wallIndex].Y1
                     );
-                    orgPosWall.X = unitPoint2.X;
-                    orgPosWall.Y = unitPoint2.Y;
+                    orgPosWall.X = wallStartUnit.X;
+                    orgPosWall.Y = wallStartUnit.Y;
                     break;
                 }
                 case 1:
                 {
-                    UnitPoint unitPoint3 = new UnitPoint(
-                        wallElementInformation[num].X2,
-                        wallElementInformation[num].Y2
+                    UnitPoint wallEndUnit = new UnitPoint(
+                        wallElementInformation[wallIndex].X2,
+                        wallElementInformation[wallIndex].Y2
                     );
-                    orgPosWall.X = unitPoint3.X;
-                    orgPosWall.Y = unitPoint3.Y;
+                    orgPosWall.X = wallEndUnit.X;
+                    orgPosWall.Y = wallEndUnit.Y;
                     break;
                 }
             }
             // The second point is always projected onto the wall line, even past its ends, so the
             // placement direction follows the wall.
-            BasePoint virticalPoint2 = this.GetVirticalPoint(
-                new BasePoint(wallElementInformation[num].X1, wallElementInformation[num].Y1),
-                new BasePoint(wallElementInformation[num].X2, wallElementInformation[num].Y2),
+            BasePoint subFoot = this.GetVirticalPoint(
+                new BasePoint(wallElementInformation[wallIndex].X1, wallElementInformation[wallIndex].Y1),
+                new BasePoint(wallElementInformation[wallIndex].X2, wallElementInformation[wallIndex].Y2),
                 new DispPoint(subPos.X, subPos.Y)
             );
-            UnitPoint unitPoint4 = new UnitPoint(virticalPoint2.X, virticalPoint2.Y);
-            subPosWall.X = unitPoint4.X;
-            subPosWall.Y = unitPoint4.Y;
+            UnitPoint subFootUnit = new UnitPoint(subFoot.X, subFoot.Y);
+            subPosWall.X = subFootUnit.X;
+            subPosWall.Y = subFootUnit.Y;
         }
 
         protected void GetWallSnapPoints2(
@@ -4018,29 +4018,29 @@ namespace Briveto.Madori.Framework.Command
                 orgPos.X,
                 orgPos.Y
             );
-            int num = this.SearchNearWall2(
+            int wallIndex = this.SearchNearWall2(
                 wallElementInformation,
                 new DispPoint(subPos.X, subPos.Y)
             );
             thickness = Coord.ConvToUnitLength(
-                (double)wallElementInformation[num].WallWidth
+                (double)wallElementInformation[wallIndex].WallWidth
             );
-            BasePoint virticalPoint = this.GetVirticalPoint(
-                new BasePoint(wallElementInformation[num].X1, wallElementInformation[num].Y1),
-                new BasePoint(wallElementInformation[num].X2, wallElementInformation[num].Y2),
+            BasePoint originFoot = this.GetVirticalPoint(
+                new BasePoint(wallElementInformation[wallIndex].X1, wallElementInformation[wallIndex].Y1),
+                new BasePoint(wallElementInformation[wallIndex].X2, wallElementInformation[wallIndex].Y2),
                 new DispPoint(orgPos.X, orgPos.Y)
             );
-            UnitPoint unitPoint = new UnitPoint(virticalPoint.X, virticalPoint.Y);
-            this.originPosWall.X = unitPoint.X;
-            this.originPosWall.Y = unitPoint.Y;
-            BasePoint virticalPoint2 = this.GetVirticalPoint(
-                new BasePoint(wallElementInformation[num].X1, wallElementInformation[num].Y1),
-                new BasePoint(wallElementInformation[num].X2, wallElementInformation[num].Y2),
+            UnitPoint originFootUnit = new UnitPoint(originFoot.X, originFoot.Y);
+            this.originPosWall.X = originFootUnit.X;
+            this.originPosWall.Y = originFootUnit.Y;
+            BasePoint subFoot = this.GetVirticalPoint(
+                new BasePoint(wallElementInformation[wallIndex].X1, wallElementInformation[wallIndex].Y1),
+                new BasePoint(wallElementInformation[wallIndex].X2, wallElementInformation[wallIndex].Y2),
                 new DispPoint(subPos.X, subPos.Y)
             );
-            UnitPoint unitPoint2 = new UnitPoint(virticalPoint2.X, virticalPoint2.Y);
-            subPosWall.X = unitPoint2.X;
-            subPosWall.Y = unitPoint2.Y;
+            UnitPoint subFootUnit = new UnitPoint(subFoot.X, subFoot.Y);
+            subPosWall.X = subFootUnit.X;
+            subPosWall.Y = subFootUnit.Y;
         }
 
         /// <summary>
@@ -4104,14 +4104,14 @@ namespace Briveto.Madori.Framework.Command
                     BaseGroup baseGroup = baseElement as BaseGroup;
                     if (baseGroup.GroupName.Contains("ポーチ"))
                     {
-                        foreach (BaseElement baseElement2 in baseGroup.primList)
+                        foreach (BaseElement primElem in baseGroup.primList)
                         {
-                            if (baseElement2.ElemID == 1)
+                            if (primElem.ElemID == 1)
                             {
                                 // Only straight lines inside groups whose name contains ポーチ are
                                 // recoloured. The decimal is the fallback when the setting is
                                 // absent.
-                                baseElement2.LineColor = (int)XmlInstance.XmlConfig.GetDatumDecimal(
+                                primElem.LineColor = (int)XmlInstance.XmlConfig.GetDatumDecimal(
                                     "FLORING",
                                     "LineColor",
                                     new decimal(12829635));
@@ -4128,16 +4128,16 @@ namespace Briveto.Madori.Framework.Command
             // that holds the colours.
             int loadColorTabIndex =
                 (int)XmlInstance.XmlColor.GetDatumDecimal("RoomColorTabItem", "SelectTabIndex", decimal.Zero);
-            List<string> list = new List<string>();
+            List<string> sectionNames = new List<string>();
             int itemsCount = XmlInstance.XmlColor.GetItemsCount("RoomColorTabItem", "TabItemSectionName");
             for (int i = 0; i < itemsCount; i++)
             {
                 string itemString = XmlInstance.XmlColor.GetItemString("RoomColorTabItem", "TabItemSectionName", i, "");
-                list.Add(itemString);
+                sectionNames.Add(itemString);
             }
             int colorref = (int)XmlInstance.XmlColor.GetDatumDecimal(
-                list[loadColorTabIndex], this.colorKey, decimal.Zero);
-            int[] array = new ColorConvert().Colorref2RGB(colorref);
+                sectionNames[loadColorTabIndex], this.colorKey, decimal.Zero);
+            int[] fillRgb = new ColorConvert().Colorref2RGB(colorref);
             // Room colour is applied only when both a colour name and a colour key were given. The
             // colour is still looked up when they were not.
             if (this.colorName != "" && this.colorKey != "")
@@ -4147,36 +4147,36 @@ namespace Briveto.Madori.Framework.Command
                     BaseElement baseElement = db.AllElem[j];
                     if (baseElement.ElemID == 101)
                     {
-                        this.SetFillColorSub((BaseGroup)baseElement, array);
+                        this.SetFillColorSub((BaseGroup)baseElement, fillRgb);
                     }
                     else
                     {
-                        this.SetFillColorDetail(baseElement, array);
+                        this.SetFillColorDetail(baseElement, fillRgb);
                     }
                 }
             }
             // The wet-area handling below runs only when the selected tab is カラー３.
-            if (!(list[loadColorTabIndex] == "カラー３"))
+            if (!(sectionNames[loadColorTabIndex] == "カラー３"))
             {
                 return;
             }
-            string[] array2 = new string[]
+            string[] wetAreaNames = new string[]
             {
                 "浴室",
                 "トイレ",
                 "洗面・洗濯機",
                 "キッチン"
             };
-            bool flag = false;
+            bool isWetArea = false;
             BaseGroup baseGroup = null;
             // Only the first top-level group's name decides the room type. A part without any
             // group shows an error and keeps the colours set above.
-            foreach (BaseElement baseElement2 in db.AllElem)
+            foreach (BaseElement topElem in db.AllElem)
             {
-                BaseGroup baseGroup2 = baseElement2 as BaseGroup;
-                if (baseGroup2 != null)
+                BaseGroup groupElem = topElem as BaseGroup;
+                if (groupElem != null)
                 {
-                    baseGroup = baseGroup2;
+                    baseGroup = groupElem;
                     break;
                 }
             }
@@ -4194,24 +4194,24 @@ namespace Briveto.Madori.Framework.Command
             }
             // The group name is read as "type:detail". The type part is matched against the
             // wet-area names, and for kitchens the detail part is checked for カウンター.
-            string[] array3 = baseGroup.GroupName.Split(new char[]
+            string[] nameParts = baseGroup.GroupName.Split(new char[]
             {
                 ':'
             });
-            bool flag2 = false;
-            for (int k = 0; k < array2.Length; k++)
+            bool isKitchenCounter = false;
+            for (int k = 0; k < wetAreaNames.Length; k++)
             {
-                if (array3[0].IndexOf(array2[k]) >= 0)
+                if (nameParts[0].IndexOf(wetAreaNames[k]) >= 0)
                 {
-                    flag = true;
-                    if (array2[k] == "キッチン" && array3.Length > 1 && array3[1].IndexOf("カウンター") >= 0)
+                    isWetArea = true;
+                    if (wetAreaNames[k] == "キッチン" && nameParts.Length > 1 && nameParts[1].IndexOf("カウンター") >= 0)
                     {
-                        flag2 = true;
+                        isKitchenCounter = true;
                     }
                     break;
                 }
             }
-            if (!flag)
+            if (!isWetArea)
             {
                 return;
             }
@@ -4219,21 +4219,21 @@ namespace Briveto.Madori.Framework.Command
             if (this.colorKey == "")
             {
                 colorref = (int)XmlInstance.XmlColor.GetDatumDecimal(
-                    list[loadColorTabIndex], "浴室", decimal.Zero);
-                array = new ColorConvert().Colorref2RGB(colorref);
+                    sectionNames[loadColorTabIndex], "浴室", decimal.Zero);
+                fillRgb = new ColorConvert().Colorref2RGB(colorref);
             }
             // A kitchen counter uses the storage colour instead of the room colour.
-            if (flag2)
+            if (isKitchenCounter)
             {
                 colorref = (int)XmlInstance.XmlColor.GetDatumDecimal(
-                    list[loadColorTabIndex], "収納", decimal.Zero);
-                array = new ColorConvert().Colorref2RGB(colorref);
+                    sectionNames[loadColorTabIndex], "収納", decimal.Zero);
+                fillRgb = new ColorConvert().Colorref2RGB(colorref);
             }
-            foreach (string val in array2)
+            foreach (string val in wetAreaNames)
             {
                 if (val.IndexOf(val) != -1)
                 {
-                    foreach (BaseElement baseElement3 in db.GetThisElemToElemList(
+                    foreach (BaseElement element in db.GetThisElemToElemList(
                         db.AllElem,
                         true,
                         false,
@@ -4241,18 +4241,18 @@ namespace Briveto.Madori.Framework.Command
                         false
                     ))
                     {
-                        int elemID = baseElement3.ElemID;
+                        int elemID = element.ElemID;
                         switch (elemID)
                         {
                             // Ellipses store a COLORREF integer, while area-type elements take the
                             // RGB array.
                             case 2:
-                                (baseElement3 as BaseEllipse).FillColor = colorref;
+                                (element as BaseEllipse).FillColor = colorref;
                                 break;
                             case 5:
                             case 72:
                             case 73:
-                                (baseElement3 as BaseArea).FillColor = array;
+                                (element as BaseArea).FillColor = fillRgb;
                                 break;
                         }
                     }
@@ -4446,13 +4446,13 @@ namespace Briveto.Madori.Framework.Command
         protected double GetAngle(Point p1, Point p2)
         {
             BaseGeo baseGeo = new BaseGeo();
-            double num = baseGeo.GetLineAngle(
+            double lineAngle = baseGeo.GetLineAngle(
                 new BasePoint(p1.X, p1.Y),
                 new BasePoint(p2.X, p2.Y)
             );
-            double num2 = baseGeo.GetRadianToDegree(num);
-            double num3 = 360.0 - num2;
-            return new BaseMath().MfNormDeg(num3);
+            double degrees = baseGeo.GetRadianToDegree(lineAngle);
+            double reversedDegrees = 360.0 - degrees;
+            return new BaseMath().MfNormDeg(reversedDegrees);
         }
 
         protected double GetLength(Point p1, Point p2)
@@ -4515,9 +4515,9 @@ namespace Briveto.Madori.Framework.Command
         protected int GetSE(Point lp1, Point lp2, Point p1)
         {
             BaseGeo baseGeo = new BaseGeo();
-            double length = this.GetLength(lp1, p1);
-            double length2 = this.GetLength(lp2, p1);
-            return Coord.CompareValue(length, length2, 0.01);
+            double distToLp1 = this.GetLength(lp1, p1);
+            double distToLp2 = this.GetLength(lp2, p1);
+            return Coord.CompareValue(distToLp1, distToLp2, 0.01);
         }
 
         protected Point GetRotatePoint(Point p0, Point p1, double ang)
@@ -4546,19 +4546,19 @@ namespace Briveto.Madori.Framework.Command
         )
         {
             BaseGeo baseGeo = new BaseGeo();
-            BasePoint basePoint = new BasePoint(0.0, 0.0);
-            double num = 0.0;
+            BasePoint foot = new BasePoint(0.0, 0.0);
+            double signedDist = 0.0;
             if (baseGeo.GetVerticalLine(
                 new BasePoint(lp1.X, lp1.Y),
                 new BasePoint(lp2.X, lp2.Y),
                 new BasePoint(p1.X, p1.Y),
-                ref basePoint,
-                ref num
+                ref foot,
+                ref signedDist
             ) != 0)
             {
                 return 0.0;
             }
-            return this.GetLength(p1, new Point(basePoint.X, basePoint.Y));
+            return this.GetLength(p1, new Point(foot.X, foot.Y));
         }
 
         /// <summary>
@@ -4572,28 +4572,28 @@ namespace Briveto.Madori.Framework.Command
         )
         {
             BaseGeo baseGeo = new BaseGeo();
-            BasePoint basePoint = new BasePoint(0.0, 0.0);
-            double num = 0.0;
+            BasePoint foot = new BasePoint(0.0, 0.0);
+            double signedDist = 0.0;
             if (baseGeo.GetVerticalLine(
                 new BasePoint(lp1.X, lp1.Y),
                 new BasePoint(lp2.X, lp2.Y),
                 new BasePoint(p1.X, p1.Y),
-                ref basePoint,
-                ref num
+                ref foot,
+                ref signedDist
             ) != 0)
             {
-                basePoint.X = -1.0;
-                basePoint.Y = -1.0;
+                foot.X = -1.0;
+                foot.Y = -1.0;
             }
-            return new Point(basePoint.X, basePoint.Y);
+            return new Point(foot.X, foot.Y);
         }
 
         protected BasePoint GetVirticalPoint(BasePoint lp1, BasePoint lp2, BasePoint p1)
         {
             BaseGeo baseGeo = new BaseGeo();
             BasePoint result = new BasePoint(0.0, 0.0);
-            double num = 0.0;
-            if (baseGeo.GetVerticalLine(lp1, lp2, p1, ref result, ref num) != 0)
+            double signedDist = 0.0;
+            if (baseGeo.GetVerticalLine(lp1, lp2, p1, ref result, ref signedDist) != 0)
             {
                 result.X = -1.0;
                 result.Y = -1.0;
@@ -4610,19 +4610,19 @@ namespace Briveto.Madori.Framework.Command
         )
         {
             BaseGeo baseGeo = new BaseGeo();
-            BasePoint basePoint = new BasePoint(0.0, 0.0);
-            BasePoint basePoint2 = new BasePoint(0.0, 0.0);
+            BasePoint parallelStart = new BasePoint(0.0, 0.0);
+            BasePoint parallelEnd = new BasePoint(0.0, 0.0);
             baseGeo.GetParallelPoint(
                 new BasePoint(org1.X, org1.Y),
                 new BasePoint(org2.X, org2.Y),
                 dist,
-                ref basePoint,
-                ref basePoint2
+                ref parallelStart,
+                ref parallelEnd
             );
-            pos1.X = basePoint.X;
-            pos1.Y = basePoint.Y;
-            pos2.X = basePoint2.X;
-            pos2.Y = basePoint2.Y;
+            pos1.X = parallelStart.X;
+            pos1.Y = parallelStart.Y;
+            pos2.X = parallelEnd.X;
+            pos2.Y = parallelEnd.Y;
         }
 
         /// <summary>
