@@ -3297,15 +3297,15 @@ namespace Briveto.Madori.Framework.Command
             List<BaseElement> extraCopies = new List<BaseElement>();
             for (int i = 0; i < this.EntityDB.AllElem.Count; i++)
             {
-                if (this.EntityDB.AllElem[i].ElemID == 101)
+                if (this.EntityDB.AllElem[i].ElemID == BaseDef.FIG_GROUP)
                 {
                     BaseGroup baseGroup = (BaseGroup)this.EntityDB.AllElem[i];
                     for (int j = 0; j < baseGroup.primList.Count; j++)
                     {
-                        if (baseGroup.primList[j].ElemID == 1 && baseGroup.primList[j].DataKind != 22
-                            && baseGroup.primList[j].DataKind != 21
-                            && baseGroup.primList[j].DataKind != 25
-                            || baseGroup.primList[j].ElemID == 5 && baseGroup.primList[j].DataKind != 21
+                        if (baseGroup.primList[j].ElemID == BaseDef.FIG_LINE && baseGroup.primList[j].DataKind != BaseDef.EL_SWALL
+                            && baseGroup.primList[j].DataKind != BaseDef.EL_KWALL
+                            && baseGroup.primList[j].DataKind != BaseDef.EL_WALL
+                            || baseGroup.primList[j].ElemID == BaseDef.FIG_AREA && baseGroup.primList[j].DataKind != BaseDef.EL_KWALL
                             && baseGroup.primList[j].DataKind != 77)
                         {
                             BaseElement elemCopy = baseGroup.primList[j].CreateCopy();
@@ -3313,11 +3313,11 @@ namespace Briveto.Madori.Framework.Command
                         }
                     }
                 }
-                else if (this.EntityDB.AllElem[i].ElemID == 1 && this.EntityDB.AllElem[i].DataKind != 22
-                         && this.EntityDB.AllElem[i].DataKind != 21
-                         && this.EntityDB.AllElem[i].DataKind != 25
-                         || this.EntityDB.AllElem[i].ElemID == 5
-                         && this.EntityDB.AllElem[i].DataKind != 21
+                else if (this.EntityDB.AllElem[i].ElemID == BaseDef.FIG_LINE && this.EntityDB.AllElem[i].DataKind != BaseDef.EL_SWALL
+                         && this.EntityDB.AllElem[i].DataKind != BaseDef.EL_KWALL
+                         && this.EntityDB.AllElem[i].DataKind != BaseDef.EL_WALL
+                         || this.EntityDB.AllElem[i].ElemID == BaseDef.FIG_AREA
+                         && this.EntityDB.AllElem[i].DataKind != BaseDef.EL_KWALL
                          && this.EntityDB.AllElem[i].DataKind != 77)
                 {
                     BaseElement elemCopy = this.EntityDB.AllElem[i].CreateCopy();
@@ -4056,7 +4056,7 @@ namespace Briveto.Madori.Framework.Command
             for (int i = 0; i < db.AllElem.Count; i++)
             {
                 BaseElement baseElement = db.AllElem[i];
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     this.SetTransParentSub((BaseGroup)baseElement, transparent);
                 }
@@ -4072,7 +4072,7 @@ namespace Briveto.Madori.Framework.Command
             for (int i = 0; i < group.primList.Count; i++)
             {
                 BaseElement baseElement = group.primList[i];
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     this.SetTransParentSub((BaseGroup)baseElement, value);
                 }
@@ -4087,7 +4087,7 @@ namespace Briveto.Madori.Framework.Command
         {
             // Only areas (ElemID 5) take transparency. The percentage comes from the transparent
             // field, not the value argument.
-            if (elem.ElemID == 5)
+            if (elem.ElemID == BaseDef.FIG_AREA)
             {
                 ((BaseArea)elem).TransParentMode = true;
                 ((BaseArea)elem).FilPercentMode = true;
@@ -4099,14 +4099,14 @@ namespace Briveto.Madori.Framework.Command
         {
             foreach (BaseElement baseElement in db.AllElem)
             {
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     BaseGroup baseGroup = baseElement as BaseGroup;
                     if (baseGroup.GroupName.Contains("ポーチ"))
                     {
                         foreach (BaseElement primElem in baseGroup.primList)
                         {
-                            if (primElem.ElemID == 1)
+                            if (primElem.ElemID == BaseDef.FIG_LINE)
                             {
                                 // Only straight lines inside groups whose name contains ポーチ are
                                 // recoloured. The decimal is the fallback when the setting is
@@ -4145,7 +4145,7 @@ namespace Briveto.Madori.Framework.Command
                 for (int j = 0; j < db.AllElem.Count; j++)
                 {
                     BaseElement baseElement = db.AllElem[j];
-                    if (baseElement.ElemID == 101)
+                    if (baseElement.ElemID == BaseDef.FIG_GROUP)
                     {
                         this.SetFillColorSub((BaseGroup)baseElement, fillRgb);
                     }
@@ -4265,7 +4265,7 @@ namespace Briveto.Madori.Framework.Command
             for (int i = 0; i < group.primList.Count; i++)
             {
                 BaseElement baseElement = group.primList[i];
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     this.SetFillColorSub((BaseGroup)baseElement, value);
                 }
@@ -4282,17 +4282,17 @@ namespace Briveto.Madori.Framework.Command
         /// </summary>
         protected void SetFillColorDetail(BaseElement elem, int[] value)
         {
-            if (elem.ElemID == 5 && (elem.DataKind == 11 || elem.DataKind == 521))
+            if (elem.ElemID == BaseDef.FIG_AREA && (elem.DataKind == BaseDef.EL_ROOM || elem.DataKind == BaseDef.EL_DAT_ADDSTRING_RECTAREA1))
             {
                 ((BaseArea)elem).FillColor = value;
                 return;
             }
-            if (elem.ElemID == 5 && (elem.DataKind == 41 || elem.DataKind == 42))
+            if (elem.ElemID == BaseDef.FIG_AREA && (elem.DataKind == 41 || elem.DataKind == 42))
             {
                 ((BaseArea)elem).FillColor = value;
                 return;
             }
-            if (elem.ElemID == 2 && (elem.DataKind == 11 || elem.DataKind == 521))
+            if (elem.ElemID == BaseDef.FIG_ELLIPSE && (elem.DataKind == BaseDef.EL_ROOM || elem.DataKind == BaseDef.EL_DAT_ADDSTRING_RECTAREA1))
             {
                 ((BaseEllipse)elem).FillColor =
                     new ColorConvert().RGB2ColorRef(
@@ -4308,7 +4308,7 @@ namespace Briveto.Madori.Framework.Command
             for (int i = 0; i < db.AllElem.Count; i++)
             {
                 BaseElement baseElement = db.AllElem[i];
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     this.ConvElementParamSub((BaseGroup)baseElement);
                 }
@@ -4327,7 +4327,7 @@ namespace Briveto.Madori.Framework.Command
             for (int i = 0; i < group.primList.Count; i++)
             {
                 BaseElement baseElement = group.primList[i];
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     this.ConvElementParamSub((BaseGroup)baseElement);
                 }
@@ -4342,15 +4342,15 @@ namespace Briveto.Madori.Framework.Command
         {
             // Wall lines or polylines become kind 200 with width 1 and DispLevel -1, but only when
             // the command was created with wall = true.
-            if (this.convertWall&& (elem.ElemID == 1 || elem.ElemID == 6) && elem.IsWallElement1())
+            if (this.convertWall&& (elem.ElemID == BaseDef.FIG_LINE || elem.ElemID == BaseDef.FIG_LINES) && elem.IsWallElement1())
             {
-                elem.DataKind = 200;
+                elem.DataKind = BaseDef.EL_FIG;
                 elem.LineWidth = 1;
                 elem.DispLevel = -1;
             }
             // Data kinds 21, 22, 25 and 29 keep their stored width and colour. Zero-width elements
             // are never made bold.
-            if (elem.DataKind != 21 && elem.DataKind != 22 && elem.DataKind != 25 && elem.DataKind != 29)
+            if (elem.DataKind != BaseDef.EL_KWALL && elem.DataKind != BaseDef.EL_SWALL && elem.DataKind != BaseDef.EL_WALL && elem.DataKind != BaseDef.EL_DWALL)
             {
                 if (this.lineBold && elem.LineWidth != 0)
                 {
@@ -4361,7 +4361,7 @@ namespace Briveto.Madori.Framework.Command
                     elem.LineColor = PaletteManager.MainPalette_DefColor_Line;
                 }
             }
-            if (elem.DataKind == 21)
+            if (elem.DataKind == BaseDef.EL_KWALL)
             {
                 int val = (int)XmlInstance.XmlConfig.GetDatumDecimal(
                     "WALL",
@@ -4381,7 +4381,7 @@ namespace Briveto.Madori.Framework.Command
             for (int i = 0; i < db.AllElem.Count; i++)
             {
                 BaseElement baseElement = db.AllElem[i];
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     this.SetElementParamSub((BaseGroup)baseElement);
                 }
@@ -4396,7 +4396,7 @@ namespace Briveto.Madori.Framework.Command
             for (int i = 0; i < group.primList.Count; i++)
             {
                 BaseElement baseElement = group.primList[i];
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     this.SetElementParamSub((BaseGroup)baseElement);
                 }
@@ -4413,7 +4413,7 @@ namespace Briveto.Madori.Framework.Command
             for (int i = 0; i < db.AllElem.Count; i++)
             {
                 BaseElement baseElement = db.AllElem[i];
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     this.ResetElementParamSub((BaseGroup)baseElement);
                 }
@@ -4427,7 +4427,7 @@ namespace Briveto.Madori.Framework.Command
             for (int i = 0; i < group.primList.Count; i++)
             {
                 BaseElement baseElement = group.primList[i];
-                if (baseElement.ElemID == 101)
+                if (baseElement.ElemID == BaseDef.FIG_GROUP)
                 {
                     this.ResetElementParamSub((BaseGroup)baseElement);
                 }
