@@ -34,13 +34,6 @@ namespace Briveto.Madori.Framework.Dialog
             {
                 return;
             }
-            // Reverses ownership so the list dialog stays tied to this progress window while it
-            // loads, unless the list dialog already owns this window.
-            if (!ReferenceEquals(Owner, d))
-            {
-                d.Owner = this;
-            }
-
             long no = 0;
             // FileStep throttles bar updates: with 10, the bar moves at items 0, 10, 20 and so on;
             // zero or less updates it on every item.
