@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Text;
 
 namespace Briveto.Madori.Common
@@ -64,6 +66,16 @@ namespace Briveto.Madori.Common
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// ライブラリの図面とその付随ファイル（拡張子だけが違う同じ名前のファイル）。"name.*" は
+        /// "name.def.mzl" も拾うため、拡張子を除いた名前が一致するものだけを返す
+        /// </summary>
+        public string[] GetLibraryFiles(string folder, string name)
+        {
+            return Array.FindAll(Directory.GetFiles(folder, name + ".*"),
+                f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase));
         }
     }
 }

@@ -1097,9 +1097,7 @@ namespace Briveto.Madori.Framework.Dialog
                     // The "name.*" pattern picks up the plan's thumbnail and any other companion
                     // files. For example, plan.mzl also removes plan.png. A failed delete is
                     // reported, and the loop moves on to the next file.
-                    fil += ".*";
-                    string[] delFileWul = Array.FindAll(System.IO.Directory.GetFiles(pth, fil),
-                        f => String.Equals(System.IO.Path.GetFileNameWithoutExtension(f), System.IO.Path.GetFileNameWithoutExtension(fi), StringComparison.OrdinalIgnoreCase));
+                    string[] delFileWul = new CommonFunction().GetLibraryFiles(pth, fil);
                     foreach (var fil1 in delFileWul)
                     {
                         try

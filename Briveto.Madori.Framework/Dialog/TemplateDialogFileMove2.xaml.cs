@@ -249,11 +249,9 @@ namespace Briveto.Madori.Framework.Dialog
                 }
 
                 /// 間取り本体以外のファイルを検索
-                String bakfilename = TemplateName + ".*";
                 // Collects the plan file and its companion files that share the same base name,
                 // for example plan.mzl and plan.png, so they all travel together.
-                String[] strExtendFiles = Array.FindAll(Directory.GetFiles(oldPath, bakfilename),
-                    f => String.Equals(Path.GetFileNameWithoutExtension(f), TemplateName, StringComparison.OrdinalIgnoreCase));
+                String[] strExtendFiles = new CommonFunction().GetLibraryFiles(oldPath, TemplateName);
 
                 var bRslt = true;
                 foreach (String srcfilepath in strExtendFiles)

@@ -214,11 +214,9 @@ namespace Briveto.Madori.Framework.Dialog
                 }
 
 
-                String bakfilename = this._oldName + ".*";
                 // Renames every file with the old base name, whatever its extension, so the plan
                 // keeps its companion files.
-                String[] strExtendFiles = Array.FindAll(Directory.GetFiles(this._path, bakfilename),
-                    f => String.Equals(Path.GetFileNameWithoutExtension(f), this._oldName, StringComparison.OrdinalIgnoreCase));
+                String[] strExtendFiles = common.GetLibraryFiles(this._path, this._oldName);
 
                 foreach (String checkpath in strExtendFiles)
                 {
