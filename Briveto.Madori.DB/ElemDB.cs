@@ -1593,9 +1593,7 @@ namespace Briveto.Madori.DB
 					clsBaseElem.LineType = int.Parse(strBuf[1]);
 					clsBaseElem.LineColor = int.Parse(strBuf[2]);
 					clsBaseElem.LineWidth = int.Parse(strBuf[3]);
-					bCheck = clsBaseElem.Load(ref reader);
-
-					if (bCheck == true)
+					if (clsBaseElem.Load(ref reader) == true)
 					{
 						AddDB(clsBaseElem);
 						wreadElemIDList.Add(clsBaseElem.ElemNo);
