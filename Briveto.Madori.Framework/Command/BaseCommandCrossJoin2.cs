@@ -127,8 +127,8 @@ namespace Briveto.Madori.Framework.Command
           line1.X2 = posList[1].X;
           line1.Y2 = posList[1].Y;
         }
-        // The angle is taken from the edited line, so it depends on which endpoint just moved.
-        double lineAngle = baseGeo.GetLineAngle(new BasePoint(line1.X1, line1.Y1), new BasePoint(line1.X2, line1.Y2));
+        // The arc ends at the intersection: the angle from the arc's centre to that point.
+        double lineAngle = baseGeo.GetLineAngle(new BasePoint(arc1.CenterX, arc1.CenterY), posList[1]);
         // Keeps AngleEnd at or past AngleStart by adding one full turn; e.g. start 5.0 rad, line
         // angle 1.0 rad gives end 1.0 + 2π ≈ 7.28.
         if (lineAngle < arc1.AngleStart)
