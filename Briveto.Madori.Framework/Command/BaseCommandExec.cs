@@ -88,8 +88,7 @@ namespace Briveto.Madori.Framework.Command
                     case "FuncFileNew":         page.FuncFileNew();                                                                                                         break;
                     case "FuncNextSelectElem":      page.FuncNextSelectElem();                                                                                                      break;
                     case "FuncSelectElemClear":     page.FuncSelectElemClear();                                                                                                     break;
-                    case "WallSelectLockChangeCommand":
-                    // WallSelectLockChangeCommand falls through and performs FuncDelete(true).
+                    case "WallSelectLockChangeCommand": XmlInstance.XmlConfig.SetDatumString("WALL", "WallSelect", XmlInstance.XmlConfig.GetDatumString("WALL", "WallSelect", "") == CommonDef.WallLockOn.ToString() ? CommonDef.WallLockOff.ToString() : CommonDef.WallLockOn.ToString()); break;
                     case "FuncDelete":          page.FuncDelete(true);                                                                                                      break;
                     case "FuncGroupOn":         page.FuncGroupOn();                                                                                                         break;
                     case "FuncGroupOff":        page.FuncGroupOff();                                                                                                        break;
