@@ -343,7 +343,7 @@ namespace Briveto.Madori.Framework.Command
                                 // Restores the state captured by AddUndoStack above, so that
                                 // elements already added or deleted for earlier rooms in this loop
                                 // are rolled back.
-                                BaseCommand.mainPage.FuncRedo();
+                                BaseCommand.mainPage.FuncUndo();
                                 this.BaseEndCommand();
                                 return;
                             }
@@ -371,7 +371,7 @@ namespace Briveto.Madori.Framework.Command
                                             dialog.Owner = mainPage;
                                             Nullable<bool> result = dialog.ShowDialog();
 
-                                            BaseCommand.mainPage.FuncRedo();
+                                            BaseCommand.mainPage.FuncUndo();
                                             this.BaseEndCommand();
                                             return;
                                         }
@@ -616,7 +616,7 @@ namespace Briveto.Madori.Framework.Command
                                     Nullable<bool> result = dialog.ShowDialog();
 
 
-                                    BaseCommand.mainPage.FuncRedo();
+                                    BaseCommand.mainPage.FuncUndo();
                                     this.BaseEndCommand();
                                     return;
                                 }
