@@ -1339,7 +1339,7 @@ namespace Briveto.Madori.Framework
             // ImageConvertDialog と同じ並び: ライセンス,入力,出力,高さ,幅,形式,塗り色,透過,グレースケール,拡張名
             using (StreamWriter writer = new StreamWriter(stackFile, false))
             {
-                writer.WriteLine(string.Join(",", App.license ? "1" : "0", inFile, saveName, height, width, fileFormat, "16777215", "0", "0", ""));
+                writer.WriteLine(string.Join(",", App.license ? "1" : "0", "\"" + inFile + "\"", "\"" + saveName + "\"", height, width, fileFormat, "16777215", "0", "0", "\"\""));
             }
             int exitCode;
             ImgConvExec("/C " + stackFile, out exitCode);

@@ -122,8 +122,9 @@ namespace Briveto.Madori.Framework.Dialog
                     string filenameWithoutExt = Path.GetFileNameWithoutExtension(_sIC_InFile);
                     var saveName = Path.Combine(_sIC_OutPath, filenameWithoutExt);
                     // One comma-separated line of ten fields, in a fixed order that the converter
-                    // reads by position. The values are joined as they are, with no quoting.
-                    stackItem = string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9}",
+                    // reads by position. The paths and the added name are in double quotes, so a
+                    // comma in them does not split the field.
+                    stackItem = string.Format("{0},\"{1}\",\"{2}\",{3},{4},{5},{6},{7},{8},\"{9}\"",
                                             App.license ? "1" : "0",        //ライセンス有無
                                             _sIC_InFile,                    //イメージコンバート対象画像ファイルのパス
                                             saveName,                   //保存結果ファイルのパス

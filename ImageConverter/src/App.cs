@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -13,7 +14,8 @@ namespace Briveto.Madori.ImageConverter
     /// <summary>
     /// 図面ファイルを画像にする。calsarix から「/C スタックファイル(ImgConv.dat)」で起動される。
     /// スタックファイルは 1 行に 1 図面で、ImageConvertDialog と同じ並びのカンマ区切り
-    /// (ライセンス,入力,出力(拡張子なし),高さ,幅,形式,塗り色,透過,グレースケール,拡張名)
+    /// (ライセンス,入力,出力(拡張子なし),高さ,幅,形式,塗り色,透過,グレースケール,拡張名)。
+    /// 入力・出力・拡張名は "" で囲まれ、中のカンマでは区切らない
     /// </summary>
     public static class App
     {
@@ -45,7 +47,7 @@ namespace Briveto.Madori.ImageConverter
             {
                 try
                 {
-                    if (ConvertImage(line.Split(',')) == false)
+                    if (ConvertImage(Regex.Split(line, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)").Select(field => field.Trim('"')).ToArray()) == false)
                     {
                         result = 1;
                     }
