@@ -94,13 +94,13 @@ namespace Briveto.Madori.Framework.Dialog
         /// <param name="e"></param>
         private void btnYes_Click(object sender, RoutedEventArgs e)
         {
-            // DialogResult is set before the save is attempted, so the dialog reports true to its
-            // caller even when SaveXml throws and the error box is shown.
+            // DialogResult is set only once the save has succeeded; when SaveXml throws, the
+            // dialog stays open and owns the error box.
             Log4net.DebugFormat("{0}", MethodBase.GetCurrentMethod().Name);
-            this.DialogResult = true;
             try
             {
                 this.SaveXml();
+                this.DialogResult = true;
                 // The panel is hidden and its show button disabled because the saved favourites
                 // are only picked up after a restart.
                 this._page.DocPanelFavorite.DockMode = DockMode.Hidden;
