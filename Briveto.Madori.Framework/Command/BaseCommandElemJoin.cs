@@ -107,9 +107,9 @@ namespace Briveto.Madori.Framework.Command
             posList.Add(new BasePoint(baseLine.X1, baseLine.Y1));
           }
           // The first point is repeated to close the outline; e.g. three lines give start, two
-          // joints and the closing point, four points. With one line the loop never runs and the
-          // area is empty.
-          if (index1 == BaseCommand.mainPageDB.SelectElem.Count - 1)
+          // joints and the closing point, four points. With one line the loop never runs, and
+          // when no pair meets nothing is collected; either way the area is empty.
+          if (index1 == BaseCommand.mainPageDB.SelectElem.Count - 1 && posList.Count > 0)
             posList.Add(new BasePoint(posList[0].X, posList[0].Y));
         }
         BaseArea area = new BaseArea();
