@@ -438,10 +438,10 @@ namespace Briveto.Lib.Geo2D
         /// <param name="chkLine">ライン関係を確認する</param>
         /// <returns>
         ///     操作が失敗した場合：-1 
-        ///     同一直線上で同じ向き：10
-        ///     同一直線上で逆向き：11
-        ///     平行で同じ向き：12
-        ///     平行で逆向き：13
+        ///     平行で同じ向き：10
+        ///     平行で逆向き：11
+        ///     同一直線上で同じ向き：12
+        ///     同一直線上で逆向き：13
         ///     直交して交差する：20
         ///     直交して交差しない：21
         ///     その他：30
@@ -553,7 +553,7 @@ namespace Briveto.Lib.Geo2D
 
                     // Equal slopes leave the direction open, and the sign of the product of the x
                     // components settles it. Example: (0,0)-(2,2) and (5,0)-(3,-2) share slope 1,
-                    // and their x components 2 and -2 multiply to -4. That gives 13, or 11 if the
+                    // and their x components 2 and -2 multiply to -4. That gives 11, or 13 if the
                     // lines are collinear.
                     if (EqualDouble(k1, k2) == 0 && EqualDouble(adValue1[0] * adValue2[0], 0) == 1)
                     {
