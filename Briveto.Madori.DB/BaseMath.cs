@@ -1858,13 +1858,14 @@ namespace Briveto.Madori.DB
             double[,] line = new double[2, 2];
             double[,] area = new double[4, 2];
 
-            line[0, 0] = area[0, 0];
-            line[0, 1] = area[0, 1];
+            elem.GetRectArea(out line[0, 0], out line[0, 1], out line[1, 0], out line[1, 1], false);
+            area[0, 0] = line[0, 0];
+            area[0, 1] = line[0, 1];
             area[1, 0] = line[1, 0];
             area[1, 1] = line[0, 1];
 
-            line[1, 0] = area[2, 0];
-            line[1, 1] = area[2, 1];
+            area[2, 0] = line[1, 0];
+            area[2, 1] = line[1, 1];
             area[3, 0] = line[0, 0];
             area[3, 1] = line[1, 1];
             for (i = 0; i < 4; i++)
@@ -1872,11 +1873,11 @@ namespace Briveto.Madori.DB
                 double[] p = new double[2];
                 p[0] = area[i, 0];
                 p[1] = area[i, 1];
-                if ((ret = MfCheckAreaIn(num, pos, p)) == 0) return true;
-                if ((ret = MfCheckAreaIn(num, pos, p)) == 0) return true;
+                if ((ret = MfCheckAreaIn(num, pos, p)) != 0) return true;
+                if ((ret = MfCheckAreaIn(num, pos, p)) != 0) return true;
                 /* elem‚ÌLin, Lout‚àç`’F‚·‚é */
             }
-            if ((MfAreaCrossByArea(1, 1, num, pos, 4, area)) == 0) return true;
+            if ((MfAreaCrossByArea(1, 1, num, pos, 4, area)) == 1) return true;
             return false;
         }
 
