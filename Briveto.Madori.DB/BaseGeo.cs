@@ -187,8 +187,7 @@ namespace Briveto.Madori.DB
         ******************************************************************************/
         public short GetSamPoint(float[] xy1, float[] xy2, float fMargin)
         {
-            // BasePoint is filled in place inside an array, which requires it to be a value type.
-            BasePoint[] tmpst = new BasePoint[2];
+            BasePoint[] tmpst = { new BasePoint(), new BasePoint() };
             tmpst[0].X = xy1[0];
             tmpst[0].Y = xy1[1];
             tmpst[1].X = xy2[0];
@@ -283,7 +282,7 @@ namespace Briveto.Madori.DB
         {
             try
             {
-                BasePoint[] pos = new BasePoint[2];
+                BasePoint[] pos = { new BasePoint(), new BasePoint() };
                 pos[0].X = r1_s[0];
                 pos[0].Y = r1_s[1];
                 pos[1].X = r1_e[0];
@@ -812,7 +811,7 @@ namespace Briveto.Madori.DB
        ******************************************************************************/
         public double GetLineAngle(float[] pt1, float[] pt2)
         {
-            BasePoint[] stPnt = new BasePoint[2];
+            BasePoint[] stPnt = { new BasePoint(), new BasePoint() };
             stPnt[0].X = pt1[0];
             stPnt[0].Y = pt1[1];
             stPnt[1].X = pt2[0];
@@ -969,7 +968,7 @@ namespace Briveto.Madori.DB
         public int GetCrossLine(float[] line1, float[] line2, ref float[] pt2)
         {
             List<BasePoint> stPnts = new List<BasePoint>();
-            BasePoint[] stptPos = new BasePoint[4];
+            BasePoint[] stptPos = { new BasePoint(), new BasePoint(), new BasePoint(), new BasePoint() };
             BasePoint stPnt = new BasePoint();
 
             stptPos[0].X = line1[0];
@@ -1241,7 +1240,7 @@ namespace Briveto.Madori.DB
             // Writes four corners of a square with half-size dist around pCp, counter-clockwise in
             // a Y-up system, starting at the top-right. The points are appended, so the list must
             // be cleared first if only these corners are wanted.
-            BasePoint[] pt = new BasePoint[4];
+            BasePoint[] pt = { new BasePoint(), new BasePoint(), new BasePoint(), new BasePoint() };
 
             pt[0].X = pCp.X + dist;
             pt[0].Y = pCp.Y + dist;
@@ -2964,19 +2963,19 @@ namespace Briveto.Madori.DB
                             xy1[1] = pl1[3];
                             xy2[0] = pl2[2];
                             xy2[1] = pl2[3];
+                            is2 = GetCrossOn3(pl2, xy2, pl1, xy1, ref xyc); //0:交差　1:交差しない　2:重なる
                             xy3[0] = xyc[2];
                             xy3[1] = xyc[3];
-                            is2 = GetCrossOn3(pl2, xy2, pl1, xy1, ref xyc); //0:交差　1:交差しない　2:重なる
                             if (is2 == 2)
                             {
-                                if (GetSamPoint(pl2, xyc, 0.1f) == 1 || GetSamPoint(xy2, xyc, 0.1f) == 1)
+                                if (GetSamPoint(pl2, xyc, 0.1f) == 0 || GetSamPoint(xy2, xyc, 0.1f) == 0)
                                 {
                                     pts[k22][0] = (float)xyc[0];
                                     pts[k22][1] = (float)xyc[1];
                                     it[k22][0] = j;
                                     it[k22++][1] = k; //交点情報、領域１，２の辺の番号を入れる。
                                 }
-                                else if (GetSamPoint(pl2, xy3, 0.1f) == 1 || GetSamPoint(xy2, xy3, 0.1f) == 1)
+                                else if (GetSamPoint(pl2, xy3, 0.1f) == 0 || GetSamPoint(xy2, xy3, 0.1f) == 0)
                                 {
                                     pts[k22][0] = xyc[2];
                                     pts[k22][1] = xyc[3];
@@ -3649,7 +3648,7 @@ namespace Briveto.Madori.DB
             int nR = 0;
             int i;
 
-            BasePoint[] pt = new BasePoint[2];
+            BasePoint[] pt = { new BasePoint(), new BasePoint() };
             pt[0].X = pCircle.CenterX;
             pt[0].Y = pCircle.CenterY;
             pt[1].X = pCircle2.CenterX;
@@ -3826,7 +3825,7 @@ namespace Briveto.Madori.DB
         public int GetArcIntersArc(BaseEllipse pCircle, BaseEllipse pCircle2, int[] iIType, ref BasePoint[] stIPt)
         {
             int nCnt, k;
-            BasePoint[] pt = new BasePoint[2];
+            BasePoint[] pt = { new BasePoint(), new BasePoint() };
             pt[0].X = pCircle.CenterX;
             pt[0].Y = pCircle.CenterY;
             pt[1].X = pCircle2.CenterX;
