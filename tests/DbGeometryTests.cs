@@ -179,6 +179,34 @@ namespace Calsarix.Tests
             Assert.Equal(0, geo.GetArcIntersLine(new BaseLine { X1 = -2000, Y1 = 1500, X2 = 2000, Y2 = 1500 }, arc, types, ref points));
         }
 
+        [Fact]
+        public void AreasWhoseEdgesOverlapMeetAtTheEndsOfTheSharedSpan()
+        {
+            View.Reset();
+            var koten = new float[16][];
+            var cinf = new int[16][];
+            for (int i = 0; i < 16; i++)
+            {
+                koten[i] = new float[2];
+                cinf[i] = new int[3];
+            }
+            int count = new BaseGeo().GetCls2X(View.Square(0, 0, 1000, 1000).PosList, View.Square(1000, 0, 2000, 1000).PosList, ref koten, ref cinf, 2);
+            Assert.Equal(2, count);
+            Assert.Equal(new[] { 1000f, 1000f, 1000f, 0f }, new[] { koten[0][0], koten[0][1], koten[1][0], koten[1][1] });
+        }
+
+        [Fact]
+        public void ArcMeetsAnAreaWhenItsBoxLiesInOrCrossesIt()
+        {
+            View.Reset();
+            double[,] area = { { 0, 0 }, { 0, 1000 }, { 1000, 1000 }, { 1000, 0 } };
+            BaseEllipse Arc(double x, double y) => new BaseEllipse { Type = EllipseType.Arc, CenterX = x, CenterY = y, RadiusX = 200, RadiusY = 200, AngleStart = 0, AngleEnd = Math.PI / 2 };
+            var math = new BaseMath();
+            Assert.True(math.MfCrossInArcByArea(Arc(400, 400), 4, area));
+            Assert.True(math.MfCrossInArcByArea(Arc(900, 400), 4, area));
+            Assert.False(math.MfCrossInArcByArea(Arc(3000, 3000), 4, area));
+        }
+
         static List<double[]> Hatch(int mode, double[] direction, double pitch)
         {
             double[,] area = { { 0, 0 }, { 0, 1000 }, { 1000, 1000 }, { 1000, 0 } };
